@@ -1,0 +1,5 @@
+public class AIActionPassData 
+{
+	public string passerId;
+	public string receiverId;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AILogger : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+	
+	void Update () {
+	}
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class ChangeFormationMenu_AbilityList : UIMenuList<ChangeFormationMenu_AbilityItem>
+{
+    public Text noAbilitiesLabel;
+
+    public GameObject abilityItemPrefab;
+
+    #region IMPLEMENTATIONS
+
+    protected override float ItemSize
+    {
+        get { return 30; }
+    }
+
+    #endregion
+
+    protected override float padScrollSpeed
+    {
+        get
+        {
+            return 25f;
+        }
+    }
+
+    public void Init(List<UserPlayerAbility> abilityList)
+    {
+        noAbilitiesLabel.text = LocalisationManager.Retrieve("noAbilities").ToUpper();
+
+        ClearList();
+
+        for (var i = 0; i < abilityList.Count; i++)
+        {
+            //Create player
+            var userPlayerAbility = abilityList[i];
+            var ability = AbilityDatabase.RetrieveAbilityData(userPlayerAbility.abilityId);
+            if (ability.IsBasic)
+            {
+                continue;
+            }
+
+            var itemPlayerPart = Instantiate(abilityItemPrefab).GetComponent<ChangeFormationMenu_AbilityItem>();
+
+            //Init player info
+            itemPlayerPart.Init(ability);
+
+            //Add it to the list presence
+            itemList.Add(itemPlayerPart);
+        }
+
+        //Handle text states
+        noAbilitiesLabel.gameObject.SetActive(itemList.Count <= 0);
+
+        InitList(GUIManager.Instance.inputController);
+    }
+
+    public void ShowEmtpy()
+    {
+        ClearList();
+
+        //Hide text
+        noAbilitiesLabel.gameObject.SetActive(false);
+    }
+}

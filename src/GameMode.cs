@@ -1,0 +1,4 @@
+public class GameMode {
+  public static string SevenASide = "sevenASide";
+  public static string ElevenASide = "elevenASide";
+}

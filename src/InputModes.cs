@@ -1,0 +1,4 @@
+public class InputModes {
+  public static string Keyboard = "Keyboard";
+  public static string GamePad = "GamePad";
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LayerNames {
+
+
+	public static string BoardLayer = "BoardLayer";
+}

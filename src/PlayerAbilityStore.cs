@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PlayerAbilityStore : MonoBehaviour {
+    public PlayerAbilityStore() {
+
+    }
+
+    public static UserPlayerAbility RetrieveUserPlayerAbility(string gameSaveId, string playerId, string abilityId) {
+        PlayerAbilitySaveData playerAbilitySaveData = Singleton<GameDataManager>.Instance.RetrievePlayerAbilityData(gameSaveId, playerId, abilityId);
+        if (playerAbilitySaveData != null) {
+            AbilityData abilityData = AbilityDatabase.RetrieveAbilityData(abilityId);
+            UserPlayerAbility userPlayerAbility = new UserPlayerAbility(playerId, abilityId, playerAbilitySaveData.playerTP, abilityData.tp);
+            return userPlayerAbility;
+        }
+        return null;
+    }
+
+    public static void UpdatePlayerListTP(string gameSaveId, List<PlayerConfig> playerDataList) {
+        for (int i = 0; i < playerDataList.Count; i++) {
+            PlayerConfig playerConfig = playerDataList[i];
+            UpdatePlayerTP(playerConfig, playerConfig.playerCondition.equippedBoots);
+            UpdatePlayerTP(playerConfig, playerConfig.playerCondition.equippedGloves);
+            UpdatePlayerTP(playerConfig, playerConfig.playerCondition.equippedAccessory);
+        }
+    }
+
+    private static void UpdatePlayerTP(PlayerConfig playerConfig, ItemData itemData) {
+        if (itemData != null && itemData.action == ItemActionId.ability) {
+            UserPlayerAbility userPlayerAbility = RetrieveUserPlayerAbility(GameConfig.gameSaveId, playerConfig.id, itemData.value1);
+            if (userPlayerAbility.IsLearned == false) {
+                int playerTP = userPlayerAbility.playerTp + playerConfig.playerCondition.matchTp;
+                playerTP = Mathf.Clamp(playerTP, 0, userPlayerAbility.abilityTp);
+                Singleton<GameDataManager>.Instance.UpdatePlayerAbilityData(GameConfig.gameSaveId, userPlayerAbility.playerId, userPlayerAbility.abilityId, playerTP, false);
+            }
+        }
+    }
+
+    public static void Save(string gameSaveId) {
+        Singleton<GameDataManager>.Instance.Save(gameSaveId);
+    }
+}

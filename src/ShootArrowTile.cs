@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class ShootArrowTile : MonoBehaviour
+{
+    private const float offset = 0.025f;
+
+    public GameObject tile;
+    public GameObject tileShadow;
+
+    public void Init(int angle, Color colour)
+    {
+        SetColour(colour);
+        transform.rotation = Quaternion.AngleAxis(angle, Vector3.up);
+        tileShadow.transform.position = new Vector3(
+            tile.transform.position.x + offset,
+            tileShadow.transform.position.y,
+            tile.transform.position.z - offset);
+    }
+
+    public void SetColour(Color colour)
+    {
+        ColorPalette.setMeshToColor(tile, colour);
+    }
+}
