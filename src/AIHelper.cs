@@ -264,7 +264,7 @@ public class AIHelper
 
 		if (score < 10f) {
 			var goalSquareIndex = board.RetrieveGoalSquareIndex (shooter.team.opponentTeam.isTeamOnLeft);
-			var distance = board.RetrieveHeuristicIndexDistance (shooter.index, goalSquareIndex);
+			var distance = board.RetrieveHeuristicIndexDistance (shootFromIndex, goalSquareIndex);
 			score = 10f - distance;
 		}
 			

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Norvatec.Math;
 
 public class AbilityCursor : BaseArrow {
   public event Action<Player> OnChange;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Norvatec.Math;
 
 public class BarrierCursor : BaseArrow {
   public event Action<Player> OnChange;

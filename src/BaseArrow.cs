@@ -1,4 +1,3 @@
-using Norvatec.Math;
 using UnityEngine;
 using UnityEngine.UI;
 

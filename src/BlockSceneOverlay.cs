@@ -26,11 +26,11 @@ public class BlockSceneOverlay : UIMenu {
     private Action onCompleteAction;
     private AnimationEventHandler animationEventHandler;
 
-    public void Init(Player blocker, AbilityData ability, string gameMode, bool success, InflictedStatusResult inflictedStatusResult, Action callback) {
+    public void Init(Player blocker, AbilityData ability, string gameMode, bool success, InflictedStatusResult inflictedStatusResult, Action onEnd) {
         this.animator = this.GetComponent<UnityEngine.Animator>();
         this.animator.SetBool(AnimParamId.Success, success);
         this.animator.SetBool(AnimParamId.Status, inflictedStatusResult.hasInflictedStatus);
-        this.onCompleteAction = callback;
+        this.onCompleteAction = onEnd;
         this.playerBuilder.Init(blocker.team.teamConfig, blocker.playerConfig, blocker.team.useAwayKit);
         this.damagePlayerBuilder.Init(blocker.team.teamConfig, blocker.playerConfig, blocker.team.useAwayKit);
 

@@ -379,7 +379,7 @@ public class ChangeFormationMenu_Field : MonoBehaviour
     {
         get
         {
-            int numActivePlayers = playerConfigList.Count + 5; //5 is the number of slots in the bench
+            int numActivePlayers = playerCount + 5; //5 is the number of slots in the bench
             if (showUnnominated)
             {
                 numActivePlayers += 5;

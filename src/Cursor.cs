@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Norvatec.Math;
 
 public class Cursor : MonoBehaviour {
   public System.Action<SquareIndex> onClick;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using GameContext = Modules.Tournaments.Contexts.TournamentModule.GameContext;
 
 public class DebugItemListMenu_ListItem : MonoBehaviour
 {

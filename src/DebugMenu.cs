@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-using GameContext = Modules.Tournaments.Contexts.TournamentModule.GameContext;
 
 public class DebugMenu : UIMenu
 {
@@ -113,6 +112,8 @@ public class DebugMenu : UIMenu
     {
         currentTimeScale += value;
         currentTimeScale = Mathf.Clamp(currentTimeScale, 0.5f, 2f);
+        Time.timeScale = currentTimeScale;
+        timeScale.text = currentTimeScale.ToString();
     }
 
     private void OnPauseAIButtonClick()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Custom;
 using Norvatec.Managers;
 using UnityEngine;
 
@@ -45,15 +44,15 @@ public class EndMatchState : FSMState {
 				game.match.matchConfig.currentTournamentData.CheckForEnd();
 
 				TournamentDataManager.Instance.StoreTournamentData(game.match.matchConfig.currentTournamentData);
-				GameController.Instance.LoadScene("Menus");
+				App.Instance.LoadScene("Menus");
 			} else if (game.match.matchConfig.metaGameMode == MetaGameMode.League) {
 				game.match.matchConfig.currentLeagueData.EndCurrentMatch(game.match.p1Team.Score, game.match.p2Team.Score);
 				game.match.matchConfig.currentLeagueData.CheckForEnd();
 
 				LeagueDataManager.Instance.StoreLeagueData(game.match.matchConfig.currentLeagueData);
-				GameController.Instance.LoadScene("Menus");
+				App.Instance.LoadScene("Menus");
 			} else {
-				GameController.Instance.LoadScene("Menus");
+				App.Instance.LoadScene("Menus");
 			}
 		}
 	}
@@ -163,6 +162,6 @@ public class EndMatchState : FSMState {
 		UserDataStore.Save(GameConfig.gameSaveId);
 		PlayerAbilityStore.Save(GameConfig.gameSaveId);
 
-		GameController.Instance.LoadScene("Menus");
+		App.Instance.LoadScene("Menus");
 	}
 }

@@ -108,6 +108,7 @@ public class FormationDatabase {
 	}
 
 	static public FormationData RetrieveFormationData(string gameMode, string formationId) {
+		CreateDatabase();
 		if(gameMode == GameMode.SevenASide) {
 			if (sevenASideFormationDataDictionary.ContainsKey(formationId)) {
 				return sevenASideFormationDataDictionary[formationId];
@@ -126,6 +127,7 @@ public class FormationDatabase {
 	}
 
 	static public List<string> RetrieveFormationIdList(string gameMode) {
+		CreateDatabase();
 		if(gameMode == GameMode.SevenASide) {
 			return new List<string>(sevenASideFormationDataDictionary.Keys);
 		} else {

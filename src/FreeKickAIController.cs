@@ -48,6 +48,7 @@ public class FreeKickAIController : FreeKickController
 		PassData passData = new PassData();
 		ActionMenuRandomParamValue passRandomValue = new ActionMenuRandomParamValue(kicker.PassParam, kicker.team);
 		
+		passData.passer = kicker;
 		passData.passToIndex = squareIndex;
 		passData.abilityData = AbilityDatabase.RetrieveAbilityData("pass");
 		passData.passRandomValue = passRandomValue;

@@ -1,4 +1,3 @@
-using Custom;
 using Norvatec.Managers;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,7 +76,7 @@ public class Game : GameScene
 		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.level = 5;
 
 		string p1CoachName = MatchManager.instance.currentMatch.matchConfig.p1TeamControlerMode == TeamMode.User ? LocalisationManager.Retrieve("player1") : LocalisationManager.Retrieve("cpu");
-		string p2CoachName = MatchManager.instance.currentMatch.matchConfig.p1TeamControlerMode == TeamMode.User ? LocalisationManager.Retrieve("player2") : LocalisationManager.Retrieve("cpu");
+		string p2CoachName = MatchManager.instance.currentMatch.matchConfig.p2TeamControlerMode == TeamMode.User ? LocalisationManager.Retrieve("player2") : LocalisationManager.Retrieve("cpu");
 		MatchManager.instance.currentMatch.matchConfig.p1TeamConfig.userName = p1CoachName.ToUpper();
    		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.userName = p2CoachName.ToUpper();
 	}
@@ -112,7 +111,7 @@ public class Game : GameScene
 			match.currentHalf = 2;
 			match.matchConfig.useExtraTime = false;
 			match.matchConfig.usePK = false;
-			match.p2Team.AddGoal(match.p1Team.FieldPlayerList[0], AbilityDatabase.RetrieveAbilityData("shoot"), match);
+			match.p2Team.AddGoal(match.p2Team.FieldPlayerList[0], AbilityDatabase.RetrieveAbilityData("shoot"), match);
 			MoveToNextTurn();
 		}
 		if (Input.GetKeyDown (KeyCode.P)) {
@@ -183,8 +182,8 @@ public class Game : GameScene
 			inputController_2 = GUIManager.Instance.inputControllerArray[0];
 		}
 
-		ColorPalette kitColor1Pal = match.p1Team.teamConfig.kitColor1;
-		ColorPalette kitColor2Pal = match.p2Team.teamConfig.kitColor1;
+		Color kitColor1Pal = match.p1Team.teamConfig.kitColor1;
+		Color kitColor2Pal = match.p2Team.teamConfig.kitColor1;
 		if (ColorPalette.IsColorSimilar(kitColor1Pal, kitColor2Pal)) {
 			match.p2Team.useAwayKit = true;
 		}
@@ -344,7 +343,7 @@ public class Game : GameScene
 
 	public void HandleOnOverlayAnimationEnded()
 	{
-		if (match.matchConfig.metaGameMode == MetaGameMode.QuickMatch) {
+		if (match.matchConfig.metaGameMode == MetaGameMode.Story) {
 			// Show Pre-Match Conversation
 			string jsonFilename = "MatchIntro";
 			string conversationId = "MatchIntro_" + match.matchConfig.id;
@@ -511,8 +510,8 @@ public class Game : GameScene
 	
 	public void SwapTeamSides()
 	{
-		match.p1Team.setTeamOnLeft(false);
-		match.p2Team.setTeamOnLeft(true);
+		match.p1Team.setTeamOnLeft(!match.p1Team.isTeamOnLeft);
+		match.p2Team.setTeamOnLeft(!match.p2Team.isTeamOnLeft);
 		
 		PositionTeamPlayerList(match.p1Team);
 		PositionTeamPlayerList(match.p2Team);

@@ -1,6 +1,4 @@
 using System.Collections;
-using Custom;
-using Norvatec.Managers;
 using UnityEngine;
 
 public class GameState : FSMState

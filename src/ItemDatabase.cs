@@ -36,7 +36,7 @@ public class ItemData {
 	public bool HasAbility { get { return action == ItemActionId.ability; } }
 
 	public bool HasWeatherProtection(string protectionId) {
-		return action == ItemActionId.support && value1 == ItemProtectionId.rainProtection;
+		return action == ItemActionId.support && value1 == protectionId;
 	}
 }
 

@@ -61,7 +61,7 @@ public class LeagueData {
 
     public static LeagueData ParseJsonToLeagueData(JsonObject jsonObject) {
         string id = JsonDataHelper.JsonValueToString(jsonObject[LeagueDataJsonParam.LeagueDataId].ToString());
-        JsonObject competitionDataJson = jsonObject[TournamentDataJsonParam.CompetitionData] as JsonObject;
+        JsonObject competitionDataJson = jsonObject[LeagueDataJsonParam.CompetitionData] as JsonObject;
         CompetitionData competitionData = CompetitionData.ParseJsonToCompetitionData(competitionDataJson);
         
         JsonArray jsonArray = JsonValue.Parse(jsonObject[LeagueDataJsonParam.TeamList].ToString()) as JsonArray;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ProvaLibrary.Match;
 
 #pragma warning disable 649
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using Custom;
 using UnityEngine;
 
 public class MatchTutorialState : FSMState {

@@ -1,4 +1,3 @@
-using Custom;
 using UnityEngine;
 
 public class PKPlayerListOverlay_Stats : MonoBehaviour {

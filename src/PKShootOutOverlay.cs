@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Custom;
 
 public class PKShootOutOverlay : UIMenu {
     public UnityEngine.UI.Text title;

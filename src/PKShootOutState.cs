@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Custom;
 
 /// <summary>
 /// PK shoot out state.

@@ -1,5 +1,4 @@
 using System.Linq;
-using Custom;
 using UnityEngine;
 
 public class PKShooyOutOverlay_TeamRow : MonoBehaviour {

@@ -13,7 +13,7 @@ public class PlayerAbilityStore : MonoBehaviour {
             UserPlayerAbility userPlayerAbility = new UserPlayerAbility(playerId, abilityId, playerAbilitySaveData.playerTP, abilityData.tp);
             return userPlayerAbility;
         }
-        return null;
+        return new UserPlayerAbility(playerId, abilityId, 0, AbilityDatabase.RetrieveAbilityData(abilityId).tp);
     }
 
     public static void UpdatePlayerListTP(string gameSaveId, List<PlayerConfig> playerDataList) {

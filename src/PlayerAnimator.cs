@@ -102,7 +102,7 @@ public class PlayerAnimator : SpriteAnimator {
         playerAnimator.Play(PlayerAnimationIds.Catch);
 
         if (success) {
-            playerAnimator.SetTrigger(PlayerAnimationParams.IsTackleSuccess);
+            playerAnimator.SetTrigger(PlayerAnimationParams.IsCatchSuccess);
         }
     }
 

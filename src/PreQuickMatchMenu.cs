@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Rewired;
-using Vellavel.Core;
 
 public class PreQuickMatchMenu : UIMenu {
 	public Text title;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Vellavel.Core;
 
 public class PreQuickMatchMenu_SelectTeam : MonoBehaviour {
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
-using Vellavel.Core;
 using Object = System.Object;
 using System.Collections.Generic;
 

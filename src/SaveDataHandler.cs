@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class SaveDataHandler : Singleton<SaveDataHandler>
 {
-    XboxSaveDataHandler xboxHandler;
-
     bool hasInitialised;
 
     void Awake()

@@ -77,6 +77,7 @@ public class SideQuestDatabase {
 	}
 	
 	public static List<SideQuestData> RetrieveSideQuestDataList(string matchId){
+		CreateDatabase();
 		List<SideQuestData> sideQuestDataList = new List<SideQuestData> ();
 
 		for (int i=1; i<=3; i++) {

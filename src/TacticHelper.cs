@@ -21,7 +21,7 @@ public class TacticHelper
 			var squareIndexList = board.RetrieveSquareListInLine (passer.index, opponent.index);
 			for (var j = 0; j < indexList.Count; j++) {
 				var adjacentIndex = indexList [j];
-				if (board.IsPlayerOnSquare (adjacentIndex) || !squareIndexList.Contains (index)) {
+				if (board.IsPlayerOnSquare (adjacentIndex) || !squareIndexList.Contains (adjacentIndex)) {
 					continue;
 				}
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Custom;
 
 public class TimeUpState : FSMState {
     private Game game;

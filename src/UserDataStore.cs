@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using GameContext = Modules.Tournaments.Contexts.TournamentModule.GameContext;
 
 public class UserDataStore
 {
@@ -26,7 +25,7 @@ public class UserDataStore
         StoreValue(gameSaveId, id, value.ToString(CultureInfo.InvariantCulture), forceSave);
     }
 
-    public static void StoreValue(String gameSaveId, String id, bool value, bool forceSave)
+    public static void StoreValue(String gameSaveId, String id, bool value, bool forceSave = true)
     {
         StoreValue(gameSaveId, id, value.ToString(), forceSave);
     }
@@ -38,7 +37,7 @@ public class UserDataStore
  
     public static T RetrieveValue<T>(String gameSaveId, String id, String defaultValue)
     {
-        var result = default(Object);
+        var result = default(object);
  
         var value = Singleton<GameDataManager>.Instance.RetrieveUserData(gameSaveId, id);
         
@@ -298,13 +297,13 @@ public class UserDataStore
             if (playerConfig.canBeEdited)
             {
                 bool isJapanese = Singleton<LanguageManager>.Instance.currentLanguage == "Japanese";
-                String firstName = RetrievePlayerName(GameConfig.gameSaveId, playerConfig.id + "_" + UserDataIds.FirstName, isJapanese, playerConfig.FirstName);
-                String lastName = RetrievePlayerName(GameConfig.gameSaveId, playerConfig.id + "_" + UserDataIds.LastName, isJapanese, playerConfig.LastName);
+                String firstName = RetrievePlayerName(gameSaveId, playerConfig.id + "_" + UserDataIds.FirstName, isJapanese, playerConfig.FirstName);
+                String lastName = RetrievePlayerName(gameSaveId, playerConfig.id + "_" + UserDataIds.LastName, isJapanese, playerConfig.LastName);
                 playerConfig.UpdateName(firstName, lastName);
-                String hairColorHex = RetrieveValue<String>(GameConfig.gameSaveId, playerConfig.id + "_" + UserDataIds.HairColor, ColorPalette.ColorToHex(playerConfig.hairColor));
-                String skinColorHex = RetrieveValue<String>(GameConfig.gameSaveId, playerConfig.id + "_" + UserDataIds.SkinColor, ColorPalette.ColorToHex(playerConfig.skinColor));
-                playerConfig.hairId = RetrieveValue<String>(GameConfig.gameSaveId, playerConfig.id + "_" + UserDataIds.HairId, playerConfig.hairId);
-                playerConfig.faceId = RetrieveValue<String>(GameConfig.gameSaveId, playerConfig.id + "_" + UserDataIds.FaceId, playerConfig.faceId);
+                String hairColorHex = RetrieveValue<String>(gameSaveId, playerConfig.id + "_" + UserDataIds.HairColor, ColorPalette.ColorToHex(playerConfig.hairColor));
+                String skinColorHex = RetrieveValue<String>(gameSaveId, playerConfig.id + "_" + UserDataIds.SkinColor, ColorPalette.ColorToHex(playerConfig.skinColor));
+                playerConfig.hairId = RetrieveValue<String>(gameSaveId, playerConfig.id + "_" + UserDataIds.HairId, playerConfig.hairId);
+                playerConfig.faceId = RetrieveValue<String>(gameSaveId, playerConfig.id + "_" + UserDataIds.FaceId, playerConfig.faceId);
                 playerConfig.hairColor = ColorPalette.hexToColor(hairColorHex);
                 playerConfig.skinColor = ColorPalette.hexToColor(skinColorHex);
             }
@@ -611,10 +610,10 @@ public class UserMatchData
     public bool hardMode;
     public bool[] sideQuestComplete;
 
-    public UserMatchData(String matchId, int matchIndex)
+    public UserMatchData(String id, int index)
     {
-        this.id = matchId;
-        this.index = matchIndex;
+        this.id = id;
+        this.index = index;
         this.sideQuestComplete = new bool[3];
     }
 }

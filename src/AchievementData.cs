@@ -1,0 +1,7 @@
+public class AchievementData {
+    public string id;
+
+    public AchievementData(string id) {
+        this.id = id;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class ActionMenuRandomParamValue {
+    public int randomValue { get; private set; }
+
+    public ActionMenuRandomParamValue(int param, Team team)
+        : this(Mathf.FloorToInt(param * GameConfig.minRandomValue), Mathf.FloorToInt(param * GameConfig.maxRandomValue), team) {
+    }
+
+    public ActionMenuRandomParamValue(int minValue, int maxValue, Team team) {
+        randomValue = Random.Range(minValue, maxValue + 1);
+    }
+}

@@ -1,0 +1,6 @@
+public enum AnchorType {
+	Top,
+	Bottom,
+	LeftBottom,
+	RightBottom
+}

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class App : Singleton<App>
+{
+    public string startFromMenuId = "MainMenu";
+    public string sceneToLoadFromTutorial;
+    public string lastLoadedCompetitionSaveId;
+
+    private readonly List<UIMenu> menuStack = new List<UIMenu>();
+
+    private void Awake()
+    {
+        DontDestroyOnLoad(this);
+        SceneManager.sceneLoaded += HandleOnSceneLoaded;
+    }
+
+    private void Start()
+    {
+        ShowStartMenu();
+    }
+
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= HandleOnSceneLoaded;
+    }
+
+    private void HandleOnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        menuStack.Clear();
+        if (scene.name == "Main")
+        {
+            ShowStartMenu();
+        }
+    }
+
+    private void ShowStartMenu()
+    {
+        if (menuStack.Count > 0) return;
+
+        ShowMainMenu();
+        if (startFromMenuId == "MatchMenu")
+        {
+            ShowLoadGameMenu();
+            ShowStoryModeMenu(false);
+            ShowMatchMenu();
+        }
+        else if (startFromMenuId == "LeagueMenu")
+        {
+            ShowArcadeModeMenu();
+            ShowLeagueLoadMenu();
+            ShowLeagueMenu(LeagueDataManager.Instance.RetrieveLeagueData(lastLoadedCompetitionSaveId), false);
+        }
+    }
+
+    public void LoadScene(string sceneName)
+    {
+        SceneManager.LoadScene(sceneName);
+    }
+
+    public void Back()
+    {
+        UIMenu menu = menuStack[menuStack.Count - 1];
+        menuStack.Remove(menu);
+        Destroy(menu.gameObject);
+        menuStack[menuStack.Count - 1].SetMenuActive(true);
+    }
+
+    private T ShowMenu<T>(GameObject prefab, bool replaceCurrentMenu) where T : UIMenu
+    {
+        if (replaceCurrentMenu)
+        {
+            Destroy(menuStack[menuStack.Count - 1].gameObject);
+            menuStack.RemoveAt(menuStack.Count - 1);
+        }
+        if (menuStack.Count > 0)
+        {
+            menuStack[menuStack.Count - 1].SetMenuActive(false);
+        }
+        T menu = Instantiate(prefab).GetComponent<T>();
+        menuStack.Add(menu);
+        return menu;
+    }
+
+    public void ShowMainMenu()
+    {
+        ShowMenu<MainMenu>(UIMenuDatabase.Instance.mainMenuPrefab, false).Init();
+    }
+
+    public void ShowLoadGameMenu()
+    {
+        ShowMenu<LoadGameMenu>(UIMenuDatabase.Instance.loadGameMenuPrefab, false).Init();
+    }
+
+    public void ShowArcadeModeMenu()
+    {
+        ShowMenu<ArcadeModeMenu>(UIMenuDatabase.Instance.arcadeModeMenuPrefab, false).Init();
+    }
+
+    public void ShowOptionsMenu()
+    {
+        ShowMenu<OptionsMenu>(UIMenuDatabase.Instance.optionsMenuPrefab, false);
+    }
+
+    public void ShowCreditsMenu()
+    {
+        ShowMenu<CreditsMenu>(UIMenuDatabase.Instance.creditsMenuPrefab, false).Init();
+    }
+
+    public void showCreateTeamMenu()
+    {
+        ShowMenu<CreateTeamMenu>(UIMenuDatabase.Instance.createTeamMenuPrefab, false).Init();
+    }
+
+    public void ShowStoryModeMenu(bool isNewGame)
+    {
+        ShowMenu<StoryModeMenu>(UIMenuDatabase.Instance.storyModeMenuPrefab, isNewGame);
+    }
+
+    public void ShowMatchMenu()
+    {
+        MatchMenu matchMenu = ShowMenu<MatchMenu>(UIMenuDatabase.Instance.matchMenuPrefab, false);
+        matchMenu.Init();
+        matchMenu.CheckForTutorial();
+    }
+
+    public void ShowQuickMatchMenu()
+    {
+        ShowMenu<PreQuickMatchMenu>(UIMenuDatabase.Instance.preQuickMatchMenuPrefab, false).Init();
+    }
+
+    public void ShowTournamentLoadMenu()
+    {
+        ShowMenu<LoadCompetitionMenu>(UIMenuDatabase.Instance.loadCompetitionMenuPrefab, false).Init(CompetitionType.Tournament);
+    }
+
+    public void ShowLeagueLoadMenu()
+    {
+        ShowMenu<LoadCompetitionMenu>(UIMenuDatabase.Instance.loadCompetitionMenuPrefab, false).Init(CompetitionType.League);
+    }
+
+    public void ShowLeagueMenu(LeagueData leagueData, bool isNewLeague)
+    {
+        ShowMenu<LeagueMenu>(UIMenuDatabase.Instance.leagueMenuPrefab, isNewLeague).Init(leagueData);
+    }
+
+    public void ShowLeagueNextMatchMenu(LeagueData leagueData)
+    {
+        ShowMenu<LeagueNextMatchMenu>(UIMenuDatabase.Instance.leagueNextMatchMenuPrefab, false).Init(leagueData);
+    }
+
+    public void ShowLeagueTableMenu(LeagueData leagueData)
+    {
+        ShowMenu<LeagueTableMenu>(UIMenuDatabase.Instance.leagueTableMenuPrefab, false).Init(leagueData);
+    }
+
+    public void ShowLeagueEndMenu(LeagueData leagueData)
+    {
+        OkMenu okMenu = ShowMenu<OkMenu>(UIMenuDatabase.Instance.okMenuPrefab, false);
+        okMenu.Init(LocalisationManager.Retrieve("winner") + ": " + leagueData.Winner.teamConfig.name);
+        okMenu.OnOkClick += Back;
+    }
+
+    public void ShowCreateLeagueMenu(string leagueDataId)
+    {
+        ShowMenu<LeagueCreateMenu>(UIMenuDatabase.Instance.leagueCreateMenuPrefab, false).Init(leagueDataId);
+    }
+
+    public void ShowTournamentMenu(TournamentData tournamentData, bool isNewTournament)
+    {
+        ShowMenu<UIMenu>(UIMenuDatabase.Instance.tournamentMenuPrefab, isNewTournament);
+    }
+
+    public void ShowCreateTournamentMenu(string tournamentDataId)
+    {
+        ShowMenu<UIMenu>(UIMenuDatabase.Instance.tournamentCreateMenuPrefab, false);
+    }
+
+    public void ShowStoryModeCupEndMenu(string tournamentId, Action callback)
+    {
+        OkMenu okMenu = ShowMenu<OkMenu>(UIMenuDatabase.Instance.okMenuPrefab, false);
+        okMenu.Init(LocalisationManager.Retrieve(tournamentId) + " " + LocalisationManager.Retrieve("winner"));
+        okMenu.OnOkClick += delegate
+        {
+            Back();
+            callback();
+        };
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FormationLayoutPosition : MonoBehaviour
+{
+    public FormationMenuPlayer formationPlayer;
+}

@@ -1,0 +1,7 @@
+public static class GamePadTextIconHandler
+{
+    public static string RetrieveGamePadIconSpriteTag(InputController.ButtonName buttonName)
+    {
+        return "<sprite name=\"" + buttonName + "\">";
+    }
+}

@@ -1,0 +1,7 @@
+public enum GamepadType
+{
+    Xbox,
+    XboxOne,
+    Playstation,
+    Switch
+}

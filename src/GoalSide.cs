@@ -1,0 +1,5 @@
+public enum GoalSide {
+    Left,
+    Center,
+    Right
+}

@@ -1,0 +1,5 @@
+public class MatchManager {
+    public static readonly MatchManager instance = new MatchManager();
+
+    public Match currentMatch { get; set; }
+}

@@ -1,0 +1,12 @@
+public enum MatchTutorialId {
+    Offside,
+    Tackle,
+    Stunned,
+    Tired,
+    Action,
+    QuickSelection,
+    EndTurn,
+    Camera,
+    RainyWeather,
+    HotWeather
+}

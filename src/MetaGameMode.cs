@@ -1,0 +1,7 @@
+public enum MetaGameMode {
+    Story,
+    QuickMatch,
+    Tournament,
+    League,
+    TrainingMatch
+}

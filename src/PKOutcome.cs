@@ -1,0 +1,5 @@
+public enum PKOutcome {
+    NotTaken,
+    Missed,
+    Converted
+}

@@ -1,0 +1,6 @@
+public class PassData {
+    public Player passer;
+    public SquareIndex passToIndex;
+    public AbilityData abilityData;
+    public ActionMenuRandomParamValue passRandomValue;
+}

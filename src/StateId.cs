@@ -1,0 +1,8 @@
+public enum StateId {
+    Game,
+    MatchTutorial,
+    TimeUp,
+    PK,
+    PKShootOut,
+    EndMatch
+}

@@ -1,0 +1,15 @@
+public enum StatusEffect
+{
+    None,
+    Freeze,
+    Poison,
+    Sleep,
+    Tired,
+    Paralysis,
+    Silence,
+    Death,
+    Naked,
+    Regen,
+    Invisible,
+    Haste
+}

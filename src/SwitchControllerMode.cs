@@ -1,0 +1,5 @@
+public enum SwitchControllerMode
+{
+    SwitchControllers,
+    SingleJoyCon
+}

@@ -1,0 +1,7 @@
+public class TeamEmblem : EmblemBuilder
+{
+    public void Init(TeamConfig teamConfig)
+    {
+        UpdateData(teamConfig.emblemData);
+    }
+}

@@ -1,0 +1,10 @@
+public enum Transition {
+    MatchTutorial,
+    EndMatchTutorial,
+    TimeUp,
+    PK,
+    PKShootOut,
+    EndPKShootOut,
+    EndChangeFormation,
+    EndMatch
+}

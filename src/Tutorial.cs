@@ -1,0 +1,112 @@
+using UnityEngine;
+
+public class Tutorial : GameScene
+{
+    // Fields to assign at the inspector.
+    public TutorialActionListMenu actionListMenu;
+    public TutorialMenu tutorialMenu;
+    //
+
+    private Board board;
+    private ScorecardBase scorecard;
+    private TutorialAction currentAction;
+    private string currentTutorialId;
+
+    public override ScorecardBase scorecardBase
+    {
+        get
+        {
+            return scorecard;
+        }
+    }
+
+    private void Awake()
+    {
+        match = new Match();
+        match.matchConfig = new MatchConfig(GameMode.SevenASide);
+        match.matchConfig.p1TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Itabashi);
+        match.matchConfig.p2TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Adachi);
+
+        board = Singleton<EntityDatabase>.Instance.InstantiateSevenASideBoard();
+        board.Init(gameCamera, new BoardConfig_SevenASide());
+        gameCamera.Init(match, board);
+
+        scorecard = Instantiate(Singleton<GameUIMenuDatabase>.Instance.scorecardBasePrefab).GetComponent<ScorecardBase>();
+        actionMenu = Instantiate(Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab).GetComponent<PlayerActionMenu>();
+        actionMenu.Init(scorecard, board);
+
+        match.p1Team = new Team(match, board, match.matchConfig.p1TeamConfig);
+        match.p2Team = new Team(match, board, match.matchConfig.p2TeamConfig);
+        match.p1Team.teamController = new TeamUserController(null, match, gameCamera, board, null, match.p1Team, GUIManager.Instance.inputControllerArray[0]);
+        match.p2Team.teamController = new TeamAIController(null, match, gameCamera, board, null, match.p2Team);
+        match.p1Team.opponentTeam = match.p2Team;
+        match.p2Team.opponentTeam = match.p1Team;
+        match.p1Team.setTeamOnLeft(true);
+        match.p2Team.setTeamOnLeft(false);
+        match.currentTeamOnLeft = match.p1Team;
+        match.currentTeam = match.p1Team;
+
+        actionListMenu.Init();
+        actionListMenu.OnMoveItemClick += () => StartAction(new TutorialMove(), "TutorialMove");
+        actionListMenu.OnPassItemClick += () => StartAction(new TutorialPass(), "TutorialPass");
+        actionListMenu.OnShootItemClick += () => StartAction(new TutorialShoot(), "TutorialShoot");
+        actionListMenu.OnTackleItemClick += () => StartAction(new TutorialTackle(), "TutorialTackle");
+        actionListMenu.OnExitItemClick += HandleOnExitItemClick;
+        actionListMenu.UpdateButtonTicks();
+        actionListMenu.SetMenuEnabled(true);
+
+        tutorialMenu.OnComplete += HandleOnTutorialMenuComplete;
+    }
+
+    public Player createPlayer(PlayerConfig playerConfig, SquareIndex index, bool isUser, Ball ball)
+    {
+        Team team = isUser ? match.p1Team : match.p2Team;
+        team.playerList.RemoveAll(p => p == null);
+        board.ball = ball;
+
+        Player player;
+        if (playerConfig.isGK)
+        {
+            player = EntityManager.instantiateGK();
+            team.GK = player;
+        }
+        else
+        {
+            player = EntityManager.instantiatePlayer();
+        }
+
+        player.Init(match, team, playerConfig, board);
+        player.MoveToIndex(index);
+        team.AddPlayer(player);
+
+        return player;
+    }
+
+    private void StartAction(TutorialAction action, string tutorialId)
+    {
+        actionListMenu.SetMenuEnabled(false);
+        actionListMenu.gameObject.SetActive(false);
+
+        currentTutorialId = tutorialId;
+        currentAction = action;
+        currentAction.Init(board, match.p1Team, this, tutorialMenu);
+        tutorialMenu.Init(tutorialId);
+    }
+
+    private void HandleOnTutorialMenuComplete()
+    {
+        currentAction.End();
+        currentAction = null;
+        UserDataStore.StoreValue(GameConfig.gameSaveId, currentTutorialId, true, true);
+
+        actionListMenu.gameObject.SetActive(true);
+        actionListMenu.UpdateButtonTicks();
+        actionListMenu.SetMenuEnabled(true);
+    }
+
+    private void HandleOnExitItemClick()
+    {
+        UserDataStore.StoreValue(GameConfig.gameSaveId, UserDataIds.hasShownTutorial, true, true);
+        Singleton<App>.Instance.LoadScene(Singleton<App>.Instance.sceneToLoadFromTutorial);
+    }
+}

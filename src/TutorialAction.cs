@@ -1,0 +1,5 @@
+public abstract class TutorialAction
+{
+    public abstract void Init(Board board, Team team, Tutorial tutorial, TutorialMenu tutorialMenu);
+    public abstract void End();
+}

@@ -1,0 +1,7 @@
+public enum Weather
+{
+    Sunny,
+    Rainy,
+    Hot,
+    Random
+}
