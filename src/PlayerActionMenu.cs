@@ -70,7 +70,7 @@ public class PlayerActionMenu : UIMenu {
 		moveButton.SetActive(player.CanMove);
 		passButton.SetActive(player.CanPass);
 		shootButton.SetActive(player.CanShoot);
-		tackleButton.SetActive(player.CanTackle && player.CanPerformAction);
+		tackleButton.SetActive(player.CanTackle);
 		dribbleButton.SetActive(player.CanDribble);
 		abilityButton.SetActive(player.CanUseAbility);
 		EnableCancel(true);

@@ -11,6 +11,7 @@ public class Tutorial : GameScene
     private ScorecardBase scorecard;
     private TutorialAction currentAction;
     private string currentTutorialId;
+    private Match nextMatch;
 
     public override ScorecardBase scorecardBase
     {
@@ -26,6 +27,8 @@ public class Tutorial : GameScene
         match.matchConfig = new MatchConfig(GameMode.SevenASide);
         match.matchConfig.p1TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Itabashi);
         match.matchConfig.p2TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Adachi);
+        nextMatch = MatchManager.instance.currentMatch;
+        MatchManager.instance.currentMatch = match;
 
         board = Singleton<EntityDatabase>.Instance.InstantiateSevenASideBoard();
         board.Init(gameCamera, new BoardConfig_SevenASide());
@@ -37,8 +40,8 @@ public class Tutorial : GameScene
 
         match.p1Team = new Team(match, board, match.matchConfig.p1TeamConfig);
         match.p2Team = new Team(match, board, match.matchConfig.p2TeamConfig);
-        match.p1Team.teamController = new TeamUserController(null, match, gameCamera, board, null, match.p1Team, GUIManager.Instance.inputControllerArray[0]);
-        match.p2Team.teamController = new TeamAIController(null, match, gameCamera, board, null, match.p2Team);
+        match.p1Team.teamController = new TutorialTeamController(match, gameCamera, board, match.p1Team, false);
+        match.p2Team.teamController = new TutorialTeamController(match, gameCamera, board, match.p2Team, true);
         match.p1Team.opponentTeam = match.p2Team;
         match.p2Team.opponentTeam = match.p1Team;
         match.p1Team.setTeamOnLeft(true);
@@ -107,6 +110,22 @@ public class Tutorial : GameScene
     private void HandleOnExitItemClick()
     {
         UserDataStore.StoreValue(GameConfig.gameSaveId, UserDataIds.hasShownTutorial, true, true);
+        MatchManager.instance.currentMatch = nextMatch;
         Singleton<App>.Instance.LoadScene(Singleton<App>.Instance.sceneToLoadFromTutorial);
+    }
+
+    private class TutorialTeamController : TeamController
+    {
+        private bool isAITeam;
+
+        public TutorialTeamController(Match match, GameCamera gameCamera, Board board, Team team, bool isAITeam) : base(null, match, gameCamera, board, null, team)
+        {
+            this.isAITeam = isAITeam;
+            inputController = GUIManager.Instance.inputControllerArray[0];
+        }
+
+        public override bool isAI { get { return isAITeam; } }
+
+        public override void SetActive(bool isActive) { }
     }
 }
