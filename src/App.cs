@@ -30,7 +30,7 @@ public class App : Singleton<App>
     private void HandleOnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         menuStack.Clear();
-        if (scene.name == "Main" || scene.name == "Menus")
+        if (scene.name == "Main")
         {
             ShowStartMenu();
         }

@@ -44,15 +44,15 @@ public class EndMatchState : FSMState {
 				game.match.matchConfig.currentTournamentData.CheckForEnd();
 
 				TournamentDataManager.Instance.StoreTournamentData(game.match.matchConfig.currentTournamentData);
-				App.Instance.LoadScene("Menus");
+				App.Instance.LoadScene("Main");
 			} else if (game.match.matchConfig.metaGameMode == MetaGameMode.League) {
 				game.match.matchConfig.currentLeagueData.EndCurrentMatch(game.match.p1Team.Score, game.match.p2Team.Score);
 				game.match.matchConfig.currentLeagueData.CheckForEnd();
 
 				LeagueDataManager.Instance.StoreLeagueData(game.match.matchConfig.currentLeagueData);
-				App.Instance.LoadScene("Menus");
+				App.Instance.LoadScene("Main");
 			} else {
-				App.Instance.LoadScene("Menus");
+				App.Instance.LoadScene("Main");
 			}
 		}
 	}
@@ -162,6 +162,6 @@ public class EndMatchState : FSMState {
 		UserDataStore.Save(GameConfig.gameSaveId);
 		PlayerAbilityStore.Save(GameConfig.gameSaveId);
 
-		App.Instance.LoadScene("Menus");
+		App.Instance.LoadScene("Main");
 	}
 }

@@ -1,35 +1,19 @@
 using System;
 using System.Collections.Generic;
 
-public class TutorialMoveController
+public class TutorialMoveController : TutorialController
 {
     public event Action onMoveShow;
     public event Action<SquareIndex> OnMoveUpdate;
     public event Action onMoveEnd;
 
-    private Tutorial tutorial;
-    private Board board;
-    private Cursor cursor;
     private Player player;
-    private string playerId;
     private SquareIndex indexToMove;
     private SquareIndex indexToAvoid;
 
     public void Init(Tutorial tutorial, Board board, Team team)
     {
-        this.tutorial = tutorial;
-        this.board = board;
-
-        cursor = Singleton<EntityDatabase>.Instance.instantiateCursor();
-        cursor.Init(board, team, SquareIndex.zero);
-        cursor.gameObject.SetActive(false);
-        cursor.onClick += HandleOnCursorClick;
-    }
-
-    public void End()
-    {
-        board.ClearActiveIndexList();
-        UnityEngine.Object.Destroy(cursor.gameObject);
+        InitCursor(tutorial, board, team);
     }
 
     public void updateData(string playerId, SquareIndex indexToMove, SquareIndex indexToAvoid)
@@ -46,19 +30,8 @@ public class TutorialMoveController
         tutorial.actionListMenu.SetMenuEnabled(isEnabled);
     }
 
-    public void ShowCursor(SquareIndex index)
+    protected override void HandleOnCursorClick(SquareIndex index)
     {
-        cursor.gameObject.SetActive(true);
-        cursor.MoveTo(index);
-    }
-
-    private void HandleOnCursorClick(SquareIndex index)
-    {
-        if (!cursor.gameObject.activeSelf)
-        {
-            return;
-        }
-
         if (player == null)
         {
             Player selected = board.RetrievePlayerOnSquare(index);

@@ -1,37 +1,26 @@
 using System;
 
-public class TutorialPassController
+public class TutorialPassController : TutorialController
 {
     public event Action onPassShow;
     public event Action onPassUpdate;
     public event Action onPassEnd;
     public event Action onToxicPass;
 
-    private Tutorial tutorial;
-    private Board board;
-    private Cursor cursor;
     private Player passer;
     private Ball ball;
-    private string playerId;
     private SquareIndex receiverIndex;
     private bool isCursorActive;
 
     public void Init(Tutorial tutorial, Board board, Team team)
     {
-        this.tutorial = tutorial;
-        this.board = board;
-
-        cursor = Singleton<EntityDatabase>.Instance.instantiateCursor();
-        cursor.Init(board, team, SquareIndex.zero);
-        cursor.gameObject.SetActive(false);
-        cursor.onClick += HandleOnCursorClick;
+        InitCursor(tutorial, board, team);
     }
 
-    public void End()
+    public override void End()
     {
         RemoveBallListeners();
-        board.ClearActiveIndexList();
-        UnityEngine.Object.Destroy(cursor.gameObject);
+        base.End();
     }
 
     public void UpdateData(SquareIndex receiverIndex, string playerId)
@@ -44,24 +33,13 @@ public class TutorialPassController
         board.ClearActiveIndexList();
     }
 
-    public void ShowCursor(SquareIndex index)
-    {
-        cursor.gameObject.SetActive(true);
-        cursor.MoveTo(index);
-    }
-
     public void setCursorActive(bool isActive)
     {
         isCursorActive = isActive;
     }
 
-    private void HandleOnCursorClick(SquareIndex index)
+    protected override void HandleOnCursorClick(SquareIndex index)
     {
-        if (!cursor.gameObject.activeSelf)
-        {
-            return;
-        }
-
         if (passer == null)
         {
             Player selected = board.RetrievePlayerOnSquare(index);

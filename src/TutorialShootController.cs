@@ -1,36 +1,26 @@
 using System;
 
-public class TutorialShootController
+public class TutorialShootController : TutorialController
 {
     public event Action onShotShow;
     public event Action onShotEnd;
 
-    private Tutorial tutorial;
-    private Board board;
     private Team team;
-    private Cursor cursor;
     private Player shooter;
     private Ball ball;
-    private string playerId;
     private bool isCursorActive;
 
     public void Init(Tutorial tutorial, Board board, Team team)
     {
-        this.tutorial = tutorial;
-        this.board = board;
         this.team = team;
 
-        cursor = Singleton<EntityDatabase>.Instance.instantiateCursor();
-        cursor.Init(board, team, SquareIndex.zero);
-        cursor.gameObject.SetActive(false);
-        cursor.onClick += HandleOnCursorClick;
+        InitCursor(tutorial, board, team);
     }
 
-    public void End()
+    public override void End()
     {
         RemoveBallListeners();
-        board.ClearActiveIndexList();
-        UnityEngine.Object.Destroy(cursor.gameObject);
+        base.End();
     }
 
     public void UpdateData(string playerId)
@@ -41,24 +31,13 @@ public class TutorialShootController
         board.ClearActiveIndexList();
     }
 
-    public void ShowCursor(SquareIndex index)
-    {
-        cursor.gameObject.SetActive(true);
-        cursor.MoveTo(index);
-    }
-
     public void setCursorActive(bool isActive)
     {
         isCursorActive = isActive;
     }
 
-    private void HandleOnCursorClick(SquareIndex index)
+    protected override void HandleOnCursorClick(SquareIndex index)
     {
-        if (!cursor.gameObject.activeSelf)
-        {
-            return;
-        }
-
         if (shooter == null)
         {
             Player selected = board.RetrievePlayerOnSquare(index);

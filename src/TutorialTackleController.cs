@@ -1,36 +1,21 @@
 using System;
 
-public class TutorialTackleController
+public class TutorialTackleController : TutorialController
 {
     public event Action onMoveEnd;
     public event Action onTackleShow;
     public event Action onTackleEnd;
 
-    private Tutorial tutorial;
-    private Board board;
-    private Cursor cursor;
     private Player tackler;
-    private string playerId;
     private SquareIndex moveToIndex;
     private SquareIndex tackleToIndex;
     private bool hasMoved;
 
     public void Init(Tutorial tutorial, Board board, Team team, string playerId)
     {
-        this.tutorial = tutorial;
-        this.board = board;
         this.playerId = playerId;
 
-        cursor = Singleton<EntityDatabase>.Instance.instantiateCursor();
-        cursor.Init(board, team, SquareIndex.zero);
-        cursor.gameObject.SetActive(false);
-        cursor.onClick += HandleOnCursorClick;
-    }
-
-    public void End()
-    {
-        board.ClearActiveIndexList();
-        UnityEngine.Object.Destroy(cursor.gameObject);
+        InitCursor(tutorial, board, team);
     }
 
     public void updateData(SquareIndex moveToIndex, SquareIndex tackleToIndex)
@@ -42,19 +27,8 @@ public class TutorialTackleController
         board.ClearActiveIndexList();
     }
 
-    public void ShowCursor(SquareIndex index)
+    protected override void HandleOnCursorClick(SquareIndex index)
     {
-        cursor.gameObject.SetActive(true);
-        cursor.MoveTo(index);
-    }
-
-    private void HandleOnCursorClick(SquareIndex index)
-    {
-        if (!cursor.gameObject.activeSelf)
-        {
-            return;
-        }
-
         if (tackler == null)
         {
             Player selected = board.RetrievePlayerOnSquare(index);

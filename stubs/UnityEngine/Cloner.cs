@@ -46,8 +46,6 @@ namespace UnityEngine
             if (st is RectTransform sr && ct is RectTransform cr)
             {
                 cr.sizeDelta = sr.sizeDelta;
-                cr.anchorMin = sr.anchorMin;
-                cr.anchorMax = sr.anchorMax;
                 cr.pivot = sr.pivot;
             }
             foreach (Component c in source.components.Skip(1))

@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public static void Log(object message) { if (logToConsole) Console.WriteLine(message); }
 
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
@@ -109,7 +107,6 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(layers, layerName); }
 
-        public static int GetMask(params string[] layerNames) { return layerNames.Sum(n => 1 << NameToLayer(n)); }
     }
 
     [AttributeUsage(AttributeTargets.All)]

@@ -63,8 +63,6 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
 
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
         internal static void EndFrame()
         {
             down.Clear();

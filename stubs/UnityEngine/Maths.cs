@@ -98,8 +98,6 @@ namespace UnityEngine
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
             Vector3 d = target - current;
@@ -178,15 +176,6 @@ namespace UnityEngine
             Vector3 axis = Vector3.Cross(fromDirection, toDirection);
             if (axis.sqrMagnitude < 1E-10f) axis = Vector3.Dot(fromDirection, toDirection) >= 0f ? Vector3.up : Vector3.Cross(fromDirection, Math.Abs(fromDirection.x) < 0.9f ? Vector3.right : Vector3.up);
             return AngleAxis(Vector3.Angle(fromDirection, toDirection), axis);
-        }
-
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            Vector3 f = forward.normalized;
-            if (f == Vector3.zero) return identity;
-            float yaw = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-            float pitch = -(float)Math.Asin(Mathf.Clamp(f.y, -1f, 1f)) * Mathf.Rad2Deg;
-            return Euler(pitch, yaw, 0f);
         }
 
         public Vector3 eulerAngles
@@ -286,7 +275,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
         public const float Epsilon = float.Epsilon;
 
         /// <summary>As in Unity, no exception when min is greater than max: the value is bounded by min first.</summary>
@@ -303,8 +291,6 @@ namespace UnityEngine
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
         public static float Floor(float f) { return (float)Math.Floor(f); }
-
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 
@@ -338,8 +324,6 @@ namespace UnityEngine
 
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
-
         public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f); }
 
         public static float MoveTowards(float current, float target, float maxDelta)
@@ -351,8 +335,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed) { generator = new System.Random(seed); }
 
         /// <summary>An int from min (inclusive) to max (exclusive); min when max &lt;= min.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }

@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public int GetInstanceID() { return base.GetHashCode(); }
-
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t)
@@ -43,8 +41,6 @@ namespace UnityEngine
             if (obj == null) return;
             Host.ScheduleDestroy(obj, t);
         }
-
-        public static void DestroyImmediate(Object obj) { if (obj != null) Host.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -138,8 +134,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
-
-        public bool isStatic { get; set; }
 
         internal void SetActiveUnnotified(bool value) { _activeSelf = value; }
 
@@ -338,8 +332,6 @@ namespace UnityEngine
     {
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var c = new Coroutine(this, routine);
@@ -381,6 +373,5 @@ namespace UnityEngine
             Host.Call(this, methodName);
         }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
 
-        public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer
@@ -17,7 +16,6 @@ namespace UnityEngine
 
         public Color color { get; set; } = Color.white;
 
-        public bool flipX { get; set; }
     }
 
     public class Mesh : Object
@@ -56,15 +54,8 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { lastTrigger = name; }
 
-        public void ResetTrigger(string name) { if (lastTrigger == name) lastTrigger = null; }
-
         public void SetBool(string name, bool value) { parameters[name] = value; }
 
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-
-        public void SetFloat(string name, float value) { parameters[name] = value; }
     }
 
     public class Animation : Behaviour

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public bool interactable { get; set; } = true;
 
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Canvas : Behaviour
@@ -62,10 +61,6 @@ namespace UnityEngine.UI
 
         public Mode mode { get; set; }
 
-        public Selectable selectOnUp { get; set; }
-
-        public Selectable selectOnDown { get; set; }
-
         public Selectable selectOnLeft { get; set; }
 
         public Selectable selectOnRight { get; set; }
@@ -76,8 +71,6 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
 
         public Navigation navigation { get; set; }
-
-        public Graphic targetGraphic { get; set; }
 
         public void Select()
         {
@@ -142,11 +135,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content { get; set; }
 
-        public RectTransform viewport { get; set; }
-
-        public float verticalNormalizedPosition { get; set; } = 1f;
-
-        public float horizontalNormalizedPosition { get; set; }
     }
 }
 
