@@ -7,9 +7,9 @@ using System.Collections.Generic;
 public class AutoTackleExecuter
 {
 	/// <summary>
-	/// A failed tackle whose value is below the dribble value divided by this is a foul.
+	/// A tackle that fails by less than the dribble value divided by this is a foul: a near miss catches the dribbler.
 	/// </summary>
-	private const int FoulDivider = 2;
+	private const int FoulDivider = 10;
 
 	private Match match;
 	private Board board;
@@ -43,7 +43,7 @@ public class AutoTackleExecuter
 		if (tackleRand > dribbleRand) {
 			return TackleResult.Result.Win;
 		}
-		if (tackleRand * FoulDivider < dribbleRand) {
+		if (tackleRand < dribbleRand && (dribbleRand - tackleRand) * FoulDivider < dribbleRand) {
 			return tackler.HasYellowCard ? TackleResult.Result.RedCard : TackleResult.Result.YellowCard;
 		}
 		return TackleResult.Result.Lose;

@@ -16,7 +16,7 @@ public class RuleManager
         }
         foreach(Player player in team.opponentTeam.FieldPlayerList)
         {
-            if(IsIndexAhead(receiverIndex, player.index, true, team.isTeamOnLeft))
+            if(!player.HasRedCard && IsIndexAhead(receiverIndex, player.index, true, team.isTeamOnLeft))
             {
                 return false;
             }
@@ -59,7 +59,7 @@ public class RuleManager
         {
             Player fieldPlayer = player.team.FieldPlayerList[i];
 
-            if(IsIndexAhead(fieldPlayer.index, player.index, false, player.team.isTeamOnLeft))
+            if(!fieldPlayer.HasRedCard && IsIndexAhead(fieldPlayer.index, player.index, false, player.team.isTeamOnLeft))
             {
                 return false;
             }
@@ -73,7 +73,7 @@ public class RuleManager
         {
             Player opponentPlayer = player.team.opponentTeam.FieldPlayerList[i];
 
-            if (IsIndexAhead(player.index, opponentPlayer.index, false, player.team.isTeamOnLeft))
+            if (!opponentPlayer.HasRedCard && IsIndexAhead(player.index, opponentPlayer.index, false, player.team.isTeamOnLeft))
             {
                 return false;
             }

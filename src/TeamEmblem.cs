@@ -1,7 +1,17 @@
+using UnityEngine;
+
 public class TeamEmblem : EmblemBuilder
 {
     public void Init(TeamConfig teamConfig)
     {
-        UpdateData(teamConfig.emblemData);
+        if (teamConfig.emblemData != null)
+        {
+            UpdateData(teamConfig.emblemData);
+        }
+        else
+        {
+            teamName.text = teamConfig.name;
+            baseBaseImage.sprite = Resources.Load<Sprite>("Sprites/Emblems/" + teamConfig.id);
+        }
     }
 }

@@ -88,7 +88,7 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return null;
             var placeholder = (Object)Activator.CreateInstance(type, true);
-            placeholder.name = path;
+            placeholder.name = Path.GetFileName(path);
             return placeholder;
         }
 

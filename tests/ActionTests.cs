@@ -1,0 +1,448 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ActionTests
+{
+    internal static Board board;
+    internal static GameCamera gameCamera;
+    internal static Game game;
+
+    /// <summary>Boots, then builds what the match scene and its prefabs carry: camera rig, board, ball, two AI-run teams on their start squares.</summary>
+    internal static Match Kickoff()
+    {
+        GameBoot.Fresh();
+        GameBoot.Boot();
+        Match match = new Match();
+        match.matchConfig = new MatchConfig(GameMode.SevenASide);
+        match.matchConfig.weather = Weather.Sunny;
+        match.matchConfig.p1TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Itabashi);
+        match.matchConfig.p2TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Adachi);
+        MatchManager.instance.currentMatch = match;
+        Singleton<EntityDatabase>.Instance.dustFXPrefab = new GameObject("dust");
+        Singleton<AudioDatabase>.Instance.Footsteps = new List<AudioClip> { new AudioClip() };
+
+        GameObject rig = new GameObject("GameCamera");
+        rig.AddComponent<CameraProjectionChange>();
+        Camera camera = new GameObject("Camera").AddComponent<Camera>();
+        camera.transform.parent = rig.transform;
+        camera.transform.localPosition = new Vector3(0, 10, 0);
+        camera.transform.localRotation = Quaternion.Euler(90, 0, 0);
+        new GameObject("GameCursor").AddComponent<GameCursor>().transform.parent = rig.transform;
+        Singleton<EntityDatabase>.Instance.cursor3DPrefab = new GameObject("cursor3D");
+        Singleton<EntityDatabase>.Instance.cursor3DPrefab.AddComponent<Cursor3D>();
+        gameCamera = rig.AddComponent<GameCamera>();
+
+        GameObject square = new GameObject("square");
+        square.AddComponent<BoardSquare>();
+        square.AddComponent<BoxCollider>().size = new Vector3(1, 0.1f, 1);
+        square.layer = LayerMask.NameToLayer("BoardLayer");
+        BoardDatabase boardDatabase = new GameObject("db").AddComponent<BoardDatabase>();
+        boardDatabase.boardSquarePrefab = square;
+        boardDatabase.squareMovePrefab = new GameObject("tile");
+        boardDatabase.squareTickPrefab = IconPrefab();
+        boardDatabase.squareEmptyPrefab = IconPrefab();
+        boardDatabase.squarePlayerPrefab = IconPrefab();
+        boardDatabase.squarePassivePrefab = IconPrefab();
+        boardDatabase.squarePassPrefab = IconPrefab();
+        boardDatabase.squareCrossPrefab = IconPrefab();
+        boardDatabase.squareBlockPrefab = IconPrefab();
+        board = new GameObject("board").AddComponent<Board>();
+        board.boardDatabase = boardDatabase;
+        board.barrierTilePrefab = new GameObject("barrier");
+        board.barrierTilePrefab.AddComponent<AnimationEventHandler>();
+        board.barrierTilePrefab.AddComponent<BarrierTile>();
+        board.Init(gameCamera, new BoardConfig_SevenASide());
+        gameCamera.Init(match, board);
+
+        GameObject ballObject = new GameObject("ball");
+        ballObject.AddComponent<Animator>();
+        ballObject.AddComponent<AnimationHandler>();
+        ballObject.AddComponent<BallAnimator>().ballCustomSpriteAnimator = ballObject.AddComponent<CustomSpriteAnimator>();
+        ballObject.AddComponent<RotateWithCamera>();
+        Ball ball = ballObject.AddComponent<Ball>();
+        ball.ballShadow = new GameObject("shadow").transform;
+        // The scene's Game stays asleep (its Init needs the UI prefabs); the match it would hold is set as Init sets it.
+        GameObject scene = new GameObject("Game");
+        scene.SetActive(false);
+        game = scene.AddComponent<Game>();
+        typeof(GameScene).GetProperty("match").SetValue(game, match);
+        game.gameCamera = gameCamera;
+        ball.Init(game, board);
+
+        match.p1Team = new Team(match, board, match.matchConfig.p1TeamConfig);
+        match.p2Team = new Team(match, board, match.matchConfig.p2TeamConfig);
+        match.p1Team.opponentTeam = match.p2Team;
+        match.p2Team.opponentTeam = match.p1Team;
+        match.p1Team.setTeamOnLeft(true);
+        match.p2Team.setTeamOnLeft(false);
+        match.currentTeamOnLeft = match.currentTeam = match.p1Team;
+        foreach (Team team in new[] { match.p1Team, match.p2Team })
+        {
+            team.teamController = new TeamAIController(game, match, gameCamera, board, ball, team);
+            team.playerConfigList = TeamConfigDatabase.RetrieveTeamPlayerList(team.teamConfig, match.matchConfig.tournamentId);
+            FormationData formation = FormationDatabase.RetrieveFormationData(GameMode.SevenASide, team.teamConfig.formationId);
+            for (int i = 0; i < board.boardConfig.numPlayersOnField; i++)
+            {
+                PlayerConfig config = team.playerConfigList[i];
+                FormationPositionData position = formation.formationDataList[config.playerCondition.formationIndex];
+                config.startPositionIndex = team.isTeamOnLeft ? position.initialIndex : board.InverseIndex(position.initialIndex);
+                config.regularPositionIndex = team.isTeamOnLeft ? position.regularIndex : board.InverseIndex(position.regularIndex);
+                config.formationPositionId = position.playerPositionId;
+                Player player = NewPlayer(config.id);
+                if (config.formationPositionId == "GK") team.GK = player;
+                player.Init(match, team, config, board);
+                team.AddPlayer(player);
+                player.MoveToIndex(config.startPositionIndex);
+            }
+            team.ResetMoves();
+        }
+        return match;
+    }
+
+    static GameObject IconPrefab()
+    {
+        SquareIcon icon = new GameObject("icon").AddComponent<SquareIcon>();
+        icon.insideRenderer = new GameObject("inside").AddComponent<SpriteRenderer>();
+        icon.outsideRenderer = new GameObject("outside").AddComponent<SpriteRenderer>();
+        return icon.gameObject;
+    }
+
+    static Player NewPlayer(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.AddComponent<RotateWithCamera>();
+        Player player = root.AddComponent<Player>();
+        player.playerHandler = new GameObject("handler").transform;
+        player.playerHandler.parent = root.transform;
+        player.ballPosition = new GameObject("ballPosition").transform;
+        player.ballPosition.parent = root.transform;
+
+        GameObject sprite = player.playerHandler.gameObject;
+        sprite.AddComponent<Animator>();
+        sprite.AddComponent<AnimationHandler>();
+        sprite.AddComponent<TeleportAnimator>();
+        PlayerBuilder builder = sprite.AddComponent<PlayerBuilder>();
+        builder.spriteSkin = AddImage(sprite, "skin");
+        builder.spriteHair = AddImage(sprite, "hair");
+        builder.spriteKit1 = AddImage(sprite, "kit1");
+        builder.spriteKit2 = AddImage(sprite, "kit2");
+        builder.spriteKit3 = AddImage(sprite, "kit3");
+        PlayerAnimator animator = sprite.AddComponent<PlayerAnimator>();
+        animator.ballAnimator = new GameObject("ballAnim").AddComponent<Animator>();
+        animator.faceAnimator = new GameObject("face").AddComponent<CustomSpriteAnimator>();
+        animator.hairAnimator = new GameObject("hair").AddComponent<CustomSpriteAnimator>();
+        animator.kitAnimator = new GameObject("kit").AddComponent<CustomSpriteAnimator>();
+        player.spriteBuilder = builder;
+        player.glowAnimator = new GameObject("glow").AddComponent<HighlightAnimator>();
+        player.glowAnimator.hairGlowAnimator = player.glowAnimator.gameObject.AddComponent<CustomSpriteAnimator>();
+        player.numMovesBubble = new GameObject("bubble").AddComponent<NumMovesBubble>();
+        player.numMovesBubble.numMovesLabel = player.numMovesBubble.gameObject.AddComponent<Text>();
+        return player;
+    }
+
+    static GameImage AddImage(GameObject parent, string name)
+    {
+        GameObject image = new GameObject(name);
+        image.AddComponent<SpriteRenderer>();
+        image.transform.parent = parent.transform;
+        return image.AddComponent<GameImage>();
+    }
+
+    internal static Player At(Team team, string shortName) { return team.playerList.First(p => p.playerConfig.ShortName == shortName); }
+
+    /// <summary>Places a player on a square and hands him the ball when asked.</summary>
+    internal static Player Place(Player player, int x, int y, bool withBall = false)
+    {
+        player.MoveToIndex(new SquareIndex(x, y));
+        if (withBall) player.GiveBall(true);
+        return player;
+    }
+
+    static void RunUntil(System.Func<bool> done)
+    {
+        for (int frame = 0; frame < 600 && !done(); frame++) Host.Frame();
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void TheRollsDecideTackleWinLoseOrFoulAndASecondFoulIsRed()
+    {
+        Match match = Kickoff();
+        Player tackler = At(match.p1Team, "Kenta"), dribbler = At(match.p2Team, "Hayato");
+        Assert.Equal(TackleResult.Result.Win, AutoTackleExecuter.RetrieveTackleResult(tackler, 11, 10));
+        Assert.Equal(TackleResult.Result.Lose, AutoTackleExecuter.RetrieveTackleResult(tackler, 10, 10));
+        Assert.Equal(TackleResult.Result.Lose, AutoTackleExecuter.RetrieveTackleResult(tackler, 10, 20));
+        Assert.Equal(TackleResult.Result.YellowCard, AutoTackleExecuter.RetrieveTackleResult(tackler, 10, 11));
+        tackler.GiveCard(1);
+        Assert.Equal(TackleResult.Result.RedCard, AutoTackleExecuter.RetrieveTackleResult(tackler, 10, 11));
+
+        for (int i = 0; i < 20; i++)
+        {
+            TackleData tackle = TackleController.CreateRandomTackleData(board, tackler, dribbler, "tackle");
+            Assert.Equal(dribbler.index, tackle.tackleIndex);
+            Assert.InRange(tackle.tackleRandomValue.randomValue, (int)(tackler.TackleParam * GameConfig.minRandomValue), (int)(tackler.TackleParam * GameConfig.maxRandomValue));
+            Assert.Equal(tackle.tackleRandomValue.randomValue > tackle.dribbleRandomValue.randomValue, tackle.tackleResult.IsSuccess);
+            DribbleData dribble = DribbleController.CreateRandomDribbleData(board, tackler, dribbler, "dribble");
+            Assert.Equal(tackler.index, dribble.dribbleIndex);
+            Assert.Equal(dribble.tackleRandomValue.randomValue > dribble.dribbleRandomValue.randomValue, dribble.tackleResult.IsSuccess);
+        }
+    }
+
+    static List<SquareIndex> PathTo(Player player, int x, int y)
+    {
+        return PathFinder.FindPath(player.index, new SquareIndex(x, y), board, board.RetrieveIndexListInRadius(player.index, player.MoveNumSquares, false, true));
+    }
+
+    [Fact]
+    public void AMoveRunsTheCarrierAlongThePathAndPassingAnOpponentMayGetHimTackled()
+    {
+        Match match = Kickoff();
+        Player runner = Place(At(match.p1Team, "Hiroshi"), 4, 3, true);
+        int sp = runner.playerConfig.playerCondition.SP, moves = runner.numMoves;
+        bool ended = false;
+        new MoveController(gameCamera, match, runner, null, board).MoveTo(PathTo(runner, 4, 1), () => ended = true, null);
+        RunUntil(() => ended);
+        Assert.Equal(new SquareIndex(4, 1), runner.index);
+        Assert.Same(runner, board.RetrievePlayerOnSquare(new SquareIndex(4, 1)));
+        Assert.Null(board.RetrievePlayerOnSquare(new SquareIndex(4, 3)));
+        Assert.Equal(board.IndexToWorld(runner.index), runner.transform.position);
+        Assert.True(runner.hasTheBall);
+        Assert.Equal(moves - 1, runner.numMoves);
+        Assert.Equal(sp - 2 * match.matchConfig.SquareMoveSP, runner.playerConfig.playerCondition.SP);
+
+        Player tackler = Place(At(match.p2Team, "Hayato"), 6, 1);
+        TackleResult foul = null;
+        bool turnEnded = false;
+        ended = false;
+        System.Action onTurnEnded = () => turnEnded = true;
+        MessageBus.instance.UserTurnEnded += onTurnEnded;
+        new MoveController(gameCamera, match, runner, null, board).MoveTo(PathTo(runner, 5, 1), () => ended = true, r => foul = r);
+        RunUntil(() => ended || foul != null || (turnEnded && match.p2Team.numTackles == 0));
+        MessageBus.instance.UserTurnEnded -= onTurnEnded;
+        Assert.Equal(0, match.p2Team.numTackles);
+        Assert.Equal(1, new[] { ended, turnEnded, foul != null }.Count(b => b));
+        Assert.Equal(turnEnded, tackler.hasTheBall);
+        Assert.Equal(!turnEnded, runner.hasTheBall);
+        Assert.True(foul == null || foul.IsFoul && foul.tackler == tackler);
+    }
+
+    [Fact]
+    public void AnAITackleSwapsTheTwoPlayersAndTheRollsDecideWhoHasTheBall()
+    {
+        Match match = Kickoff();
+        TeamAIController ai = (TeamAIController)match.p1Team.teamController;
+        ai.isPaused = true;
+        TackleResult foul = null;
+        ai.OnFoul += r => foul = r;
+        Player tackler = Place(At(match.p1Team, "Hiroshi"), 4, 3), dribbler = Place(At(match.p2Team, "Hayato"), 5, 3, true);
+        new TackleAction(board, tackler, dribbler, "tackle").Execute(ai);
+        RunUntil(() => match.p1Team.numTackles == 0);
+        Host.Frame();
+        Assert.Equal(new SquareIndex(5, 3), tackler.index);
+        Assert.Equal(new SquareIndex(4, 3), dribbler.index);
+        Assert.Equal(tackler.hasTheBall, !dribbler.hasTheBall);
+        Assert.Equal(tackler.hasTheBall, !tackler.isStunned);
+        Assert.True(foul == null || !tackler.hasTheBall);
+    }
+
+    [Fact]
+    public void AnAIDribbleTakesTheCarrierPastTheTacklerUnlessTheTackleWins()
+    {
+        Match match = Kickoff();
+        TeamAIController ai = (TeamAIController)match.p1Team.teamController;
+        ai.isPaused = true;
+        Player dribbler = Place(At(match.p1Team, "Hiroshi"), 4, 3, true), tackler = Place(At(match.p2Team, "Hayato"), 5, 3);
+        int moves = dribbler.numMoves;
+        new DribbleAction(board, dribbler, tackler, "dribble").Execute(ai);
+        RunUntil(() => match.p2Team.numTackles == 0);
+        Host.Frame();
+        Assert.Equal(new SquareIndex(5, 3), dribbler.index);
+        Assert.Equal(new SquareIndex(4, 3), tackler.index);
+        Assert.Equal(dribbler.hasTheBall, !tackler.hasTheBall);
+        Assert.Equal(dribbler.hasTheBall, !dribbler.isStunned);
+        Assert.Equal(moves - 1, dribbler.numMoves);
+    }
+
+    [Fact]
+    public void APassToAnEmptySquareShowsItsPowerAndLeavesTheBallLooseThere()
+    {
+        Match match = Kickoff();
+        ScorecardBase scorecard = new GameObject("scorecard").AddComponent<ScorecardBase>();
+        foreach (bool left in new[] { true, false })
+        {
+            PlayerActionPowerItem item = new GameObject("power").AddComponent<PlayerActionPowerItem>();
+            item.powerLabel = item.gameObject.AddComponent<Text>();
+            item.powerValueLabel = new GameObject("value").AddComponent<Text>();
+            item.abilityNameLabel = new GameObject("name").AddComponent<Text>();
+            if (left) scorecard.p1PowerItem = item; else scorecard.p2PowerItem = item;
+        }
+        Player passer = Place(At(match.p1Team, "Hiroshi"), 4, 3, true);
+        PassData pass = new PassData { passer = passer, passToIndex = new SquareIndex(4, 4), abilityData = AbilityDatabase.RetrieveAbilityData("pass") };
+        pass.passRandomValue = new ActionMenuRandomParamValue(passer.PassParam + pass.abilityData.power, passer.team);
+        bool ended = false;
+        board.ball.OnPassEnded += (success, turnOver, offside) => ended = true;
+        new PassController(scorecard, passer, board).PassTo(pass);
+        Assert.True(scorecard.p1PowerItem.gameObject.activeSelf);
+        Assert.Equal(pass.passRandomValue.randomValue.ToString(), scorecard.p1PowerItem.powerValueLabel.text);
+        passer.playerAnimator.GetComponent<AnimationHandler>().animationEnded(PlayerAnimationEventIds.PassHit);
+        RunUntil(() => ended);
+        Assert.True(passer.hasPassed);
+        Assert.False(match.p1Team.hasTheBall || match.p2Team.hasTheBall);
+        Assert.Equal(pass.passToIndex, board.ball.Index);
+        Assert.True(board.isBallOnSquare(pass.passToIndex));
+        Assert.False(scorecard.p1PowerItem.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APassIsLessLikelyToArriveWithAnOpponentInLine()
+    {
+        Match match = Kickoff();
+        Player passer = Place(At(match.p1Team, "Hiroshi"), 4, 3, true);
+        Place(At(match.p2Team, "Ren"), 8, 5);
+        Place(At(match.p1Team, "Naoki"), 6, 4);
+        SquareIndex from = passer.index, to = new SquareIndex(6, 4);
+        float clear = RateCalculator.RetrievePassSuccessRateNonZero(board, from, to, passer, "pass", false);
+        Player blocker = Place(At(match.p2Team, "Ren"), 5, 4);
+        List<SquareIndex> line = board.RetrieveSquareListInLine(from, to);
+        Assert.Contains(blocker, RateCalculator.RetrieveBlockOpponentListByAbility(board, passer, line, AbilityDatabase.RetrieveAbilityData("pass"), false));
+        Assert.True(RateCalculator.RetrievePassSuccessRateNonZero(board, from, to, passer, "pass", false) < clear);
+    }
+
+    [Fact]
+    public void APushedPlayerSlidesToTheNewSquareAndIsStunned()
+    {
+        Match match = Kickoff();
+        Player player = At(match.p2Team, "Ren");
+        SquareIndex from = player.index, to = new SquareIndex(from.x, from.y - 1);
+        player.PushToIndex(to);
+        Assert.Same(player, board.RetrievePlayerOnSquare(to));
+        RunUntil(() => player.isStunned);
+        Assert.Equal(board.IndexToWorld(to), player.transform.position);
+    }
+
+    [Fact]
+    public void ATeleportPaysItsCostMovesThePlayerAndPicksUpALooseBall()
+    {
+        Match match = Kickoff();
+        Player player = At(match.p1Team, "Kenta");
+        SquareIndex to = new SquareIndex(5, 0);
+        board.setBallOnSquare(to);
+        AbilityData teleport = AbilityDatabase.RetrieveAbilityData("teleport");
+        int sp = player.playerConfig.playerCondition.SP, ap = player.playerConfig.playerCondition.AP, moves = player.numMoves;
+        bool ended = false;
+        new TeleportController(gameCamera, player, null, board).TeleportTo(teleport, to, true, () => ended = true);
+        RunUntil(() => ended);
+        Assert.Equal(to, player.index);
+        Assert.Same(player, board.RetrievePlayerOnSquare(to));
+        Assert.True(player.hasTheBall);
+        Assert.Equal(moves - 1, player.numMoves);
+        Assert.True(player.playerConfig.playerCondition.SP < sp && player.playerConfig.playerCondition.AP < ap);
+    }
+
+    [Fact]
+    public void ABarrierCoversItsSquaresAndAStatusAbilityIsSetOnTheCaster()
+    {
+        Match match = Kickoff();
+        Player player = At(match.p1Team, "Tatsuya");
+        SquareIndex at = new SquareIndex(5, 2);
+        int sp = player.playerConfig.playerCondition.SP;
+        bool ended = false;
+        new AbilityController(board).Execute(new CastAbilityData(player, at, AbilityDatabase.RetrieveAbilityData("barrier")), () => ended = true);
+        Assert.True(ended);
+        Assert.NotEmpty(board.RetrieveBarrierIndexList(at));
+        Assert.All(board.RetrieveBarrierIndexList(at), i => Assert.True(board.HasSquareBarrier(i)));
+        Assert.True(player.playerConfig.playerCondition.SP < sp);
+        new AbilityController(board).Execute(new CastAbilityData(player, player.index, AbilityDatabase.RetrieveAbilityData("haste")), null);
+        Assert.True(player.playerConfig.playerCondition.statusManager.HasStatus(StatusEffect.Haste));
+    }
+
+    static void Click(SquareIndex index)
+    {
+        Vector3 viewport = gameCamera.cachedCamera.WorldToViewportPoint(board.IndexToWorld(index));
+        Input.mousePosition = new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, 0);
+        Input.Press(KeyCode.Mouse0);
+        Host.Frame();
+        Input.Release(KeyCode.Mouse0);
+        Host.Frame();
+    }
+
+    [Fact]
+    public void ATeleportCursorGoesToAClickedSquareInRangeConfirmsOnASecondClickAndCancelsOutside()
+    {
+        Match match = Kickoff();
+        Player player = At(match.p1Team, "Kenta");
+        TeleportCursor cursor = new GameObject("teleportCursor").AddComponent<TeleportCursor>();
+        SquareIndex clicked = SquareIndex.zero;
+        bool cancelled = false;
+        cursor.OnClick += index => clicked = index;
+        cursor.OnCancel += () => cancelled = true;
+        cursor.Init(board, player, 3);
+        SquareIndex target = new SquareIndex(3, 0);
+        Click(target);
+        Assert.Equal(target, cursor.currentIndex);
+        Assert.Equal(SquareIndex.zero, clicked);
+        Click(target);
+        Assert.Equal(target, clicked);
+        Assert.False(cancelled);
+        Click(new SquareIndex(8, 6));
+        Assert.True(cancelled);
+    }
+
+    [Fact]
+    public void TheBoardCursorGoesToAClickedSquareAndTellsOwnPlayersFromOpponents()
+    {
+        Match match = Kickoff();
+        Cursor cursor = new GameObject("cursor").AddComponent<Cursor>();
+        cursor.tickSprite = new Sprite();
+        cursor.crossSprite = new Sprite();
+        cursor.emptySprite = new Sprite();
+        cursor.insideSpriteRenderer = cursor.gameObject.AddComponent<SpriteRenderer>();
+        List<SquareIndex> clicks = new List<SquareIndex>();
+        cursor.onClick += clicks.Add;
+        cursor.Init(board, match.p1Team, new SquareIndex(5, 3));
+        Player own = At(match.p1Team, "Tatsuya"), opponent = At(match.p2Team, "Kaito");
+        Click(own.index);
+        Assert.Equal(own.index, cursor.index);
+        Assert.Same(cursor.tickSprite, cursor.insideSpriteRenderer.sprite);
+        Click(opponent.index);
+        Assert.Same(cursor.crossSprite, cursor.insideSpriteRenderer.sprite);
+        Click(new SquareIndex(5, 3));
+        Assert.Same(cursor.emptySprite, cursor.insideSpriteRenderer.sprite);
+        Assert.Equal(new[] { own.index, opponent.index, new SquareIndex(5, 3) }, clicks);
+    }
+
+    static GameObject ArrowPrefab()
+    {
+        MoveArrowTile tile = new GameObject("arrow").AddComponent<MoveArrowTile>();
+        tile.tile = new GameObject("tile");
+        tile.tileShadow = new GameObject("shadow");
+        return tile.gameObject;
+    }
+
+    [Fact]
+    public void TheMoveArrowDrawsThePathToAClickedSquareHandsItOnOnASecondClickAndCancelsOutOfReach()
+    {
+        Match match = Kickoff();
+        Player player = At(match.p1Team, "Kenta");
+        MoveArrow arrow = new GameObject("moveArrow").AddComponent<MoveArrow>();
+        arrow.arrow01Prefab = ArrowPrefab();
+        arrow.arrow02Prefab = ArrowPrefab();
+        arrow.arrow03Prefab = ArrowPrefab();
+        List<SquareIndex> path = null;
+        bool cancelled = false;
+        arrow.onClick += p => path = p;
+        arrow.onCancel += () => cancelled = true;
+        arrow.Init(board, player, player.MoveNumSquares);
+        SquareIndex target = new SquareIndex(3, 1);
+        Click(target);
+        Assert.Equal(target, arrow.currentIndex);
+        Assert.Null(path);
+        Click(target);
+        Assert.Equal(PathTo(player, 3, 1), path);
+        Click(new SquareIndex(6, 1));
+        Assert.True(cancelled);
+    }
+}

@@ -1,0 +1,274 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class TutorialTests : IDisposable
+{
+    public void Dispose()
+    {
+        Input.SetJoystickNames();
+    }
+
+    /// <summary>The match the player was about to play when the tutorial opened.</summary>
+    private static Match nextMatch;
+
+    /// <summary>Boots, sets the prefabs the tutorial scene instantiates and opens the scene's Tutorial.</summary>
+    internal static Tutorial OpenTutorial(bool onPad = false, params string[] done)
+    {
+        GameBoot.Fresh();
+        GameBoot.Boot();
+        GameConfig.gameSaveId = "GameSave01";
+        Singleton<GameDataManager>.Instance.CreateGameSaveData("GameSave01");
+        foreach (string id in done) UserDataStore.StoreValue(GameConfig.gameSaveId, id, true, true);
+        MatchManager.instance.currentMatch = nextMatch = new Match();
+        if (onPad)
+        {
+            _ = GUIManager.Instance;
+            Input.SetJoystickNames("Xbox Controller");
+            Input.Press(KeyCode.Joystick1Button1);
+            Host.Frame();
+            Input.Release(KeyCode.Joystick1Button1);
+        }
+
+        Prefabs.Sounds();
+        BoardDatabase boardDatabase = Prefabs.Make<BoardDatabase>();
+        boardDatabase.boardSquarePrefab.AddComponent<BoardSquare>();
+        Board board = Prefabs.Make<Board>();
+        board.boardDatabase = boardDatabase;
+        EntityDatabase entities = Singleton<EntityDatabase>.Instance;
+        entities.sevenASideBoardPrefab = board.gameObject;
+        entities.cursorPrefab = new GameObject("Cursor");
+        entities.cursorPrefab.SetActive(false);
+        Prefabs.Fill(entities.cursorPrefab.AddComponent<Cursor>());
+        entities.dustFXPrefab = new GameObject("dust");
+        EntityManager.Instance.ballPrefab = Prefabs.Make<Ball>(typeof(BallAnimator), typeof(Animator), typeof(AnimationHandler), typeof(RotateWithCamera)).gameObject;
+        Player player = Prefabs.Make<Player>(typeof(RotateWithCamera));
+        GameObject sprite = new GameObject("sprite");
+        sprite.transform.SetParent(player.transform);
+        foreach (Type type in new[] { typeof(Animator), typeof(AnimationHandler), typeof(TeleportAnimator), typeof(PlayerBuilder), typeof(PlayerAnimator) }) Prefabs.Fill(Prefabs.Add(sprite, type), 1);
+        player.spriteBuilder = sprite.GetComponent<PlayerBuilder>();
+        EntityManager.Instance.playerPrefab = EntityManager.Instance.gkPrefab = player.gameObject;
+        Singleton<GameUIMenuDatabase>.Instance.scorecardBasePrefab = Prefabs.Make<ScorecardBase>().gameObject;
+        Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab = Prefabs.Make<PlayerActionMenu>().gameObject;
+
+        GameObject camera = new GameObject("GameCamera");
+        new GameObject("cam").AddComponent<Camera>().transform.SetParent(camera.transform);
+        new GameObject("cursor").AddComponent<GameCursor>().transform.SetParent(camera.transform);
+        camera.AddComponent<CameraProjectionChange>();
+
+        TutorialActionListMenu list = Prefabs.Make<TutorialActionListMenu>();
+        list.itemButtonPrefab = Prefabs.Make<TutorialItemButton>(typeof(Button)).gameObject;
+        GameObject root = new GameObject("Tutorial");
+        root.SetActive(false);
+        Tutorial tutorial = root.AddComponent<Tutorial>();
+        tutorial.gameCamera = camera.AddComponent<GameCamera>();
+        tutorial.actionListMenu = list;
+        tutorial.tutorialMenu = Prefabs.Make<TutorialMenu>();
+        root.SetActive(true);
+        Host.Frame();
+        return tutorial;
+    }
+
+    private static TutorialItemButton Item(string key)
+    {
+        return UnityEngine.Object.FindObjectsOfType<TutorialItemButton>()
+            .Single(item => item.gameObject.name.EndsWith("(Clone)") && item.Text == LocalisationManager.Retrieve(key).ToUpper());
+    }
+
+    private static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Host.Frame(0.05f);
+    }
+
+    /// <summary>A mouse click, which also moves the lesson on from a message.</summary>
+    private static void Click()
+    {
+        Input.Press(KeyCode.Mouse0);
+        Host.Frame();
+        Input.Release(KeyCode.Mouse0);
+        Host.Frame();
+    }
+
+    /// <summary>The board cursor of the lesson clicked on a square.</summary>
+    private static void Tap(int x, int y)
+    {
+        UnityEngine.Object.FindObjectsOfType<Cursor>().Single(cursor => cursor.onClick != null).onClick(new SquareIndex(x, y));
+    }
+
+    private static Board Board()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Board>().Single(board => board.gameObject.name.EndsWith("(Clone)"));
+    }
+
+    private static Player On(Tutorial tutorial, int x, int y)
+    {
+        return tutorial.match.p1Team.playerList.Concat(tutorial.match.p2Team.playerList)
+            .SingleOrDefault(player => player != null && player.index == new SquareIndex(x, y));
+    }
+
+    /// <summary>Who stands where (and who has the ball) when each part or message of the lesson opens.</summary>
+    private static System.Collections.Generic.Dictionary<string, string> Watch(Tutorial tutorial)
+    {
+        var seen = new System.Collections.Generic.Dictionary<string, string>();
+        Action<string> look = id => seen[id] = string.Join(" ", tutorial.match.p1Team.playerList.Concat(tutorial.match.p2Team.playerList)
+            .Where(player => player != null).Select(player => player.playerConfig.id + "@" + player.index + (player.hasTheBall ? "+ball" : "")));
+        tutorial.tutorialMenu.onEnd += look;
+        tutorial.tutorialMenu.OnMessageAction += look;
+        return seen;
+    }
+
+    /// <summary>An animation clip reaching its event: what Unity sends to the handlers and overlays by name.</summary>
+    private static void Clip(string id)
+    {
+        foreach (AnimationHandler handler in UnityEngine.Object.FindObjectsOfType<AnimationHandler>()) handler.animationEnded(id);
+        foreach (UIMenu overlay in UnityEngine.Object.FindObjectsOfType<UIMenu>()) overlay.SendMessage("OnAnimationEnded");
+        Frames(100);
+    }
+
+    [Fact]
+    public void TheListTicksDoneLessonsSelectsTheFirstOpenOneOnThePadAndIsLockedDuringALesson()
+    {
+        Tutorial tutorial = OpenTutorial(true, "TutorialMove", "TutorialShoot");
+        string[] keys = { "move", "pass", "shoot", "tackle", "dribble", "abilities" };
+
+        TutorialItemButton[] items = UnityEngine.Object.FindObjectsOfType<TutorialItemButton>()
+            .Where(item => item.gameObject.name.EndsWith("(Clone)")).OrderByDescending(item => item.transform.localPosition.y).ToArray();
+        Assert.Equal(keys.Select(key => LocalisationManager.Retrieve(key).ToUpper()), items.Select(item => item.Text));
+        Assert.Equal(new[] { true, false, true, false, false, false }, items.Select(item => item.tick.activeSelf));
+        Assert.Same(Item("pass").gameObject, EventSystem.current.currentSelectedGameObject);
+        Assert.Equal(LocalisationManager.Retrieve("quit").ToUpper(), tutorial.actionListMenu.exitButton.Text);
+
+        Item("tackle").onButtonClick();
+        Assert.All(items, item => Assert.False(item.isActive));
+        tutorial.actionListMenu.exitButton.onButtonClick();
+        GameBoot.Frames(2);
+        Assert.Same(tutorial.match, MatchManager.instance.currentMatch);
+        Assert.False(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, UserDataIds.hasShownTutorial));
+    }
+
+    [Fact]
+    public void TheMoveLessonIsPlayedToItsEndAndTickedInTheListThenQuitLeavesTheTutorial()
+    {
+        Tutorial tutorial = OpenTutorial();
+        Assert.Same(tutorial.match, MatchManager.instance.currentMatch);
+        TutorialMenu menu = tutorial.tutorialMenu;
+        string[] messages = Resources.Load<TextAsset>("Data/Tutorials/TutorialMove").text.Split('\n')
+            .Select(line => line.TrimEnd('\r').Split('\t')).Where(step => step[0] == "Message").Select(step => step[2]).ToArray();
+        var seen = Watch(tutorial);
+        Assert.False(Item("move").isCompleted);
+
+        Item("move").onButtonClick();
+        Assert.False(tutorial.actionListMenu.gameObject.activeSelf);
+        Assert.Equal(messages[0], menu.messageLabel.text);
+        Assert.Equal("TakaoSekozawa@1-3", seen["CursorShow"]);
+
+        Click();
+        Tap(1, 3);
+        Assert.Equal(messages[1], menu.messageLabel.text);
+        int reach = On(tutorial, 1, 3).MoveNumSquares;
+        Assert.Contains(new SquareIndex(3, 3), Board().ActiveIndexList);
+        Assert.All(Board().ActiveIndexList, index => Assert.InRange(Math.Abs(index.x - 1) + Math.Abs(index.y - 3), 1, reach));
+        Tap(3, 3);
+        Frames(100);
+        Click();
+        Assert.Equal(messages[2], menu.messageLabel.text);
+        Assert.Equal("TakaoSekozawa@3-3", seen["Move_02"]);
+        Assert.EndsWith("TakaoSekozawa@1-3+ball MeijiSugawara@2-4", seen["CursorShow"]);
+
+        Click();
+        Tap(1, 3);
+        Tap(3, 3);
+        Frames(150);
+        Assert.Equal(messages[3], menu.messageLabel.text);
+        Assert.StartsWith("TakaoSekozawa@3-3+ball", seen["MoveEnd_02"]);
+        Click();
+        Click();
+        Assert.Equal(messages[5], menu.messageLabel.text);
+        Click();
+        Tap(1, 3);
+        Tap(3, 3);
+        Frames(150);
+        Assert.Equal(messages[6], menu.messageLabel.text);
+        Assert.EndsWith("TakaoSekozawa@3-3+ball MeijiSugawara@2-4", seen["MoveEnd_03"]);
+
+        Click();
+        Assert.True(tutorial.actionListMenu.gameObject.activeSelf);
+        Assert.True(Item("move").isCompleted);
+        Assert.True(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, "TutorialMove"));
+        Assert.Null(On(tutorial, 3, 3));
+
+        UnityEngine.Object.DontDestroyOnLoad(Singleton<UIMenuDatabase>.Instance);
+        Singleton<UIMenuDatabase>.Instance.mainMenuPrefab = Prefabs.Make<MainMenu>().gameObject;
+        Singleton<App>.Instance.sceneToLoadFromTutorial = "Main";
+        tutorial.actionListMenu.exitButton.onButtonClick();
+        GameBoot.Frames(2);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.True(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, UserDataIds.hasShownTutorial));
+        Assert.Same(nextMatch, MatchManager.instance.currentMatch);
+    }
+
+    [Fact]
+    public void ThePassShootAndTackleLessonsArePlayedToTheirEnds()
+    {
+        Tutorial tutorial = OpenTutorial();
+        var seen = Watch(tutorial);
+
+        Item("pass").onButtonClick();
+        Click();
+        Tap(1, 3);
+        Tap(4, 3);
+        Clip("PassHit");
+        Clip("ControlEnded");
+        Click();
+        Assert.StartsWith("TakaoSekozawa@1-3 HachiroAkamazu@4-3", seen["Pass_02"]);
+        Assert.DoesNotContain("TakaoSekozawa@1-3+ball", seen["Pass_02"]);
+        Click();
+        Tap(1, 3);
+        Tap(4, 3);
+        Clip("PassHit");
+        Clip("ControlEnded");
+        Click();
+        Assert.Contains("PassInactive", seen.Keys);
+        Click();
+        Assert.True(Item("pass").isCompleted);
+
+        Item("shoot").onButtonClick();
+        Click();
+        Tap(4, 3);
+        Assert.NotEmpty(Board().ActiveIndexList);
+        Assert.All(Board().ActiveIndexList, index => Assert.True(index.x > 6));
+        SquareIndex goal = Board().ActiveIndexList[0];
+        Tap(goal.x, goal.y);
+        Assert.NotEmpty(Board().ActiveIndexList);
+        Click();
+        Tap(goal.x, goal.y);
+        Assert.Empty(Board().ActiveIndexList);
+        Clip("PassHit");
+        foreach (SpriteAnimator animator in UnityEngine.Object.FindObjectsOfType<SpriteAnimator>()) animator.DispatchOnCatchEnd();
+        Frames(100);
+        Assert.Contains("ShootInactive", seen.Keys);
+        Click();
+        Assert.True(Item("shoot").isCompleted);
+
+        Item("tackle").onButtonClick();
+        Click();
+        Click();
+        Tap(0, 3);
+        Tap(2, 3);
+        Frames(100);
+        Click();
+        Tap(2, 3);
+        Assert.Contains(new SquareIndex(3, 3), Board().ActiveIndexList);
+        Tap(3, 3);
+        Clip("PassHit");
+        Clip("ControlEnded");
+        Click();
+        Assert.True(Item("tackle").isCompleted);
+        Assert.True(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, "TutorialTackle"));
+    }
+}
