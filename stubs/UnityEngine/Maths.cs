@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
-
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
@@ -22,10 +20,6 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y; } }
 
         public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 
@@ -86,8 +80,6 @@ namespace UnityEngine
 
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -97,15 +89,6 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 d = target - current;
-            float m = d.magnitude;
-            return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
-        }
-
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
@@ -222,8 +205,6 @@ namespace UnityEngine
 
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
@@ -233,12 +214,6 @@ namespace UnityEngine
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
 
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
 
@@ -290,10 +265,6 @@ namespace UnityEngine
 
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
-        public static float Floor(float f) { return (float)Math.Floor(f); }
-
-        public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-
         public static float Abs(float f) { return Math.Abs(f); }
 
         public static int Abs(int f) { return Math.Abs(f); }
@@ -308,28 +279,18 @@ namespace UnityEngine
 
         public static int Max(int a, int b) { return a > b ? a : b; }
 
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-
         public static float Sin(float f) { return (float)Math.Sin(f); }
 
         public static float Cos(float f) { return (float)Math.Cos(f); }
-
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
         public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
 
-        public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
+        public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length); }
 
         public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f); }
 
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-        }
     }
 
     public static class Random
@@ -342,7 +303,6 @@ namespace UnityEngine
         /// <summary>A float from min to max, both inclusive.</summary>
         public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 
-        public static float value { get { return (float)generator.NextDouble(); } }
     }
 
     public struct Rect

@@ -105,14 +105,12 @@ namespace UnityEngine.UI
 
         public float maxValue { get; set; } = 1f;
 
-        public bool wholeNumbers { get; set; }
-
         public float value
         {
             get { return _value; }
             set
             {
-                float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float v = Mathf.Clamp(value, minValue, maxValue);
                 if (v == _value) return;
                 _value = v;
                 onValueChanged.Invoke(v);
