@@ -7,13 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests : System.IDisposable
+public class MenuTests
 {
-    public void Dispose()
-    {
-        Input.SetJoystickNames();
-    }
-
     /// <summary>Builds a screen as its prefab holds it: a child for each Text, button and RectTransform field.</summary>
     private static T Build<T>() where T : Component
     {

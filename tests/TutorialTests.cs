@@ -7,13 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class TutorialTests : IDisposable
+public class TutorialTests
 {
-    public void Dispose()
-    {
-        Input.SetJoystickNames();
-    }
-
     /// <summary>The match the player was about to play when the tutorial opened.</summary>
     private static Match nextMatch;
 

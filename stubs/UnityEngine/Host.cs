@@ -64,8 +64,9 @@ namespace UnityEngine
         {
             foreach (GameObject go in gameObjects.ToArray()) DestroyNow(go);
             pendingDestroys.Clear();
+            Time.timeScale = 1f;
             SceneManagement.SceneManager.Reset();
-            Input.EndFrame();
+            Input.Reset();
         }
 
         private static List<MonoBehaviour> Behaviours()

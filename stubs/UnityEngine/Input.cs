@@ -63,6 +63,15 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
 
+        internal static void Reset()
+        {
+            held.Clear();
+            axes.Clear();
+            joystickNames = new string[0];
+            mousePosition = Vector3.zero;
+            EndFrame();
+        }
+
         internal static void EndFrame()
         {
             down.Clear();
