@@ -70,6 +70,11 @@ public class App : Singleton<App>
 
     private T ShowMenu<T>(GameObject prefab, bool replaceCurrentMenu) where T : UIMenu
     {
+        return ShowMenu(() => Instantiate(prefab).GetComponent<T>(), replaceCurrentMenu);
+    }
+
+    private T ShowMenu<T>(Func<T> instantiateMenu, bool replaceCurrentMenu) where T : UIMenu
+    {
         if (replaceCurrentMenu)
         {
             Destroy(menuStack[menuStack.Count - 1].gameObject);
@@ -79,7 +84,7 @@ public class App : Singleton<App>
         {
             menuStack[menuStack.Count - 1].SetMenuActive(false);
         }
-        T menu = Instantiate(prefab).GetComponent<T>();
+        T menu = instantiateMenu();
         menuStack.Add(menu);
         return menu;
     }
@@ -91,7 +96,7 @@ public class App : Singleton<App>
 
     public void ShowLoadGameMenu()
     {
-        ShowMenu<LoadGameMenu>(UIMenuDatabase.Instance.loadGameMenuPrefab, false).Init();
+        ShowMenu(MenuManager.instantiateLoadGameMenu, false).Init();
     }
 
     public void ShowArcadeModeMenu()
@@ -101,12 +106,12 @@ public class App : Singleton<App>
 
     public void ShowOptionsMenu()
     {
-        ShowMenu<OptionsMenu>(UIMenuDatabase.Instance.optionsMenuPrefab, false);
+        ShowMenu(MenuManager.instantiateOptionsMenu, false);
     }
 
     public void ShowCreditsMenu()
     {
-        ShowMenu<CreditsMenu>(UIMenuDatabase.Instance.creditsMenuPrefab, false).Init();
+        ShowMenu(MenuManager.instantiateCreditsMenu, false).Init();
     }
 
     public void showCreateTeamMenu()
@@ -116,7 +121,7 @@ public class App : Singleton<App>
 
     public void ShowStoryModeMenu(bool isNewGame)
     {
-        ShowMenu<StoryModeMenu>(UIMenuDatabase.Instance.storyModeMenuPrefab, isNewGame);
+        ShowMenu(MenuManager.instantiateStoryModeMenu, isNewGame);
     }
 
     public void ShowMatchMenu()

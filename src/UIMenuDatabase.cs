@@ -16,9 +16,6 @@ public class UIMenuDatabase : Singleton<UIMenuDatabase> {
     public GameObject playerEquipMenuPrefab = null; 
     public GameObject preQuickMatchMenuPrefab = null; 
     public GameObject mainMenuPrefab = null;                // Main game menu
-    public GameObject loadGameMenuPrefab = null;
-    public GameObject optionsMenuPrefab = null;
-    public GameObject creditsMenuPrefab = null;
     public GameObject storyModeMenuPrefab = null;           // Story mode menu
     public GameObject arcadeModeMenuPrefab = null;          // Arcade mode menu
     public GameObject createTeamMenuPrefab = null;          // Create Team menu

@@ -60,7 +60,7 @@ public class MenuTests
         database.arcadeModeMenuPrefab = Prefab(Build<ArcadeModeMenu>());
         CreditsMenu credits = Build<CreditsMenu>();
         credits.backButton.buttonName = InputController.ButtonName.Button2;
-        database.creditsMenuPrefab = Prefab(credits);
+        Resources.Register("Menus/CreditsMenu", Prefab(credits));
         _ = App.Instance;
         Host.Frame();
         return Shown<MainMenu>();

@@ -57,14 +57,16 @@ public static class Prefabs
         return component;
     }
 
-    /// <summary>Gives the audio database its clips, as the inspector does.</summary>
+    /// <summary>Gives the audio database its clips, as the inspector does: each a second long.</summary>
     internal static void Sounds()
     {
         foreach (FieldInfo field in typeof(AudioDatabase).GetFields())
         {
-            if (field.FieldType == typeof(AudioClip)) field.SetValue(Singleton<AudioDatabase>.Instance, Resources.Load<AudioClip>(field.Name));
+            AudioClip clip = Resources.Load<AudioClip>(field.Name);
+            clip.length = 1f;
+            if (field.FieldType == typeof(AudioClip)) field.SetValue(Singleton<AudioDatabase>.Instance, clip);
             if (field.FieldType == typeof(System.Collections.Generic.List<AudioClip>))
-                field.SetValue(Singleton<AudioDatabase>.Instance, new System.Collections.Generic.List<AudioClip> { Resources.Load<AudioClip>(field.Name) });
+                field.SetValue(Singleton<AudioDatabase>.Instance, new System.Collections.Generic.List<AudioClip> { clip });
         }
     }
 }

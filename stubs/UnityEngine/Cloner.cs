@@ -1,5 +1,6 @@
 // Stand-in for Unity: what Object.Instantiate does. It clones a GameObject, its children and its
-// components' fields; a reference into the cloned hierarchy points into the clone, as in Unity.
+// components' state (of the game's scripts, only the fields Unity serializes: public or [SerializeField],
+// of the types Unity serializes, [Serializable] classes by value); a reference into the cloned hierarchy points into the clone, as in Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,16 +67,34 @@ namespace UnityEngine
             return clone;
         }
 
-        private static void CopyFields(Component source, Component target, Dictionary<Object, Object> map)
+        private static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
             for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
+                    // Unity's own components keep all their state; a script keeps what Unity serializes.
+                    if (t.Assembly != typeof(Object).Assembly && (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || !Serialized(f.FieldType))) continue;
                     f.SetValue(target, Remap(f.GetValue(source), map));
                 }
             }
+        }
+
+        /// <summary>The field types Unity serializes: primitives, enums, strings, Objects, its own structs, [Serializable] classes, arrays and lists of them.</summary>
+        private static bool Serialized(Type type)
+        {
+            if (type.IsArray) return Serialized(type.GetElementType());
+            if (type.IsGenericType) return type.GetGenericTypeDefinition() == typeof(List<>) && Serialized(type.GetGenericArguments()[0]);
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+                || type.IsValueType && type.Namespace == "UnityEngine"
+                || Custom(type);
+        }
+
+        /// <summary>A [Serializable] class or struct of the game's (Unity copies it by value).</summary>
+        private static bool Custom(Type type)
+        {
+            return type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type);
         }
 
         private static object Remap(object value, Dictionary<Object, Object> map)
@@ -91,6 +110,12 @@ namespace UnityEngine
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list) copy.Add(Remap(item, map));
+                return copy;
+            }
+            if (value != null && value.GetType().IsClass && Custom(value.GetType()))
+            {
+                object copy = Activator.CreateInstance(value.GetType(), true);
+                CopyFields(value, copy, map);
                 return copy;
             }
             return value;

@@ -1,7 +1,9 @@
 // Stand-in for Unity: Time, Debug, Application, Resources (text assets from the Resources folder beside
-// the running assembly; art as blank placeholders; prefabs are not written and load as null), assets,
+// the running assembly; art as blank placeholders; prefabs are not written: the host's part registers the
+// objects that Unity's build holds under their Resources paths, else they load as null), assets,
 // attributes and LayerMask.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -74,12 +76,20 @@ namespace UnityEngine
     {
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static Object Load(string path) { return Load(path, typeof(TextAsset)); }
+        private static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+
+        /// <summary>The host's part: the prefab that Unity's build holds at this Resources path.</summary>
+        public static void Register(string path, Object prefab) { prefabs[path] = prefab; }
+
+        internal static void Reset() { prefabs.Clear(); }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path, Type type)
         {
+            if (prefabs.TryGetValue(path, out Object prefab) && type.IsInstanceOfType(prefab)) return prefab;
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 string dir = Path.GetDirectoryName(Path.Combine(root, path));

@@ -66,6 +66,7 @@ namespace UnityEngine
             pendingDestroys.Clear();
             Time.timeScale = 1f;
             SceneManagement.SceneManager.Reset();
+            Resources.Reset();
             Input.Reset();
         }
 

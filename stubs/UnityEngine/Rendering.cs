@@ -89,13 +89,17 @@ namespace UnityEngine
 
         public bool bypassEffects { get; set; }
 
-        public bool isPlaying { get; private set; }
+        private bool playing;
+        private float startedAt;
 
-        public void Play() { isPlaying = clip != null; time = 0f; }
+        /// <summary>A clip that does not loop has ended once its length has played (audio runs in real time).</summary>
+        public bool isPlaying { get { return playing && (loop || Time.unscaledTime - startedAt <= clip.length); } }
 
-        public void Pause() { isPlaying = false; }
+        public void Play() { playing = clip != null; startedAt = Time.unscaledTime; time = 0f; }
 
-        public void Stop() { isPlaying = false; time = 0f; }
+        public void Pause() { playing = false; }
+
+        public void Stop() { playing = false; time = 0f; }
     }
 
     public class Camera : Behaviour
