@@ -25,7 +25,7 @@ public class MatchTests
         Host.Frame();
     }
 
-    /// <summary>Boots, sets the prefabs the match scene instantiates, fills the match the menus would and wakes the scene's Game.</summary>
+    /// <summary>Boots, sets the prefabs the match scene instantiates, fills the match the menus would and wakes the scene's Game, which shows the VS overlay.</summary>
     static Game Start(string p1Mode = null)
     {
         GameBoot.Fresh();
@@ -34,7 +34,10 @@ public class MatchTests
         boardDatabase.boardSquarePrefab.AddComponent<BoardSquare>();
         EntityDatabase entities = Singleton<EntityDatabase>.Instance;
         entities.sevenASideBoardPrefab = Prefab<Board>();
-        entities.sevenASideBoardPrefab.GetComponent<Board>().boardDatabase = boardDatabase;
+        Board board = entities.sevenASideBoardPrefab.GetComponent<Board>();
+        board.boardDatabase = boardDatabase;
+        board.goals = new[] { Prefabs.Make<Goal>(), Prefabs.Make<Goal>() };
+        foreach (Goal goal in board.goals) goal.transform.SetParent(board.transform);
         entities.cursorPrefab = Prefab<Cursor>();
         entities.dustFXPrefab = new GameObject("dust");
         entities.floatNumberPrefab = Prefab<FloatNumber>();
@@ -54,6 +57,8 @@ public class MatchTests
         menus.foulCardOverlayPrefab = Prefab<FoulCardOverlay>();
         menus.offsideCardOverlayPrefab = Prefab<OffsideOverlay>();
         menus.winLoseOverlayPrefab = Prefab<WinLoseOverlay>(typeof(Animation), typeof(AnimationEventHandler));
+        Resources.Register("Menus/GameUI/VSOverlay", Prefab<VSOverlay>(typeof(AnimationEventHandler)));
+        Resources.Register("Menus/GameUI/GoalOverlay", Prefab<GoalOverlay>());
 
         Match match = new Match();
         match.matchConfig = new MatchConfig(GameMode.SevenASide);
@@ -76,8 +81,7 @@ public class MatchTests
         scene.SetActive(false);
         Game game = scene.AddComponent<Game>();
         game.gameCamera = camera.AddComponent<GameCamera>();
-        // The VS overlay is a Resources prefab (an engine asset): Init stops there, with the match set up.
-        Assert.Throws<ArgumentException>(() => scene.SetActive(true));
+        scene.SetActive(true);
         return game;
     }
 
@@ -124,7 +128,7 @@ public class MatchTests
         Assert.True(kicker.hasTheBall);
         Assert.Equal(match.p1Team.teamConfig.name.ToUpper(), game.scorecard.teamP1Name.text);
 
-        game.HandleOnOverlayAnimationEnded();
+        Animated<VSOverlay>();
         Animated<PlayerTurnOverlay>();
         MessageBus.instance.DispatchUserTurnEnded();
         Assert.Same(match.p2Team, match.currentTeam);
@@ -331,26 +335,47 @@ public class MatchTests
     }
 
     [Fact]
-    public void GoalsAreBookedWithHalfAndMinuteTheScorecardShowsThemAndTheConcedingTeamKicksOff()
+    public void AShotPastTheKeeperIsAGoalBookedWithHalfAndMinuteShownOnTheGoalOverlayThenTheConcedingTeamKicksOff()
     {
-        Game game = Start();
+        Game game = Start(TeamMode.User);
         Match match = game.match;
-        game.HandleOnOverlayAnimationEnded();
+        GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
+        menus.abilityOverlayPrefab = Prefab<AbilityOverlay>();
+        menus.saveSceneOverlayPrefab = Prefab<SaveSceneOverlay>(typeof(AnimationEventHandler), typeof(Animator));
+        menus.goalSceneOverlayPrefab = Prefab<GoalSceneOverlay>();
+        Animated<VSOverlay>();
         Animated<PlayerTurnOverlay>();
         match.time -= 3;
-        Player scorer = match.p1Team.FieldPlayerList.Last();
-        match.p1Team.AddGoal(scorer, AbilityDatabase.RetrieveAbilityData("shoot"), match);
-        game.scorecard.UpdateScore();
-        Assert.Equal(1, match.p1Team.Score);
+        // The strongest shooter of a side at its top level, from the square before the goal.
+        match.p1Team.teamConfig.level = match.p1Team.teamConfig.maxLevel;
+        Player scorer = match.p1Team.FieldPlayerList.OrderBy(p => p.ShootParam).Last(), keeper = match.p2Team.GK;
+        SquareIndex goalIndex = game.board.RetrieveGoalSquareIndex(false);
+        scorer.MoveToIndex(new SquareIndex(goalIndex.x - 1, keeper.index.y + 1));
+        scorer.GiveBall(true);
+        foreach (Player defender in match.p2Team.FieldPlayerList) defender.MoveToIndex(new SquareIndex(0, defender.index.y));
+        ShootData shot = new ShootData { shooter = scorer, keeper = keeper, shootToIndex = goalIndex, abilityData = AbilityDatabase.RetrieveAbilityData("shoot") };
+        UnityEngine.Random.InitState(2); // rolls in which the keeper's save falls short of the shot
+        shot.shootRandomValue = new ActionMenuRandomParamValue(scorer.ShootParam + shot.abilityData.power, scorer.team);
+        new ShootController(game.scorecard, scorer, game.board).ShootTo(shot);
+        scorer.playerAnimator.GetComponent<AnimationHandler>().animationEnded(PlayerAnimationEventIds.PassHit);
+        for (int frame = 0; frame < 600 && Shown<GoalOverlay>() == null; frame++)
+        {
+            Host.Frame();
+            if (keeper.playerAnimator.GetComponent<Animator>().lastPlayedState == PlayerAnimationIds.Catch) keeper.playerAnimator.gameObject.SendMessage("DispatchOnCatchEnd");
+            foreach (UIMenu overlay in new UIMenu[] { Shown<AbilityOverlay>(), Shown<SaveSceneOverlay>() }.Where(o => o != null)) overlay.SendMessage("OnAnimationEnded");
+            if (Shown<GoalSceneOverlay>() != null) Shown<GoalSceneOverlay>().SendMessage("EndAnimation");
+        }
+        Assert.Equal("0", Shown<GoalOverlay>().leftTeamScore.text);
+        Shown<GoalOverlay>().SendMessage("UpdateScore");
+        Assert.Equal("1", Shown<GoalOverlay>().leftTeamScore.text);
         Assert.Equal("1", game.scorecard.teamP1Score.text);
         Assert.Equal("0", game.scorecard.teamP2Score.text);
         GoalData goal = match.p1Team.GoalList.Single();
         Assert.Equal((scorer.playerConfig.FullName, GoalId.firstHalf, 3), (goal.playerName, goal.goalId, goal.time));
-        Assert.Single(match.p1Team.RetrieveGoalListScoredInHalf(GoalId.firstHalf));
         Assert.True(match.p1Team.HasScoreWithAbility("shoot"));
         Assert.True(match.HasP1Won);
 
-        game.ResumeMatchAfterGoal();
+        Animated<GoalOverlay>();
         Assert.Same(match.p2Team, match.currentTeam);
         Assert.Equal(game.board.boardConfig.RetrieveKickOffSquareIndex(false), match.p2Team.playerWithTheBall.index);
         Assert.False(match.p1Team.hasTheBall);
@@ -409,7 +434,7 @@ public class MatchTests
     {
         Game game = Start(TeamMode.User);
         Match match = game.match;
-        game.HandleOnOverlayAnimationEnded();
+        Animated<VSOverlay>();
         Animated<PlayerTurnOverlay>();
         game.SetEndTurnButtonActive(true);
         game.scorecard.endTurnButton.onButtonClick();
@@ -440,7 +465,7 @@ public class MatchTests
     {
         Game game = Start(TeamMode.User);
         Match match = game.match;
-        game.HandleOnOverlayAnimationEnded();
+        Animated<VSOverlay>();
         Animated<PlayerTurnOverlay>();
         int row = 4;
         foreach (Player defender in match.p2Team.FieldPlayerList.Where(p => p.index.x > 7)) defender.MoveToIndex(new SquareIndex(7, row++));

@@ -297,6 +297,8 @@ namespace UnityEngine
     {
         private static System.Random generator = new System.Random();
 
+        public static void InitState(int seed) { generator = new System.Random(seed); }
+
         /// <summary>An int from min (inclusive) to max (exclusive); min when max &lt;= min.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 
