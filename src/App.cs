@@ -106,7 +106,7 @@ public class App : Singleton<App>
 
     public void ShowOptionsMenu()
     {
-        ShowMenu(MenuManager.instantiateOptionsMenu, false);
+        ShowMenu(MenuManager.instantiateOptionsMenu, false).Init();
     }
 
     public void ShowCreditsMenu()

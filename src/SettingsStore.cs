@@ -47,4 +47,10 @@ public class SettingsStore : Singleton<SettingsStore>
 
         return (T)Convert.ChangeType(value, typeof(T));
     }
+
+    public void StoreSetting(string id, string value)
+    {
+        settings[id] = value;
+        Singleton<SaveDataHandler>.Instance.Save(JsonSerializer.Serialize(typeof(Dictionary<string, string>), settings), "Data", "Settings.settings");
+    }
 }
