@@ -147,7 +147,7 @@ public class AudioChannel : MonoBehaviour
     public event OnStopDelegate OnStop;
     public event OnFinishDelegate OnFinish;
 
-    public void Init(AudioManager myAudioController)
+    public void Init(AudioManager myAudioController, AudioManager.Type type)
     {
         audioController = myAudioController;
         source = GetComponent<AudioSource>();
@@ -162,8 +162,8 @@ public class AudioChannel : MonoBehaviour
         volume = volume;
         pitch = pitch;
 
-        mute = audioController.muteMusic;
-        audioController.OnMuteMusicChanged += SetMute;
+        mute = type == AudioManager.Type.Music ? audioController.muteMusic : audioController.muteSFX;
+        if (type == AudioManager.Type.Music) audioController.OnMuteMusicChanged += SetMute; else audioController.OnMuteSFXChanged += SetMute;
     }
 
     public void Play()
@@ -228,6 +228,7 @@ public class AudioChannel : MonoBehaviour
     public void Die()
     {
         audioController.OnMuteMusicChanged -= SetMute;
+        audioController.OnMuteSFXChanged -= SetMute;
     }
 
     

@@ -214,21 +214,21 @@ public class AudioManager : Singleton<AudioManager>
         return null;
     }    
 
-    AudioChannel CreateNewChannel()
+    AudioChannel CreateNewChannel(Type type)
     {
         GameObject source = new GameObject("AudioChannel" + channelMusicList.Count);
 
-        return CreateNewChannel(source);
+        return CreateNewChannel(source, type);
     }
 
-    AudioChannel CreateNewChannel(GameObject source)
+    AudioChannel CreateNewChannel(GameObject source, Type type)
     {
         source.AddComponent<AudioChannel>();
 
         source.transform.parent = gameObject.transform;
 
         AudioChannel s = source.GetComponent<AudioChannel>();
-        s.Init(this);
+        s.Init(this, type);
 
         return s;
     }
@@ -268,7 +268,7 @@ public class AudioManager : Singleton<AudioManager>
             }
         }
 
-        tmpAudioChannel = CreateNewChannel();
+        tmpAudioChannel = CreateNewChannel(audioChannelList == channelMusicList ? Type.Music : Type.SFX);
         audioChannelList.Add(tmpAudioChannel);
 
         return tmpAudioChannel;

@@ -43,4 +43,22 @@ public class OptionsTests
         Assert.Equal(1f, MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.statModifier);
         Assert.False(new GameObject("GameCamera").AddComponent<GameCamera>().IsAuto);
     }
+
+    [Fact]
+    public void MusicOffSilencesTheMusicButNotAPlayingSoundEffectWhichSoundEffectsOffSilences()
+    {
+        GameBoot.Fresh();
+        OptionsMenu options = OpenOptions();
+        AudioChannel music = AudioManager.Instance.PlayMusic(Resources.Load<AudioClip>("Theme"));
+        AudioChannel effect = AudioManager.Instance.PlaySFX(Resources.Load<AudioClip>("Tornado"), true, 1f);
+
+        options.musicButton.button.onClick.Invoke();
+        Assert.Equal(LocalisationManager.Retrieve("off").ToUpper(), options.musicButton.valueTitle.text);
+        Assert.True(music.mute);
+        Assert.False(effect.mute);
+        Assert.True(effect.isPlaying && effect.volume > 0f);
+
+        options.soundEffectsButton.button.onClick.Invoke();
+        Assert.True(effect.mute);
+    }
 }
