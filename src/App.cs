@@ -121,7 +121,22 @@ public class App : Singleton<App>
 
     public void ShowStoryModeMenu(bool isNewGame)
     {
-        ShowMenu(MenuManager.instantiateStoryModeMenu, isNewGame);
+        ShowMenu(MenuManager.instantiateStoryModeMenu, isNewGame).Init();
+    }
+
+    public void ShowChangeFormationMenu(TeamConfig teamConfig, string tournamentId, string gameMode)
+    {
+        ShowMenu(UIMenuDatabase.Instance.InstantiateChangeFormationMenu, false).Init(LocalisationManager.Retrieve("formation"), teamConfig, tournamentId, gameMode);
+    }
+
+    public void ShowCustomiseCharacterMenu(TeamConfig teamConfig, PlayerConfig playerConfig)
+    {
+        ShowMenu<CustomiseCharacterMenu>(UIMenuDatabase.Instance.customiseCharacterMenuPrefab, false).Init(teamConfig, playerConfig);
+    }
+
+    public void ShowItemListMenu(TeamConfig teamConfig, PlayerConfig playerConfig)
+    {
+        ShowMenu(GameUIMenuDatabase.instantiateItemListMenu, false).Init(teamConfig, playerConfig);
     }
 
     public void ShowMatchMenu()
