@@ -8,7 +8,7 @@ public class StorySaveTests
     const string Slot = "GameSave02";
 
     /// <summary>Boots and stores a new team the way CreateTeamMenu.CreateSaveData does.</summary>
-    static void NewStory()
+    internal static void NewStory()
     {
         GameBoot.Fresh();
         GameBoot.Boot();
