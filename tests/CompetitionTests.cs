@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class CompetitionTests
@@ -36,6 +38,66 @@ public class CompetitionTests
     static IEnumerable<CompetitionMatchData> Matches(CompetitionData competition)
     {
         return competition.roundDataList.SelectMany(r => r.matchDataList);
+    }
+
+    static T Shown<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().LastOrDefault(menu => menu.gameObject.name.EndsWith("(Clone)"));
+    }
+
+    /// <summary>Parts a prefab holds in arrays: count children, each with its component and inspector fields.</summary>
+    static T[] Parts<T>(Component parent, int count) where T : Component
+    {
+        return Enumerable.Range(0, count).Select(i =>
+        {
+            GameObject part = new GameObject(typeof(T).Name + i);
+            part.transform.SetParent(parent.transform);
+            Component component = Prefabs.Add(part, typeof(T));
+            Prefabs.Fill(component, 1);
+            return (T)component;
+        }).ToArray();
+    }
+
+    static void Animated(Component handler, string animationName)
+    {
+        handler.gameObject.SendMessage("animationEnded", animationName);
+        Host.Frame();
+    }
+
+    static void Click(UIButton button)
+    {
+        button.button.onClick.Invoke();
+        Host.Frame();
+    }
+
+    /// <summary>Boots (on what is saved so far unless fresh) with the Main scene's menu prefabs, as its UIMenuDatabase holds them; App shows the main menu.</summary>
+    static MainMenu StartOnMainMenu(bool fresh = true)
+    {
+        if (fresh) GameBoot.Fresh();
+        GameBoot.Boot();
+        UIMenuDatabase database = UIMenuDatabase.Instance;
+        Object.DontDestroyOnLoad(database);
+        database.mainMenuPrefab = Prefabs.Make<MainMenu>().gameObject;
+        database.arcadeModeMenuPrefab = Prefabs.Make<ArcadeModeMenu>().gameObject;
+        LoadCompetitionMenu load = Prefabs.Make<LoadCompetitionMenu>();
+        load.loadGameSlots = Parts<LoadGameSlot>(load, 3);
+        foreach (LoadGameSlot slot in load.loadGameSlots) slot.LoadButton.competitionEmblemItems = Parts<CompetitionEmblemItem>(slot.LoadButton, 8);
+        database.loadCompetitionMenuPrefab = load.gameObject;
+        database.checkMenuPrefab = Prefabs.Make<CheckMenu>().gameObject;
+        database.okMenuPrefab = Prefabs.Make<OkMenu>().gameObject;
+        LeagueCreateMenu create = Prefabs.Make<LeagueCreateMenu>();
+        create.teamList.teamItemPrefab = Prefabs.Make<LeagueCreateMenu_TeamItem>().gameObject;
+        GameObject content = new GameObject("Content");
+        content.transform.SetParent(create.teamList.scrollRect.transform);
+        create.teamList.scrollRect.content = (RectTransform)content.transform;
+        create.selectTeam.teamButtonPrefab = Prefabs.Make<PreQuickMatchMenu_TeamButton>().gameObject;
+        Prefabs.Add(create.selectTeam.gameObject, typeof(CustomAnimationHandler));
+        database.leagueCreateMenuPrefab = create.gameObject;
+        database.leagueMenuPrefab = Prefabs.Make<LeagueMenu>().gameObject;
+        database.leagueNextMatchMenuPrefab = Prefabs.Make<LeagueNextMatchMenu>().gameObject;
+        _ = App.Instance;
+        Host.Frame();
+        return Shown<MainMenu>();
     }
 
     [Fact]
@@ -161,6 +223,35 @@ public class CompetitionTests
         }
         Assert.Same(tournament.RetrieveMatchWinner(rounds[2].matchDataList[0]), tournament.Winner);
         Assert.False(tournament.Winner.IsUser);
+    }
+
+    [Fact]
+    public void ALeagueOf2PlayersWithAChosenTeamOffersAUserMatchOfTheChosenLengthFirst()
+    {
+        Click(StartOnMainMenu().arcadeModeButton);
+        Click(Shown<ArcadeModeMenu>().playLeagueButton);
+        Click(Shown<LoadCompetitionMenu>().loadGameSlots[0].LoadButton);
+        LeagueCreateMenu create = Shown<LeagueCreateMenu>();
+        Click(create.numPlayersItem);
+        Click(create.durationItem);
+        LeagueCreateMenu_TeamItem[] items = Object.FindObjectsOfType<LeagueCreateMenu_TeamItem>().Where(i => i.gameObject.name.EndsWith("(Clone)")).ToArray();
+        string picked = items.First(i => i.userIdLabel.text == UserId.CPU).teamNameLabel.text;
+        Click(items.Single(i => i.userIdLabel.text == UserId.P2));
+        Animated(create.selectTeam, "Show");
+        Click(Object.FindObjectsOfType<PreQuickMatchMenu_TeamButton>().Single(b => b.gameObject.name.EndsWith("(Clone)") && b.Text == picked));
+        Animated(create.selectTeam, "Hide");
+        Click(create.playButton);
+
+        LeagueData league = LeagueDataManager.Instance.RetrieveLeagueData("LeagueData01");
+        Assert.Equal(picked, league.teamDataList.Single(t => t.teamData.userId == UserId.P2).teamData.teamConfig.name.ToUpper());
+        Assert.Equal(8, league.teamDataList.Select(t => t.teamData.teamConfig.id).Distinct().Count());
+        Click(Shown<LeagueMenu>().nextMatchButton);
+        Click(Shown<LeagueNextMatchMenu>().playButton);
+        MatchConfig config = MatchManager.instance.currentMatch.matchConfig;
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        Assert.Equal((20, MetaGameMode.League, false), (config.duration, config.metaGameMode, config.useExtraTime));
+        Assert.Contains(TeamMode.User, new[] { config.p1TeamControlerMode, config.p2TeamControlerMode });
+        Assert.All(league.CurrentRoundData.matchDataList.Take(league.CurrentRoundData.currentMatchIndex), m => Assert.True(m.played && m.IsAIMatch));
     }
 
     [Fact]
