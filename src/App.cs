@@ -180,7 +180,7 @@ public class App : Singleton<App>
 
     public void ShowCreateTournamentMenu(string tournamentDataId)
     {
-        ShowMenu<UIMenu>(UIMenuDatabase.Instance.tournamentCreateMenuPrefab, false);
+        ShowMenu<TournamentCreateMenu>(UIMenuDatabase.Instance.tournamentCreateMenuPrefab, false).Init(tournamentDataId);
     }
 
     public void ShowStoryModeCupEndMenu(string tournamentId, Action callback)
