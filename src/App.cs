@@ -53,6 +53,12 @@ public class App : Singleton<App>
             ShowLeagueLoadMenu();
             ShowLeagueMenu(LeagueDataManager.Instance.RetrieveLeagueData(lastLoadedCompetitionSaveId), false);
         }
+        else if (startFromMenuId == "TournamentMenu")
+        {
+            ShowArcadeModeMenu();
+            ShowTournamentLoadMenu();
+            ShowTournamentMenu(TournamentDataManager.Instance.RetrieveTournamentData(lastLoadedCompetitionSaveId), false);
+        }
     }
 
     public void LoadScene(string sceneName)
@@ -176,6 +182,11 @@ public class App : Singleton<App>
     public void ShowTournamentMenu(TournamentData tournamentData, bool isNewTournament)
     {
         ShowMenu<UIMenu>(UIMenuDatabase.Instance.tournamentMenuPrefab, isNewTournament);
+    }
+
+    public void ShowTournamentNextMatchMenu(TournamentData tournamentData)
+    {
+        ShowMenu<TournamentNextMatchMenu>(UIMenuDatabase.Instance.tournamentNextMatchMenuPrefab, false).Init(tournamentData);
     }
 
     public void ShowCreateTournamentMenu(string tournamentDataId)

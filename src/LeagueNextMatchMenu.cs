@@ -1,83 +1,18 @@
-using UnityEngine;
-using UnityEngine.UI;
-
-#pragma warning disable 649
-
-public class LeagueNextMatchMenu : UIMenu 
+public class LeagueNextMatchMenu : CompetitionNextMatchMenu 
 {
-	public Text title;
-	public CompetitionMatchContainer matchContainer;
-	public Text roundLabel;
-	public PadButton playButton;
-	public PadButton backButton;
-
 	private LeagueData leagueData;
 
 	public void Init (LeagueData leagueData)
 	{
 		this.leagueData = leagueData;
 
-		title.text = LocalisationManager.Retrieve ("matches").ToUpper ();
-		this.roundLabel.text = leagueData.CurrentRoundName;
-
-		playButton.SetText (LocalisationManager.Retrieve ("play").ToUpper ());
-		backButton.SetText (LocalisationManager.Retrieve("back").ToUpper());
-
-		matchContainer.Init (leagueData.CurrentRoundData.matchDataList);
-
-		playButton.onClick += OnPlayButtonClick;
-		backButton.onClick += OnBackButtonClick;
+		Init (leagueData.competitionData, leagueData.CurrentRoundData, leagueData.CurrentRoundName, "LeagueMenu");
 	}
 
-	public override void SetMenuEnabled (bool isEnabled)
+	protected override void CreateMatchConfig (CompetitionMatchData matchData)
 	{
-		playButton.SetActive (isEnabled);
-		backButton.SetActive (isEnabled);
-	}
-
-	private void CreateMatchConfig (CompetitionMatchData matchData)
-	{
-		MatchManager.instance.currentMatch = new Match ();
-
-		MatchManager.instance.currentMatch.matchConfig = new MatchConfig (leagueData.competitionData.gameMode);
+		base.CreateMatchConfig (matchData);
 		MatchManager.instance.currentMatch.matchConfig.metaGameMode = MetaGameMode.League;
 		MatchManager.instance.currentMatch.matchConfig.currentLeagueData = leagueData;
-
-		MatchManager.instance.currentMatch.matchConfig.numHalves = 2;
-		MatchManager.instance.currentMatch.matchConfig.duration = leagueData.competitionData.duration;
-		MatchManager.instance.currentMatch.matchConfig.weather = Weather.Sunny;
-		MatchManager.instance.currentMatch.matchConfig.useExtraTime = false;
-		MatchManager.instance.currentMatch.matchConfig.usePK = false;
-
-		MatchManager.instance.currentMatch.matchConfig.p1TeamConfig = matchData.homeTeamData.teamConfig;
-		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig = matchData.awayTeamData.teamConfig;
-		
-		MatchManager.instance.currentMatch.matchConfig.p1TeamConfig.userName = matchData.homeTeamData.userId;
-		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.userName = matchData.awayTeamData.userId;
-		MatchManager.instance.currentMatch.matchConfig.p1TeamConfig.level = matchData.homeTeamData.teamConfig.arcadeTeamLevel;
-		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.level = matchData.awayTeamData.teamConfig.arcadeTeamLevel;
-
-		MatchManager.instance.currentMatch.matchConfig.p1TeamControlerMode = (matchData.homeTeamData.userId == "CPU") ? TeamMode.AI : TeamMode.User;
-		MatchManager.instance.currentMatch.matchConfig.p2TeamControlerMode = (matchData.awayTeamData.userId == "CPU") ? TeamMode.AI : TeamMode.User;
-	}
-
-	private void OnPlayButtonClick()
-	{
-		CreateMatchConfig (leagueData.CurrentRoundData.CurrentMatchData);
-		
-		BeginMatch ();
-	}
-
-	private void BeginMatch ()
-	{
-		SetMenuEnabled (false);
-
-		App.Instance.startFromMenuId = "LeagueMenu";
-		App.Instance.LoadScene ("Game");
-	}
-	
-	private void OnBackButtonClick ()
-	{
-		App.Instance.Back();
 	}
 }

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class TournamentData {
 
+    private static readonly string[] RoundNameIdList = { "quarterFinal", "semiFinal", "final" };
+
     public TournamentData(string tournamentDataId, string tournamentName, string gameMode, List<TournamentTeamData> teamDataList) {
         this.tournamentDataId = tournamentDataId;
         List<CompetitionRoundData> roundDataList = new List<CompetitionRoundData>();
@@ -141,6 +143,16 @@ public class TournamentData {
         get {
             return competitionData.roundDataList[CurrentRoundIndex];
         }
+    }
+
+    public string CurrentRoundName {
+        get {
+            return RetrieveRoundName(CurrentRoundIndex);
+        }
+    }
+
+    public string RetrieveRoundName(int roundIndex) {
+        return LocalisationManager.Retrieve(RoundNameIdList[roundIndex]).ToUpper();
     }
 
     public void EndCurrentMatch(int homeNumGoals, int awayNumGoals) {
