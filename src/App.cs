@@ -189,6 +189,11 @@ public class App : Singleton<App>
         ShowMenu<TournamentNextMatchMenu>(UIMenuDatabase.Instance.tournamentNextMatchMenuPrefab, false).Init(tournamentData);
     }
 
+    public void ShowTournamentDrawMenu(TournamentData tournamentData)
+    {
+        ShowMenu<TournamentDrawMenu>(UIMenuDatabase.Instance.tournamentDrawMenuPrefab, false).Init(tournamentData);
+    }
+
     public void ShowCreateTournamentMenu(string tournamentDataId)
     {
         ShowMenu<TournamentCreateMenu>(UIMenuDatabase.Instance.tournamentCreateMenuPrefab, false).Init(tournamentDataId);
