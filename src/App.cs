@@ -169,8 +169,13 @@ public class App : Singleton<App>
 
     public void ShowLeagueEndMenu(LeagueData leagueData)
     {
+        ShowCompetitionEndMenu(leagueData.Winner);
+    }
+
+    private void ShowCompetitionEndMenu(CompetitionTeamData winner)
+    {
         OkMenu okMenu = ShowMenu<OkMenu>(UIMenuDatabase.Instance.okMenuPrefab, false);
-        okMenu.Init(LocalisationManager.Retrieve("winner") + ": " + leagueData.Winner.teamConfig.name);
+        okMenu.Init(LocalisationManager.Retrieve("winner") + ": " + winner.teamConfig.name);
         okMenu.OnOkClick += Back;
     }
 
@@ -181,7 +186,7 @@ public class App : Singleton<App>
 
     public void ShowTournamentMenu(TournamentData tournamentData, bool isNewTournament)
     {
-        ShowMenu<UIMenu>(UIMenuDatabase.Instance.tournamentMenuPrefab, isNewTournament);
+        ShowMenu<TournamentMenu>(UIMenuDatabase.Instance.tournamentMenuPrefab, isNewTournament).Init(tournamentData);
     }
 
     public void ShowTournamentNextMatchMenu(TournamentData tournamentData)
@@ -192,6 +197,11 @@ public class App : Singleton<App>
     public void ShowTournamentDrawMenu(TournamentData tournamentData)
     {
         ShowMenu<TournamentDrawMenu>(UIMenuDatabase.Instance.tournamentDrawMenuPrefab, false).Init(tournamentData);
+    }
+
+    public void ShowTournamentEndMenu(TournamentData tournamentData)
+    {
+        ShowCompetitionEndMenu(tournamentData.Winner);
     }
 
     public void ShowCreateTournamentMenu(string tournamentDataId)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class CompetitionTests
@@ -70,6 +71,18 @@ public class CompetitionTests
         Host.Frame();
     }
 
+    static GameObject CreateMenu<T>() where T : CompetitionCreateMenu
+    {
+        T create = Prefabs.Make<T>();
+        create.teamList.teamItemPrefab = Prefabs.Make<LeagueCreateMenu_TeamItem>().gameObject;
+        GameObject content = new GameObject("Content");
+        content.transform.SetParent(create.teamList.scrollRect.transform);
+        create.teamList.scrollRect.content = (RectTransform)content.transform;
+        create.selectTeam.teamButtonPrefab = Prefabs.Make<PreQuickMatchMenu_TeamButton>().gameObject;
+        Prefabs.Add(create.selectTeam.gameObject, typeof(CustomAnimationHandler));
+        return create.gameObject;
+    }
+
     /// <summary>Boots (on what is saved so far unless fresh) with the Main scene's menu prefabs, as its UIMenuDatabase holds them; App shows the main menu.</summary>
     static MainMenu StartOnMainMenu(bool fresh = true)
     {
@@ -85,19 +98,88 @@ public class CompetitionTests
         database.loadCompetitionMenuPrefab = load.gameObject;
         database.checkMenuPrefab = Prefabs.Make<CheckMenu>().gameObject;
         database.okMenuPrefab = Prefabs.Make<OkMenu>().gameObject;
-        LeagueCreateMenu create = Prefabs.Make<LeagueCreateMenu>();
-        create.teamList.teamItemPrefab = Prefabs.Make<LeagueCreateMenu_TeamItem>().gameObject;
-        GameObject content = new GameObject("Content");
-        content.transform.SetParent(create.teamList.scrollRect.transform);
-        create.teamList.scrollRect.content = (RectTransform)content.transform;
-        create.selectTeam.teamButtonPrefab = Prefabs.Make<PreQuickMatchMenu_TeamButton>().gameObject;
-        Prefabs.Add(create.selectTeam.gameObject, typeof(CustomAnimationHandler));
-        database.leagueCreateMenuPrefab = create.gameObject;
+        database.leagueCreateMenuPrefab = CreateMenu<LeagueCreateMenu>();
         database.leagueMenuPrefab = Prefabs.Make<LeagueMenu>().gameObject;
         database.leagueNextMatchMenuPrefab = Prefabs.Make<LeagueNextMatchMenu>().gameObject;
+        database.tournamentCreateMenuPrefab = CreateMenu<TournamentCreateMenu>();
+        database.tournamentMenuPrefab = Prefabs.Make<TournamentMenu>().gameObject;
+        TournamentDrawMenu draw = Prefabs.Make<TournamentDrawMenu>();
+        draw.roundLabels = Parts<Text>(draw, 3);
+        draw.roundMatchContainers = Parts<CompetitionMatchContainer>(draw, 3);
+        foreach (CompetitionMatchContainer round in draw.roundMatchContainers)
+        {
+            round.homeTeamLabels = Parts<Text>(round, 4);
+            round.awayTeamLabels = Parts<Text>(round, 4);
+            round.scoreLabels = Parts<Text>(round, 4);
+        }
+        database.tournamentDrawMenuPrefab = draw.gameObject;
+        database.tournamentNextMatchMenuPrefab = Prefabs.Make<TournamentNextMatchMenu>().gameObject;
         _ = App.Instance;
         Host.Frame();
         return Shown<MainMenu>();
+    }
+
+    static GameObject Prefab<T>(params System.Type[] beside) where T : Component
+    {
+        return Prefabs.Make<T>(beside).gameObject;
+    }
+
+    /// <summary>The objects of the Game scene that the menu loaded, and the prefabs they instantiate, as MatchTests builds them.</summary>
+    static Game GameScene()
+    {
+        BoardDatabase boardDatabase = Prefabs.Make<BoardDatabase>();
+        boardDatabase.boardSquarePrefab.AddComponent<BoardSquare>();
+        EntityDatabase entities = Singleton<EntityDatabase>.Instance;
+        entities.sevenASideBoardPrefab = Prefab<Board>();
+        entities.sevenASideBoardPrefab.GetComponent<Board>().boardDatabase = boardDatabase;
+        entities.cursorPrefab = Prefabs.Make<Cursor>(false).gameObject;
+        entities.floatNumberPrefab = Prefab<FloatNumber>();
+        EntityManager.Instance.ballPrefab = Prefab<Ball>(typeof(BallAnimator), typeof(Animator), typeof(AnimationHandler), typeof(RotateWithCamera));
+        GameObject player = Prefab<Player>(typeof(RotateWithCamera));
+        GameObject sprite = new GameObject("sprite");
+        sprite.transform.SetParent(player.transform);
+        foreach (System.Type type in new[] { typeof(Animator), typeof(AnimationHandler), typeof(TeleportAnimator), typeof(PlayerBuilder), typeof(PlayerAnimator) }) Prefabs.Fill(Prefabs.Add(sprite, type), 1);
+        player.GetComponent<Player>().spriteBuilder = sprite.GetComponent<PlayerBuilder>();
+        EntityManager.Instance.playerPrefab = EntityManager.Instance.gkPrefab = player;
+        GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
+        menus.scorecardPrefab = Prefab<Scorecard>();
+        menus.playerActionMenuPrefab = Prefab<PlayerActionMenu>();
+        menus.turnOverlayPrefab = Prefab<PlayerTurnOverlay>(typeof(AnimationEventHandler));
+        menus.fullTimeOverlayPrefab = Prefab<FullTimeOverlay>();
+        menus.winLoseOverlayPrefab = Prefab<WinLoseOverlay>(typeof(Animation), typeof(AnimationEventHandler));
+        Resources.Register("Menus/GameUI/VSOverlay", Prefab<VSOverlay>(typeof(AnimationEventHandler)));
+        GameObject camera = new GameObject("GameCamera");
+        new GameObject("cam").AddComponent<Camera>().transform.SetParent(camera.transform);
+        new GameObject("cursor").AddComponent<GameCursor>().transform.SetParent(camera.transform);
+        camera.AddComponent<CameraProjectionChange>();
+        GameObject scene = new GameObject("Game");
+        scene.SetActive(false);
+        Game game = scene.AddComponent<Game>();
+        game.gameCamera = camera.AddComponent<GameCamera>();
+        scene.SetActive(true);
+        return game;
+    }
+
+    /// <summary>Plays the next user match from the tournament menu to its end: the user's team scores a goal in the last turn of
+    /// extra time (or a converted kick of the shoot-out that follows a draw), or the opponent does.</summary>
+    static void PlayNextUserMatch(bool userWins, bool onPKs)
+    {
+        Click(Shown<TournamentMenu>().nextMatchButton);
+        Click(Shown<TournamentNextMatchMenu>().playButton);
+        Game game = GameScene();
+        Match match = game.match;
+        Assert.True(match.matchConfig.useExtraTime && match.matchConfig.usePK);
+        Team user = match.matchConfig.p1TeamControlerMode == TeamMode.User ? match.p1Team : match.p2Team;
+        Team scorer = userWins ? user : user.opponentTeam;
+        (match.currentHalf, match.onExtraTime, match.onPKShootOut) = (2, true, onPKs);
+        if (onPKs) scorer.AddPKGoal(scorer.FieldPlayerList[0], AbilityDatabase.RetrieveAbilityData("shoot"));
+        else scorer.AddGoal(scorer.FieldPlayerList[0], AbilityDatabase.RetrieveAbilityData("shoot"), match);
+        match.time = match.matchConfig.turnTime;
+        MessageBus.instance.DispatchUserTurnEnded();
+        Animated(Shown<PlayerTurnOverlay>(), null);
+        Animated(Shown<WinLoseOverlay>(), null);
+        Shown<FullTimeOverlay>().continueButton.onButtonClick();
+        Host.Frame();
     }
 
     [Fact]
@@ -252,6 +334,48 @@ public class CompetitionTests
         Assert.Equal((20, MetaGameMode.League, false), (config.duration, config.metaGameMode, config.useExtraTime));
         Assert.Contains(TeamMode.User, new[] { config.p1TeamControlerMode, config.p2TeamControlerMode });
         Assert.All(league.CurrentRoundData.matchDataList.Take(league.CurrentRoundData.currentMatchIndex), m => Assert.True(m.played && m.IsAIMatch));
+    }
+
+    [Fact]
+    public void ATournamentWonOnPKsGoesOnToTheNextRoundEndsWithItsWinnerAndIsKeptAfterANewBootUntilDeleted()
+    {
+        Click(StartOnMainMenu().arcadeModeButton);
+        Click(Shown<ArcadeModeMenu>().playTournamentButton);
+        Click(Shown<LoadCompetitionMenu>().loadGameSlots[1].LoadButton);
+        Click(Shown<TournamentCreateMenu>().playButton);
+        TournamentData tournament = TournamentDataManager.Instance.RetrieveTournamentData("TournamentData02");
+        CompetitionMatchData first = tournament.CurrentRoundData.CurrentMatchData;
+        Assert.False(first.IsAIMatch);
+
+        PlayNextUserMatch(true, true);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.NotNull(Shown<TournamentMenu>());
+        Assert.True(first.played);
+        Assert.Equal((0, 1), first.homeTeamData.IsUser ? (first.awayTeamNumGoals, first.homeTeamNumGoals) : (first.homeTeamNumGoals, first.awayTeamNumGoals));
+        List<CompetitionRoundData> rounds = tournament.competitionData.roundDataList;
+        Assert.Equal(rounds[0].matchDataList.Select(tournament.RetrieveMatchWinner), rounds[1].matchDataList.SelectMany(m => new[] { m.homeTeamData, m.awayTeamData }));
+        Assert.Contains(rounds[1].matchDataList, m => m.homeTeamData.IsUser || m.awayTeamData.IsUser);
+        Click(Shown<TournamentMenu>().drawButton);
+        TournamentDrawMenu draw = Shown<TournamentDrawMenu>();
+        Assert.Equal(LocalisationManager.Retrieve("semiFinal").ToUpper(), draw.roundLabels[1].text);
+        Assert.Equal(rounds[0].matchDataList.Select(m => m.homeTeamNumGoals + " - " + m.awayTeamNumGoals), draw.roundMatchContainers[0].scoreLabels.Select(l => l.text));
+        Assert.Equal(new[] { true, true, false, false }, draw.roundMatchContainers[1].homeTeamLabels.Select(l => l.gameObject.activeSelf));
+        Click(draw.backButton);
+
+        PlayNextUserMatch(false, false);
+        Assert.True(tournament.HasEnded);
+        Click(Shown<TournamentMenu>().nextMatchButton);
+        Assert.Equal((LocalisationManager.Retrieve("winner") + ": " + tournament.Winner.teamConfig.name).ToUpper(), Shown<OkMenu>().label.text);
+
+        Click(StartOnMainMenu(false).arcadeModeButton);
+        Click(Shown<ArcadeModeMenu>().playTournamentButton);
+        LoadGameSlot slot = Shown<LoadCompetitionMenu>().loadGameSlots[1];
+        Assert.Equal(TournamentData.ParseTournamentDataToJson(tournament), TournamentData.ParseTournamentDataToJson(TournamentDataManager.Instance.RetrieveTournamentData("TournamentData02")));
+        Assert.Equal(tournament.competitionData.name, slot.LoadButton.competitionNameLabel.text);
+        Click(slot.DeleteButton);
+        Click(Shown<CheckMenu>().yesButton);
+        StartOnMainMenu(false);
+        Assert.False(TournamentDataManager.Instance.HasTournamentData("TournamentData02"));
     }
 
     [Fact]
