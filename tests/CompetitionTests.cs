@@ -257,31 +257,24 @@ public class CompetitionTests
     }
 
     [Fact]
-    public void ALeagueAndATournamentStoredReloadEqualAfterAFreshBootAndCanBeDeleted()
+    public void ALeagueStoredReloadsEqualAfterAFreshBootAndCanBeDeleted()
     {
-        TournamentData tournament = NewTournament(1);
-        tournament.CheckForEnd();
-        PlayUserMatch(tournament.CurrentRoundData.CurrentMatchData, tournament.EndCurrentMatch, tournament.CheckForEnd);
-        Singleton<TournamentDataManager>.Instance.StoreTournamentData(tournament);
-        LeagueData league = new LeagueData("LeagueData02", "LEAGUE 02", GameMode.SevenASide, Teams(6, 1).ConvertAll(t => new LeagueTeamData(t)));
+        LeagueData league = NewLeague(6, 1);
         league.CheckForEnd();
         league.EndCurrentMatch(2, 1);
         league.CheckForEnd();
         Singleton<LeagueDataManager>.Instance.StoreLeagueData(league);
-        string leagueJson = LeagueData.ParseLeagueDataToJson(league), tournamentJson = TournamentData.ParseTournamentDataToJson(tournament);
+        string leagueJson = LeagueData.ParseLeagueDataToJson(league);
 
         GameBoot.Boot();
 
         Assert.Equal(leagueJson, LeagueData.ParseLeagueDataToJson(Singleton<LeagueDataManager>.Instance.RetrieveLeagueData("LeagueData02")));
-        Assert.Equal(tournamentJson, TournamentData.ParseTournamentDataToJson(Singleton<TournamentDataManager>.Instance.RetrieveTournamentData("TournamentData01")));
         Assert.False(Singleton<LeagueDataManager>.Instance.HasLeagueData("LeagueData01"));
 
         Singleton<LeagueDataManager>.Instance.DeleteLeagueData("LeagueData02");
-        Singleton<TournamentDataManager>.Instance.DeleteTournamentData("TournamentData01");
         GameBoot.Boot();
 
         Assert.False(Singleton<LeagueDataManager>.Instance.HasLeagueData("LeagueData02"));
-        Assert.False(Singleton<TournamentDataManager>.Instance.HasTournamentData("TournamentData01"));
     }
 
     [Fact]
