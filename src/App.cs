@@ -53,6 +53,12 @@ public class App : Singleton<App>
             ShowLeagueLoadMenu();
             ShowLeagueMenu(LeagueDataManager.Instance.RetrieveLeagueData(lastLoadedCompetitionSaveId), false);
         }
+        else if (startFromMenuId == "TournamentMenu")
+        {
+            ShowArcadeModeMenu();
+            ShowTournamentLoadMenu();
+            ShowTournamentMenu(TournamentDataManager.Instance.RetrieveTournamentData(lastLoadedCompetitionSaveId), false);
+        }
     }
 
     public void LoadScene(string sceneName)
@@ -178,8 +184,13 @@ public class App : Singleton<App>
 
     public void ShowLeagueEndMenu(LeagueData leagueData)
     {
+        ShowCompetitionEndMenu(leagueData.Winner);
+    }
+
+    private void ShowCompetitionEndMenu(CompetitionTeamData winner)
+    {
         OkMenu okMenu = ShowMenu<OkMenu>(UIMenuDatabase.Instance.okMenuPrefab, false);
-        okMenu.Init(LocalisationManager.Retrieve("winner") + ": " + leagueData.Winner.teamConfig.name);
+        okMenu.Init(LocalisationManager.Retrieve("winner") + ": " + winner.teamConfig.name);
         okMenu.OnOkClick += Back;
     }
 
@@ -190,12 +201,27 @@ public class App : Singleton<App>
 
     public void ShowTournamentMenu(TournamentData tournamentData, bool isNewTournament)
     {
-        ShowMenu<UIMenu>(UIMenuDatabase.Instance.tournamentMenuPrefab, isNewTournament);
+        ShowMenu<TournamentMenu>(UIMenuDatabase.Instance.tournamentMenuPrefab, isNewTournament).Init(tournamentData);
+    }
+
+    public void ShowTournamentNextMatchMenu(TournamentData tournamentData)
+    {
+        ShowMenu<TournamentNextMatchMenu>(UIMenuDatabase.Instance.tournamentNextMatchMenuPrefab, false).Init(tournamentData);
+    }
+
+    public void ShowTournamentDrawMenu(TournamentData tournamentData)
+    {
+        ShowMenu<TournamentDrawMenu>(UIMenuDatabase.Instance.tournamentDrawMenuPrefab, false).Init(tournamentData);
+    }
+
+    public void ShowTournamentEndMenu(TournamentData tournamentData)
+    {
+        ShowCompetitionEndMenu(tournamentData.Winner);
     }
 
     public void ShowCreateTournamentMenu(string tournamentDataId)
     {
-        ShowMenu<UIMenu>(UIMenuDatabase.Instance.tournamentCreateMenuPrefab, false);
+        ShowMenu<TournamentCreateMenu>(UIMenuDatabase.Instance.tournamentCreateMenuPrefab, false).Init(tournamentDataId);
     }
 
     public void ShowStoryModeCupEndMenu(string tournamentId, Action callback)

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class CompetitionTests
@@ -36,6 +39,147 @@ public class CompetitionTests
     static IEnumerable<CompetitionMatchData> Matches(CompetitionData competition)
     {
         return competition.roundDataList.SelectMany(r => r.matchDataList);
+    }
+
+    static T Shown<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().LastOrDefault(menu => menu.gameObject.name.EndsWith("(Clone)"));
+    }
+
+    /// <summary>Parts a prefab holds in arrays: count children, each with its component and inspector fields.</summary>
+    static T[] Parts<T>(Component parent, int count) where T : Component
+    {
+        return Enumerable.Range(0, count).Select(i =>
+        {
+            GameObject part = new GameObject(typeof(T).Name + i);
+            part.transform.SetParent(parent.transform);
+            Component component = Prefabs.Add(part, typeof(T));
+            Prefabs.Fill(component, 1);
+            return (T)component;
+        }).ToArray();
+    }
+
+    static void Animated(Component handler, string animationName)
+    {
+        handler.gameObject.SendMessage("animationEnded", animationName);
+        Host.Frame();
+    }
+
+    static void Click(UIButton button)
+    {
+        button.button.onClick.Invoke();
+        Host.Frame();
+    }
+
+    static GameObject CreateMenu<T>() where T : CompetitionCreateMenu
+    {
+        T create = Prefabs.Make<T>();
+        create.teamList.teamItemPrefab = Prefabs.Make<LeagueCreateMenu_TeamItem>().gameObject;
+        GameObject content = new GameObject("Content");
+        content.transform.SetParent(create.teamList.scrollRect.transform);
+        create.teamList.scrollRect.content = (RectTransform)content.transform;
+        create.selectTeam.teamButtonPrefab = Prefabs.Make<PreQuickMatchMenu_TeamButton>().gameObject;
+        Prefabs.Add(create.selectTeam.gameObject, typeof(CustomAnimationHandler));
+        return create.gameObject;
+    }
+
+    /// <summary>Boots (on what is saved so far unless fresh) with the Main scene's menu prefabs, as its UIMenuDatabase holds them; App shows the main menu.</summary>
+    static MainMenu StartOnMainMenu(bool fresh = true)
+    {
+        if (fresh) GameBoot.Fresh();
+        GameBoot.Boot();
+        UIMenuDatabase database = UIMenuDatabase.Instance;
+        Object.DontDestroyOnLoad(database);
+        database.mainMenuPrefab = Prefabs.Make<MainMenu>().gameObject;
+        database.arcadeModeMenuPrefab = Prefabs.Make<ArcadeModeMenu>().gameObject;
+        LoadCompetitionMenu load = Prefabs.Make<LoadCompetitionMenu>();
+        load.loadGameSlots = Parts<LoadGameSlot>(load, 3);
+        foreach (LoadGameSlot slot in load.loadGameSlots) slot.LoadButton.competitionEmblemItems = Parts<CompetitionEmblemItem>(slot.LoadButton, 8);
+        database.loadCompetitionMenuPrefab = load.gameObject;
+        database.checkMenuPrefab = Prefabs.Make<CheckMenu>().gameObject;
+        database.okMenuPrefab = Prefabs.Make<OkMenu>().gameObject;
+        database.leagueCreateMenuPrefab = CreateMenu<LeagueCreateMenu>();
+        database.leagueMenuPrefab = Prefabs.Make<LeagueMenu>().gameObject;
+        database.leagueNextMatchMenuPrefab = Prefabs.Make<LeagueNextMatchMenu>().gameObject;
+        database.tournamentCreateMenuPrefab = CreateMenu<TournamentCreateMenu>();
+        database.tournamentMenuPrefab = Prefabs.Make<TournamentMenu>().gameObject;
+        TournamentDrawMenu draw = Prefabs.Make<TournamentDrawMenu>();
+        draw.roundLabels = Parts<Text>(draw, 3);
+        draw.roundMatchContainers = Parts<CompetitionMatchContainer>(draw, 3);
+        foreach (CompetitionMatchContainer round in draw.roundMatchContainers)
+        {
+            round.homeTeamLabels = Parts<Text>(round, 4);
+            round.awayTeamLabels = Parts<Text>(round, 4);
+            round.scoreLabels = Parts<Text>(round, 4);
+        }
+        database.tournamentDrawMenuPrefab = draw.gameObject;
+        database.tournamentNextMatchMenuPrefab = Prefabs.Make<TournamentNextMatchMenu>().gameObject;
+        _ = App.Instance;
+        Host.Frame();
+        return Shown<MainMenu>();
+    }
+
+    static GameObject Prefab<T>(params System.Type[] beside) where T : Component
+    {
+        return Prefabs.Make<T>(beside).gameObject;
+    }
+
+    /// <summary>The objects of the Game scene that the menu loaded, and the prefabs they instantiate, as MatchTests builds them.</summary>
+    static Game GameScene()
+    {
+        BoardDatabase boardDatabase = Prefabs.Make<BoardDatabase>();
+        boardDatabase.boardSquarePrefab.AddComponent<BoardSquare>();
+        EntityDatabase entities = Singleton<EntityDatabase>.Instance;
+        entities.sevenASideBoardPrefab = Prefab<Board>();
+        entities.sevenASideBoardPrefab.GetComponent<Board>().boardDatabase = boardDatabase;
+        entities.cursorPrefab = Prefabs.Make<Cursor>(false).gameObject;
+        entities.floatNumberPrefab = Prefab<FloatNumber>();
+        EntityManager.Instance.ballPrefab = Prefab<Ball>(typeof(BallAnimator), typeof(Animator), typeof(AnimationHandler), typeof(RotateWithCamera));
+        GameObject player = Prefab<Player>(typeof(RotateWithCamera));
+        GameObject sprite = new GameObject("sprite");
+        sprite.transform.SetParent(player.transform);
+        foreach (System.Type type in new[] { typeof(Animator), typeof(AnimationHandler), typeof(TeleportAnimator), typeof(PlayerBuilder), typeof(PlayerAnimator) }) Prefabs.Fill(Prefabs.Add(sprite, type), 1);
+        player.GetComponent<Player>().spriteBuilder = sprite.GetComponent<PlayerBuilder>();
+        EntityManager.Instance.playerPrefab = EntityManager.Instance.gkPrefab = player;
+        GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
+        menus.scorecardPrefab = Prefab<Scorecard>();
+        menus.playerActionMenuPrefab = Prefab<PlayerActionMenu>();
+        menus.turnOverlayPrefab = Prefab<PlayerTurnOverlay>(typeof(AnimationEventHandler));
+        menus.fullTimeOverlayPrefab = Prefab<FullTimeOverlay>();
+        menus.winLoseOverlayPrefab = Prefab<WinLoseOverlay>(typeof(Animation), typeof(AnimationEventHandler));
+        Resources.Register("Menus/GameUI/VSOverlay", Prefab<VSOverlay>(typeof(AnimationEventHandler)));
+        GameObject camera = new GameObject("GameCamera");
+        new GameObject("cam").AddComponent<Camera>().transform.SetParent(camera.transform);
+        new GameObject("cursor").AddComponent<GameCursor>().transform.SetParent(camera.transform);
+        camera.AddComponent<CameraProjectionChange>();
+        GameObject scene = new GameObject("Game");
+        scene.SetActive(false);
+        Game game = scene.AddComponent<Game>();
+        game.gameCamera = camera.AddComponent<GameCamera>();
+        scene.SetActive(true);
+        return game;
+    }
+
+    /// <summary>Plays the next user match from the tournament menu to its end: the user's team scores a goal in the last turn of
+    /// extra time (or a converted kick of the shoot-out that follows a draw), or the opponent does.</summary>
+    static void PlayNextUserMatch(bool userWins, bool onPKs)
+    {
+        Click(Shown<TournamentMenu>().nextMatchButton);
+        Click(Shown<TournamentNextMatchMenu>().playButton);
+        Game game = GameScene();
+        Match match = game.match;
+        Assert.True(match.matchConfig.useExtraTime && match.matchConfig.usePK);
+        Team user = match.matchConfig.p1TeamControlerMode == TeamMode.User ? match.p1Team : match.p2Team;
+        Team scorer = userWins ? user : user.opponentTeam;
+        (match.currentHalf, match.onExtraTime, match.onPKShootOut) = (2, true, onPKs);
+        if (onPKs) scorer.AddPKGoal(scorer.FieldPlayerList[0], AbilityDatabase.RetrieveAbilityData("shoot"));
+        else scorer.AddGoal(scorer.FieldPlayerList[0], AbilityDatabase.RetrieveAbilityData("shoot"), match);
+        match.time = match.matchConfig.turnTime;
+        MessageBus.instance.DispatchUserTurnEnded();
+        Animated(Shown<PlayerTurnOverlay>(), null);
+        Animated(Shown<WinLoseOverlay>(), null);
+        Shown<FullTimeOverlay>().continueButton.onButtonClick();
+        Host.Frame();
     }
 
     [Fact]
@@ -113,31 +257,24 @@ public class CompetitionTests
     }
 
     [Fact]
-    public void ALeagueAndATournamentStoredReloadEqualAfterAFreshBootAndCanBeDeleted()
+    public void ALeagueStoredReloadsEqualAfterAFreshBootAndCanBeDeleted()
     {
-        TournamentData tournament = NewTournament(1);
-        tournament.CheckForEnd();
-        PlayUserMatch(tournament.CurrentRoundData.CurrentMatchData, tournament.EndCurrentMatch, tournament.CheckForEnd);
-        Singleton<TournamentDataManager>.Instance.StoreTournamentData(tournament);
-        LeagueData league = new LeagueData("LeagueData02", "LEAGUE 02", GameMode.SevenASide, Teams(6, 1).ConvertAll(t => new LeagueTeamData(t)));
+        LeagueData league = NewLeague(6, 1);
         league.CheckForEnd();
         league.EndCurrentMatch(2, 1);
         league.CheckForEnd();
         Singleton<LeagueDataManager>.Instance.StoreLeagueData(league);
-        string leagueJson = LeagueData.ParseLeagueDataToJson(league), tournamentJson = TournamentData.ParseTournamentDataToJson(tournament);
+        string leagueJson = LeagueData.ParseLeagueDataToJson(league);
 
         GameBoot.Boot();
 
         Assert.Equal(leagueJson, LeagueData.ParseLeagueDataToJson(Singleton<LeagueDataManager>.Instance.RetrieveLeagueData("LeagueData02")));
-        Assert.Equal(tournamentJson, TournamentData.ParseTournamentDataToJson(Singleton<TournamentDataManager>.Instance.RetrieveTournamentData("TournamentData01")));
         Assert.False(Singleton<LeagueDataManager>.Instance.HasLeagueData("LeagueData01"));
 
         Singleton<LeagueDataManager>.Instance.DeleteLeagueData("LeagueData02");
-        Singleton<TournamentDataManager>.Instance.DeleteTournamentData("TournamentData01");
         GameBoot.Boot();
 
         Assert.False(Singleton<LeagueDataManager>.Instance.HasLeagueData("LeagueData02"));
-        Assert.False(Singleton<TournamentDataManager>.Instance.HasTournamentData("TournamentData01"));
     }
 
     [Fact]
@@ -161,6 +298,77 @@ public class CompetitionTests
         }
         Assert.Same(tournament.RetrieveMatchWinner(rounds[2].matchDataList[0]), tournament.Winner);
         Assert.False(tournament.Winner.IsUser);
+    }
+
+    [Fact]
+    public void ALeagueOf2PlayersWithAChosenTeamOffersAUserMatchOfTheChosenLengthFirst()
+    {
+        Click(StartOnMainMenu().arcadeModeButton);
+        Click(Shown<ArcadeModeMenu>().playLeagueButton);
+        Click(Shown<LoadCompetitionMenu>().loadGameSlots[0].LoadButton);
+        LeagueCreateMenu create = Shown<LeagueCreateMenu>();
+        Click(create.numPlayersItem);
+        Click(create.durationItem);
+        LeagueCreateMenu_TeamItem[] items = Object.FindObjectsOfType<LeagueCreateMenu_TeamItem>().Where(i => i.gameObject.name.EndsWith("(Clone)")).ToArray();
+        string picked = items.First(i => i.userIdLabel.text == UserId.CPU).teamNameLabel.text;
+        Click(items.Single(i => i.userIdLabel.text == UserId.P2));
+        Animated(create.selectTeam, "Show");
+        Click(Object.FindObjectsOfType<PreQuickMatchMenu_TeamButton>().Single(b => b.gameObject.name.EndsWith("(Clone)") && b.Text == picked));
+        Animated(create.selectTeam, "Hide");
+        Click(create.playButton);
+
+        LeagueData league = LeagueDataManager.Instance.RetrieveLeagueData("LeagueData01");
+        Assert.Equal(picked, league.teamDataList.Single(t => t.teamData.userId == UserId.P2).teamData.teamConfig.name.ToUpper());
+        Assert.Equal(8, league.teamDataList.Select(t => t.teamData.teamConfig.id).Distinct().Count());
+        Click(Shown<LeagueMenu>().nextMatchButton);
+        Click(Shown<LeagueNextMatchMenu>().playButton);
+        MatchConfig config = MatchManager.instance.currentMatch.matchConfig;
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        Assert.Equal((20, MetaGameMode.League, false), (config.duration, config.metaGameMode, config.useExtraTime));
+        Assert.Contains(TeamMode.User, new[] { config.p1TeamControlerMode, config.p2TeamControlerMode });
+        Assert.All(league.CurrentRoundData.matchDataList.Take(league.CurrentRoundData.currentMatchIndex), m => Assert.True(m.played && m.IsAIMatch));
+    }
+
+    [Fact]
+    public void ATournamentWonOnPKsGoesOnToTheNextRoundEndsWithItsWinnerAndIsKeptAfterANewBootUntilDeleted()
+    {
+        Click(StartOnMainMenu().arcadeModeButton);
+        Click(Shown<ArcadeModeMenu>().playTournamentButton);
+        Click(Shown<LoadCompetitionMenu>().loadGameSlots[1].LoadButton);
+        Click(Shown<TournamentCreateMenu>().playButton);
+        TournamentData tournament = TournamentDataManager.Instance.RetrieveTournamentData("TournamentData02");
+        CompetitionMatchData first = tournament.CurrentRoundData.CurrentMatchData;
+        Assert.False(first.IsAIMatch);
+
+        PlayNextUserMatch(true, true);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.NotNull(Shown<TournamentMenu>());
+        Assert.True(first.played);
+        Assert.Equal((0, 1), first.homeTeamData.IsUser ? (first.awayTeamNumGoals, first.homeTeamNumGoals) : (first.homeTeamNumGoals, first.awayTeamNumGoals));
+        List<CompetitionRoundData> rounds = tournament.competitionData.roundDataList;
+        Assert.Equal(rounds[0].matchDataList.Select(tournament.RetrieveMatchWinner), rounds[1].matchDataList.SelectMany(m => new[] { m.homeTeamData, m.awayTeamData }));
+        Assert.Contains(rounds[1].matchDataList, m => m.homeTeamData.IsUser || m.awayTeamData.IsUser);
+        Click(Shown<TournamentMenu>().drawButton);
+        TournamentDrawMenu draw = Shown<TournamentDrawMenu>();
+        Assert.Equal(LocalisationManager.Retrieve("semiFinal").ToUpper(), draw.roundLabels[1].text);
+        Assert.Equal(rounds[0].matchDataList.Select(m => m.homeTeamNumGoals + " - " + m.awayTeamNumGoals), draw.roundMatchContainers[0].scoreLabels.Select(l => l.text));
+        Assert.Equal(new[] { true, true, false, false }, draw.roundMatchContainers[1].homeTeamLabels.Select(l => l.gameObject.activeSelf));
+        Click(draw.backButton);
+
+        PlayNextUserMatch(false, false);
+        Assert.True(tournament.HasEnded);
+        Click(Shown<TournamentMenu>().nextMatchButton);
+        Assert.Equal((LocalisationManager.Retrieve("winner") + ": " + tournament.Winner.teamConfig.name).ToUpper(), Shown<OkMenu>().label.text);
+
+        Click(StartOnMainMenu(false).arcadeModeButton);
+        Click(Shown<ArcadeModeMenu>().playTournamentButton);
+        LoadGameSlot slot = Shown<LoadCompetitionMenu>().loadGameSlots[1];
+        Assert.Equal(TournamentData.ParseTournamentDataToJson(tournament), TournamentData.ParseTournamentDataToJson(TournamentDataManager.Instance.RetrieveTournamentData("TournamentData02")));
+        Assert.Equal(tournament.competitionData.name, slot.LoadButton.competitionNameLabel.text);
+        Click(slot.DeleteButton);
+        Click(Shown<CheckMenu>().yesButton);
+        StartOnMainMenu(false);
+        Assert.False(TournamentDataManager.Instance.HasTournamentData("TournamentData02"));
     }
 
     [Fact]
