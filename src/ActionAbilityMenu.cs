@@ -3,11 +3,14 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the PlayerActionMenu parts where the player uses one of his available abilities of a type;
-/// the abilityButton cycles through them.
+/// they are listed as ListBoxItems (name, power, SP and AP) and a click on one chooses it.
 /// </summary>
 public abstract class ActionAbilityMenu : MonoBehaviour
 {
-	public PadButton abilityButton;
+	protected const float ItemSize = 30f;
+
+	public GameObject abilityItemPrefab;
+	public RectTransform abilityListContent;
 
 	public AbilityData currentAbility { get; private set; }
 
@@ -15,10 +18,7 @@ public abstract class ActionAbilityMenu : MonoBehaviour
 	protected Player player;
 	protected List<AbilityData> abilityList;
 
-	protected virtual void Awake()
-	{
-		abilityButton.onClick += SelectNextAbility;
-	}
+	private List<ListBoxItem> abilityItemList = new List<ListBoxItem>();
 
 	protected void InitAbilities(Board board, Player player, string abilityType)
 	{
@@ -35,26 +35,34 @@ public abstract class ActionAbilityMenu : MonoBehaviour
 			}
 		}
 
+		ClearItems(abilityItemList);
+		for (int i = 0; i < abilityList.Count; i++)
+		{
+			ListBoxItem abilityItem = Instantiate(abilityItemPrefab).GetComponent<ListBoxItem>();
+			abilityItem.Init(player, abilityList[i], i);
+			abilityItem.OnItemClick += SelectAbility;
+			abilityItemList.Add(abilityItem);
+		}
+		Custom.CustomLayout.CreateVerticalLayout(abilityListContent, abilityItemList, ItemSize, 0f);
+
 		gameObject.SetActive(true);
-		SetAbility(abilityList.Count > 0 ? abilityList[0] : null);
+		currentAbility = abilityList.Count > 0 ? abilityList[0] : null;
 	}
 
-	public void SelectNextAbility()
+	public void SelectAbility(string abilityId)
 	{
-		int index = Norvatec.Util.Functions.WrappedIncrease(abilityList.IndexOf(currentAbility), 1, 0, abilityList.Count - 1);
-		SetAbility(abilityList[index]);
+		currentAbility = abilityList.Find(abilityData => abilityData.id == abilityId);
 		OnAbilityChanged();
 	}
 
 	protected abstract void OnAbilityChanged();
 
-	private void SetAbility(AbilityData abilityData)
+	protected static void ClearItems<T>(List<T> itemList) where T : Component
 	{
-		currentAbility = abilityData;
-		abilityButton.SetActive(abilityList.Count > 1);
-		if (abilityData != null)
+		foreach (T item in itemList)
 		{
-			abilityButton.SetText(abilityData.name.ToUpper());
+			Destroy(item.gameObject);
 		}
+		itemList.Clear();
 	}
 }

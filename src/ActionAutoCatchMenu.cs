@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Part of the PlayerActionMenu shown when a shot reaches the keeper: rolls the keeper's save against the ball's power.
-/// With abilities shown the user picks the save and presses the saveButton; else the save is made at once
+/// With abilities shown the user picks the save from the list and presses the saveButton; else the save is made at once
 /// (an AI keeper uses its strongest available save).
 /// </summary>
 public class ActionAutoCatchMenu : ActionAbilityMenu
@@ -13,9 +13,8 @@ public class ActionAutoCatchMenu : ActionAbilityMenu
 
 	public event Action<SaveResult> OnSave;
 
-	protected override void Awake()
+	void Awake()
 	{
-		base.Awake();
 		saveButton.onClick += () => Save(currentAbility);
 	}
 
