@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public class ActionMenuRandomParamValue {
+    public int minValue { get; private set; }
+    public int maxValue { get; private set; }
     public int randomValue { get; private set; }
 
     public ActionMenuRandomParamValue(int param, Team team)
@@ -8,6 +10,8 @@ public class ActionMenuRandomParamValue {
     }
 
     public ActionMenuRandomParamValue(int minValue, int maxValue, Team team) {
+        this.minValue = minValue;
+        this.maxValue = maxValue;
         randomValue = Random.Range(minValue, maxValue + 1);
     }
 }

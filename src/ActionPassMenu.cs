@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Part of the PlayerActionMenu: picks the pass target with a PassArrow and builds the PassData.
+/// Part of the PlayerActionMenu: picks the pass target with a PassArrow, lists the opponents who can cut the pass
+/// and builds the PassData.
 /// </summary>
-public class ActionPassMenu : ActionAbilityMenu
+public class ActionPassMenu : ActionKickMenu
 {
 	public GameObject passArrowPrefab;
 
@@ -34,6 +35,7 @@ public class ActionPassMenu : ActionAbilityMenu
 			passArrow.RemoveArrow();
 			passArrow = null;
 		}
+		HideBlockers();
 		gameObject.SetActive(false);
 	}
 
@@ -46,6 +48,7 @@ public class ActionPassMenu : ActionAbilityMenu
 	{
 		this.passToIndex = passToIndex;
 		this.opponentList = opponentList;
+		ShowBlockers(opponentList, player.PassParam, board.RetrieveSquareListInLine(player.index, passToIndex));
 	}
 
 	public void Accept(Action<PassData> onAccept)

@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Part of the PlayerActionMenu: picks the shot target with a ShootArrow and builds the ShootData.
+/// Part of the PlayerActionMenu: picks the shot target with a ShootArrow, lists the opponents who can block the shot
+/// and builds the ShootData.
 /// </summary>
-public class ActionShootMenu : ActionAbilityMenu
+public class ActionShootMenu : ActionKickMenu
 {
 	public GameObject shootArrowPrefab;
 
@@ -33,6 +34,7 @@ public class ActionShootMenu : ActionAbilityMenu
 			shootArrow.RemoveArrow();
 			shootArrow = null;
 		}
+		HideBlockers();
 		gameObject.SetActive(false);
 	}
 
@@ -44,6 +46,7 @@ public class ActionShootMenu : ActionAbilityMenu
 	public void updateMenu(List<Player> opponentList)
 	{
 		this.opponentList = opponentList;
+		ShowBlockers(opponentList, player.ShootParam, shootArrow.indexList);
 	}
 
 	public void Accept(Action<ShootData> onAccept)

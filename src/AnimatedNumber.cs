@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class AnimatedNumber : MonoBehaviour
 {
-    private const float rollDuration = 1f;
+    public const float rollDuration = 1f;
 
     public Text label;
 

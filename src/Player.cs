@@ -563,6 +563,12 @@ public class Player : MonoBehaviour
         }
     }
 
+    public void StartRandomValue(ActionMenuRandomParamValue randomParamValue)
+    {
+        if (OnStartRandomValue != null)
+            OnStartRandomValue(randomParamValue.minValue, randomParamValue.maxValue, randomParamValue.randomValue);
+    }
+
     public void InflictStatus(StatusEffect status, InflictedStatusResult result)
     {
         if (result.hasInflictedStatus)

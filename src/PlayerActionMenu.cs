@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class PlayerActionMenu : UIMenu {
@@ -14,6 +15,9 @@ public class PlayerActionMenu : UIMenu {
 
 	public GameObject moveArrowPrefab;
 	public GameObject teleportCursorPrefab;
+	public GameObject noActionCursorPrefab;
+
+	public PlayerActionStatus playerActionStatus;
 
 	public ActionPassMenu actionPassMenu;
 	public ActionShootMenu actionShootMenu;
@@ -74,6 +78,11 @@ public class PlayerActionMenu : UIMenu {
 		dribbleButton.SetActive(player.CanDribble);
 		abilityButton.SetActive(player.CanUseAbility);
 		EnableCancel(true);
+		playerActionStatus.Init(player.playerConfig.playerCondition);
+
+		if (!new[] { moveButton, passButton, shootButton, tackleButton, dribbleButton, abilityButton }.Any(button => button.isActive)) {
+			ShowNoActionCursor();
+		}
 	}
 
 	public void ShowPassMenu(Player player) {
@@ -113,11 +122,15 @@ public class PlayerActionMenu : UIMenu {
 	}
 
 	public void ShowAutoBlockMenu(Player blocker, Player kicker) {
+		SetMenuActive(true);
+		DisableAllButtons();
+		playerActionStatus.ShowEmpty();
 		actionAutoBlockMenu.Show(board, blocker, kicker);
 	}
 
 	public void HideAutoBlockMenu() {
 		actionAutoBlockMenu.Hide();
+		SetMenuActive(false);
 	}
 
 	private void ShowMoveMenu() {
@@ -137,6 +150,13 @@ public class PlayerActionMenu : UIMenu {
 			arrow.Init(board, player, player.MoveNumSquares);
 			moveArrow = arrow;
 		}
+	}
+
+	private void ShowNoActionCursor() {
+		NoActionCursor noActionCursor = Instantiate(noActionCursorPrefab).GetComponent<NoActionCursor>();
+		noActionCursor.OnCancel += Cancel;
+		noActionCursor.Init(board, player);
+		moveArrow = noActionCursor;
 	}
 
 	private void ShowSubMenu(Action<Board, Player> showSubMenu) {

@@ -29,6 +29,10 @@ public class PlayerListActionMenuItem : MonoBehaviour {
         card.gameObject.SetActive(player.HasYellowCard || player.HasRedCard);
     }
 
+    private void OnDestroy() {
+        player.OnStartRandomValue -= OnStartRandomValue;
+    }
+
     private void OnStartRandomValue(int min, int max, int random) {
         paramValue.SetRandom(min, max, random);
     }

@@ -25,7 +25,7 @@ public class RateCalculator
 	{
 		var abilityData = AbilityDatabase.RetrieveAbilityData (abilityId);
 		var indexList = board.RetrieveSquareListInLine (fromIndex, toIndex);
-		var power = passer.PassParam + abilityData.power - indexList.Count * PowerLossPerSquare;
+		var power = RetrieveKickPower (passer.PassParam, abilityData, indexList);
 
 		var rate = power > 0 ? 100f : MinRate;
 		foreach (var blocker in RetrieveBlockOpponentListByAbility (board, passer, indexList, abilityData, forceTeamReceiver)) {
@@ -37,13 +37,26 @@ public class RateCalculator
 	public static float RetrieveShotSuccessRate (Board board, List<SquareIndex> shootLineSquareList, SquareIndex shootSquareIndex, Player shooter, string abilityId)
 	{
 		var abilityData = AbilityDatabase.RetrieveAbilityData (abilityId);
-		var power = shooter.ShootParam + abilityData.power - shootLineSquareList.Count * PowerLossPerSquare;
+		var power = RetrieveKickPower (shooter.ShootParam, abilityData, shootLineSquareList);
 
 		var rate = RetrieveWinRate (power, shooter.team.opponentTeam.GK.SaveParam);
 		foreach (var blocker in board.RetrieveOpponentListOnShoot (shootLineSquareList, abilityData, shooter)) {
 			rate *= RetrieveWinRate (power, blocker.BlockParam) / 100f;
 		}
 		return rate;
+	}
+
+	/// <summary>
+	/// The chance of a player on the line of a pass or shot to block the ball.
+	/// </summary>
+	public static int RetrieveBlockRate (int kickParam, AbilityData abilityData, List<SquareIndex> indexList, Player blocker)
+	{
+		return 100 - (int)RetrieveWinRate (RetrieveKickPower (kickParam, abilityData, indexList), blocker.BlockParam);
+	}
+
+	static int RetrieveKickPower (int kickParam, AbilityData abilityData, List<SquareIndex> indexList)
+	{
+		return kickParam + abilityData.power - indexList.Count * PowerLossPerSquare;
 	}
 
 	static float RetrieveWinRate (int power, int opponentPower)

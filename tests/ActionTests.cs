@@ -445,4 +445,97 @@ public class ActionTests
         Click(new SquareIndex(6, 1));
         Assert.True(cancelled);
     }
+
+    /// <summary>A prefab asset: built as its prefab holds it, it runs no lifecycle of its own, as in Unity; its clones do.</summary>
+    internal static GameObject Asset<T>(params System.Type[] beside) where T : Component
+    {
+        GameObject assets = new GameObject("assets");
+        assets.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(assets);
+        T prefab = Prefabs.Make<T>(false, beside);
+        prefab.transform.SetParent(assets.transform);
+        prefab.gameObject.SetActive(true);
+        return prefab.gameObject;
+    }
+
+    static string[] Texts<T>(Component list, System.Func<T, string> text) where T : Component
+    {
+        return list.GetComponentsInChildren<T>().Select(text).ToArray();
+    }
+
+    [Fact]
+    public void TheActionMenuListsAbilitiesWithTheirCostsTheOpponentsInTheWayWithTheirRatesTheStatusesAndABlockersRoll()
+    {
+        Game game = MatchTests.Start(TeamMode.User);
+        Match match = game.match;
+        board = game.board;
+        gameCamera = game.gameCamera;
+        gameCamera.cachedCamera.transform.localPosition = new Vector3(0, 10, 0);
+        gameCamera.cachedCamera.transform.localRotation = Quaternion.Euler(90, 0, 0);
+        foreach (BoardSquare square in board.GetComponentsInChildren<BoardSquare>())
+        {
+            square.gameObject.AddComponent<BoxCollider>().size = new Vector3(1, 0.1f, 1);
+            square.gameObject.layer = LayerMask.NameToLayer("BoardLayer");
+        }
+        foreach (System.Reflection.FieldInfo field in typeof(BoardDatabase).GetFields().Where(field => field.Name.StartsWith("square"))) field.SetValue(board.boardDatabase, IconPrefab());
+        PlayerActionMenu menu = game.actionMenu;
+        GameObject abilityItem = Asset<ListBoxItem>(typeof(Button)), playerItem = Asset<PlayerListActionMenuItem>();
+        Singleton<EntityDatabase>.Instance.cursor3DPrefab = Asset<Cursor3D>();
+        menu.noActionCursorPrefab = Asset<NoActionCursor>();
+        menu.actionPassMenu.passArrowPrefab = Asset<PassArrow>();
+        menu.actionShootMenu.shootArrowPrefab = Asset<ShootArrow>();
+        foreach (ShootArrowTile tile in menu.actionShootMenu.shootArrowPrefab.GetComponentsInChildren<ShootArrowTile>(true)) tile.tile.AddComponent<MeshFilter>();
+        menu.actionPassMenu.abilityItemPrefab = menu.actionShootMenu.abilityItemPrefab = abilityItem;
+        menu.actionPassMenu.blockerItemPrefab = menu.actionShootMenu.blockerItemPrefab = menu.actionAutoBlockMenu.blockerItemPrefab = playerItem;
+        menu.playerActionStatus.icons = new[] { new GameObject("icon").AddComponent<Image>() };
+        menu.playerActionStatus.icons[0].transform.SetParent(menu.playerActionStatus.transform);
+        Sprite poison = Singleton<GameUIMenuDatabase>.Instance.poisonIcon = Resources.Load<Sprite>("poisonIcon");
+        game.HandleOnOverlayAnimationEnded();
+        MatchTests.Animated<PlayerTurnOverlay>();
+
+        Player idle = At(match.p1Team, "Kenta");
+        idle.EndCurrentMove(0);
+        Click(idle.index);
+        Assert.True(menu.gameObject.activeSelf);
+        Click(new SquareIndex(5, 5));
+        Assert.False(menu.gameObject.activeSelf);
+
+        Player passer = At(match.p1Team, "Tatsuya"), near = At(match.p2Team, "Ren"), far = At(match.p2Team, "Hayato");
+        match.p1Team.playerWithTheBall.RemoveBall();
+        Place(passer, 2, 3, true).SetStatus(StatusEffect.Poison);
+        Place(near, 3, 3);
+        Place(far, 4, 3);
+        Click(passer.index);
+        Assert.Same(poison, menu.playerActionStatus.icons[0].sprite);
+        Assert.True(menu.playerActionStatus.icons[0].gameObject.activeSelf);
+
+        menu.passButton.button.onClick.Invoke();
+        AbilityData[] passes = { AbilityDatabase.RetrieveAbilityData("pass"), AbilityDatabase.RetrieveAbilityData("toxicPass") };
+        Assert.Equal(passes.Select(ability => ability.name.ToUpper() + passer.RetrieveAbilitySP(ability) + "/" + passer.RetrieveAbilityAP(ability)),
+            Texts<ListBoxItem>(menu.actionPassMenu, item => item.itemName.text + item.itemSp.text + "/" + item.itemAp.text));
+        SquareIndex to = new SquareIndex(5, 3);
+        Click(to);
+        menu.actionPassMenu.GetComponentsInChildren<ListBoxItem>()[1].button.onClick.Invoke();
+        Host.Frame();
+        Assert.Same(passes[1], menu.actionPassMenu.currentAbility);
+        Assert.Equal(new[] { near, far }.Select(p => p.playerConfig.ShortName + RateCalculator.RetrieveBlockRate(passer.PassParam, passes[1], board.RetrieveSquareListInLine(passer.index, to), p) + "%"),
+            Texts<PlayerListActionMenuItem>(menu.actionPassMenu, item => item.player.playerConfig.ShortName + item.paramValue.label.text));
+
+        Click(passer.index);
+        menu.shootButton.button.onClick.Invoke();
+        Click(board.RetrieveGoalSquareIndex(false));
+        passer.playerAnimator.GetComponent<AnimationHandler>().animationEnded(PlayerAnimationEventIds.PassHit);
+        RunUntil(() => menu.actionAutoBlockMenu.gameObject.activeInHierarchy);
+        PlayerListActionMenuItem roll = menu.actionAutoBlockMenu.GetComponentInChildren<PlayerListActionMenuItem>();
+        Assert.Same(near, roll.player);
+        List<int> rolled = new List<int>();
+        for (int frame = 0; frame < 600 && menu.actionAutoBlockMenu.gameObject.activeInHierarchy; frame++)
+        {
+            rolled.Add(int.Parse(roll.paramValue.label.text));
+            Host.Frame();
+        }
+        Assert.All(rolled, value => Assert.InRange(value, (int)(near.BlockParam * GameConfig.minRandomValue), (int)(near.BlockParam * GameConfig.maxRandomValue)));
+        Assert.True(rolled.Distinct().Count() > 2);
+        Assert.Equal(rolled.Last().ToString(), game.scorecard.RetrieveTeamPowerItem(near.team).powerValueLabel.text);
+    }
 }

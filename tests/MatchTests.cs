@@ -13,20 +13,20 @@ public class MatchTests
         return Prefabs.Make<T>(typeof(T) != typeof(Cursor), beside).gameObject;
     }
 
-    static T Shown<T>() where T : Component
+    internal static T Shown<T>() where T : Component
     {
         return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(menu => menu.gameObject.name.EndsWith("(Clone)"));
     }
 
     /// <summary>Ends the shown overlay's animation, as its Animator's event does.</summary>
-    static void Animated<T>() where T : Component
+    internal static void Animated<T>() where T : Component
     {
         Shown<T>().gameObject.SendMessage("animationEnded");
         Host.Frame();
     }
 
     /// <summary>Boots, sets the prefabs the match scene instantiates, fills the match the menus would and wakes the scene's Game.</summary>
-    static Game Start(string p1Mode = null)
+    internal static Game Start(string p1Mode = null)
     {
         GameBoot.Fresh();
         GameBoot.Boot();

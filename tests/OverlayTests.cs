@@ -192,7 +192,7 @@ public class OverlayTests
     }
 
     [Fact]
-    public void ListRowsShowAPlayersHeadParamRollAbilityCostsAndTp()
+    public void ListRowsShowAPlayersHeadAndParamAbilityCostsAndTp()
     {
         Tutorial tutorial = TutorialTests.OpenTutorial();
         Player keeper = tutorial.createPlayer(PlayersStore.RetrievePlayerConfig("KazUetake"), new SquareIndex(6, 3), false, null);
@@ -205,25 +205,14 @@ public class OverlayTests
             new[] { row.playerHead.hair, row.playerHead.face, row.playerHead.kit }.Select(image => image.sprite.name));
         Assert.Equal(new[] { config.skinColor, config.hairColor, ColorPalette.hexToColor("323232") }, new[] { row.playerHead.skin, row.playerHead.hair, row.playerHead.kitBase }.Select(image => image.color));
         Assert.False(row.card.gameObject.activeSelf);
-        row.paramValue.SetRandom(30, 50, 44);
-        for (int frame = 0; frame < 70; frame++)
-        {
-            Host.Frame();
-            Assert.Matches("^[0-9]+%$", row.paramValue.label.text);
-        }
-        Assert.Equal("44%", row.paramValue.label.text);
 
         AbilityData ability = AbilityDatabase.RetrieveAbilityData("superSave");
         ListBoxItem item = Prefabs.Make<ListBoxItem>(typeof(Button));
-        string clicked = null;
-        item.OnItemClick += id => clicked = id;
         item.Init(keeper, ability, 1);
         Assert.Equal(new[] { ability.name.ToUpper(), ability.power > 0 ? ability.power.ToString() : "-", keeper.RetrieveAbilitySP(ability).ToString(), keeper.RetrieveAbilityAP(ability).ToString() },
             new[] { item.itemName.text, item.itemPower.text, item.itemSp.text, item.itemAp.text });
         Assert.True(int.Parse(item.itemSp.text) < ability.sp);
         Assert.False(item.background.activeSelf);
-        item.button.onClick.Invoke();
-        Assert.Equal(ability.id, clicked);
 
         AbilityTpMenuItem tp = Prefabs.Make<AbilityTpMenuItem>();
         tp.Init(config.id, ability.id);

@@ -50,6 +50,7 @@ public class TutorialTests
         EntityManager.Instance.playerPrefab = EntityManager.Instance.gkPrefab = player.gameObject;
         Singleton<GameUIMenuDatabase>.Instance.scorecardBasePrefab = Prefabs.Make<ScorecardBase>().gameObject;
         Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab = Prefabs.Make<PlayerActionMenu>().gameObject;
+        Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab.GetComponent<PlayerActionMenu>().actionAutoBlockMenu.blockerItemPrefab = ActionTests.Asset<PlayerListActionMenuItem>();
 
         GameObject camera = new GameObject("GameCamera");
         new GameObject("cam").AddComponent<Camera>().transform.SetParent(camera.transform);
