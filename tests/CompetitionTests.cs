@@ -119,54 +119,13 @@ public class CompetitionTests
         return Shown<MainMenu>();
     }
 
-    static GameObject Prefab<T>(params System.Type[] beside) where T : Component
-    {
-        return Prefabs.Make<T>(beside).gameObject;
-    }
-
-    /// <summary>The objects of the Game scene that the menu loaded, and the prefabs they instantiate, as MatchTests builds them.</summary>
-    static Game GameScene()
-    {
-        BoardDatabase boardDatabase = Prefabs.Make<BoardDatabase>();
-        boardDatabase.boardSquarePrefab.AddComponent<BoardSquare>();
-        EntityDatabase entities = Singleton<EntityDatabase>.Instance;
-        entities.sevenASideBoardPrefab = Prefab<Board>();
-        entities.sevenASideBoardPrefab.GetComponent<Board>().boardDatabase = boardDatabase;
-        entities.cursorPrefab = Prefabs.Make<Cursor>(false).gameObject;
-        entities.floatNumberPrefab = Prefab<FloatNumber>();
-        EntityManager.Instance.ballPrefab = Prefab<Ball>(typeof(BallAnimator), typeof(Animator), typeof(AnimationHandler), typeof(RotateWithCamera));
-        GameObject player = Prefab<Player>(typeof(RotateWithCamera));
-        GameObject sprite = new GameObject("sprite");
-        sprite.transform.SetParent(player.transform);
-        foreach (System.Type type in new[] { typeof(Animator), typeof(AnimationHandler), typeof(TeleportAnimator), typeof(PlayerBuilder), typeof(PlayerAnimator) }) Prefabs.Fill(Prefabs.Add(sprite, type), 1);
-        player.GetComponent<Player>().spriteBuilder = sprite.GetComponent<PlayerBuilder>();
-        EntityManager.Instance.playerPrefab = EntityManager.Instance.gkPrefab = player;
-        GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
-        menus.scorecardPrefab = Prefab<Scorecard>();
-        menus.playerActionMenuPrefab = Prefab<PlayerActionMenu>();
-        menus.turnOverlayPrefab = Prefab<PlayerTurnOverlay>(typeof(AnimationEventHandler));
-        menus.fullTimeOverlayPrefab = Prefab<FullTimeOverlay>();
-        menus.winLoseOverlayPrefab = Prefab<WinLoseOverlay>(typeof(Animation), typeof(AnimationEventHandler));
-        Resources.Register("Menus/GameUI/VSOverlay", Prefab<VSOverlay>(typeof(AnimationEventHandler)));
-        GameObject camera = new GameObject("GameCamera");
-        new GameObject("cam").AddComponent<Camera>().transform.SetParent(camera.transform);
-        new GameObject("cursor").AddComponent<GameCursor>().transform.SetParent(camera.transform);
-        camera.AddComponent<CameraProjectionChange>();
-        GameObject scene = new GameObject("Game");
-        scene.SetActive(false);
-        Game game = scene.AddComponent<Game>();
-        game.gameCamera = camera.AddComponent<GameCamera>();
-        scene.SetActive(true);
-        return game;
-    }
-
     /// <summary>Plays the next user match from the tournament menu to its end: the user's team scores a goal in the last turn of
     /// extra time (or a converted kick of the shoot-out that follows a draw), or the opponent does.</summary>
     static void PlayNextUserMatch(bool userWins, bool onPKs)
     {
         Click(Shown<TournamentMenu>().nextMatchButton);
         Click(Shown<TournamentNextMatchMenu>().playButton);
-        Game game = GameScene();
+        Game game = MatchTests.Scene();
         Match match = game.match;
         Assert.True(match.matchConfig.useExtraTime && match.matchConfig.usePK);
         Team user = match.matchConfig.p1TeamControlerMode == TeamMode.User ? match.p1Team : match.p2Team;

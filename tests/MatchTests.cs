@@ -25,11 +25,29 @@ public class MatchTests
         Host.Frame();
     }
 
-    /// <summary>Boots, sets the prefabs the match scene instantiates, fills the match the menus would and wakes the scene's Game, which shows the VS overlay.</summary>
+    /// <summary>Boots and fills the match the menus would, then opens the Game scene.</summary>
     internal static Game Start(string p1Mode = null)
     {
         GameBoot.Fresh();
         GameBoot.Boot();
+        Match match = new Match();
+        match.matchConfig = new MatchConfig(GameMode.SevenASide);
+        match.matchConfig.weather = Weather.Sunny;
+        match.matchConfig.metaGameMode = MetaGameMode.QuickMatch;
+        match.matchConfig.numHalves = 2;
+        match.matchConfig.duration = 20;
+        match.matchConfig.p1TeamControlerMode = p1Mode ?? TeamMode.AI;
+        match.matchConfig.p2TeamControlerMode = TeamMode.AI;
+        match.matchConfig.p1TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Itabashi);
+        match.matchConfig.p2TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Adachi);
+        foreach (TeamConfig config in new[] { match.matchConfig.p1TeamConfig, match.matchConfig.p2TeamConfig }) config.level = config.arcadeTeamLevel;
+        MatchManager.instance.currentMatch = match;
+        return Scene();
+    }
+
+    /// <summary>Sets the prefabs the match scene instantiates and wakes the scene's Game, which shows the VS overlay.</summary>
+    internal static Game Scene()
+    {
         BoardDatabase boardDatabase = Prefab<BoardDatabase>().GetComponent<BoardDatabase>();
         boardDatabase.boardSquarePrefab.AddComponent<BoardSquare>();
         EntityDatabase entities = Singleton<EntityDatabase>.Instance;
@@ -61,20 +79,6 @@ public class MatchTests
         menus.winLoseOverlayPrefab = Prefab<WinLoseOverlay>(typeof(Animation), typeof(AnimationEventHandler));
         Resources.Register("Menus/GameUI/VSOverlay", Prefab<VSOverlay>(typeof(AnimationEventHandler)));
         Resources.Register("Menus/GameUI/GoalOverlay", Prefab<GoalOverlay>());
-
-        Match match = new Match();
-        match.matchConfig = new MatchConfig(GameMode.SevenASide);
-        match.matchConfig.weather = Weather.Sunny;
-        match.matchConfig.metaGameMode = MetaGameMode.QuickMatch;
-        match.matchConfig.numHalves = 2;
-        match.matchConfig.duration = 20;
-        match.matchConfig.p1TeamControlerMode = p1Mode ?? TeamMode.AI;
-        match.matchConfig.p2TeamControlerMode = TeamMode.AI;
-        match.matchConfig.p1TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Itabashi);
-        match.matchConfig.p2TeamConfig = TeamConfigDatabase.RetrieveTeamConfig(TeamId.Adachi);
-        foreach (TeamConfig config in new[] { match.matchConfig.p1TeamConfig, match.matchConfig.p2TeamConfig }) config.level = config.arcadeTeamLevel;
-        MatchManager.instance.currentMatch = match;
-
         GameObject camera = new GameObject("GameCamera");
         new GameObject("cam").AddComponent<Camera>().transform.SetParent(camera.transform);
         new GameObject("cursor").AddComponent<GameCursor>().transform.SetParent(camera.transform);
