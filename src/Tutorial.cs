@@ -61,10 +61,16 @@ public class Tutorial : GameScene
         tutorialMenu.OnComplete += HandleOnTutorialMenuComplete;
     }
 
+    // The players a lesson replaces are destroyed at the end of the frame: their team drops them then.
+    private void Update()
+    {
+        match.p1Team.playerList.RemoveAll(p => p == null);
+        match.p2Team.playerList.RemoveAll(p => p == null);
+    }
+
     public Player createPlayer(PlayerConfig playerConfig, SquareIndex index, bool isUser, Ball ball)
     {
         Team team = isUser ? match.p1Team : match.p2Team;
-        team.playerList.RemoveAll(p => p == null);
         board.ball = ball;
 
         Player player;

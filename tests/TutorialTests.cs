@@ -174,6 +174,8 @@ public class TutorialTests
         Assert.Equal(messages[2], menu.messageLabel.text);
         Assert.Equal("TakaoSekozawa@3-3", seen["Move_02"]);
         Assert.EndsWith("TakaoSekozawa@1-3+ball MeijiSugawara@2-4", seen["CursorShow"]);
+        Assert.Equal(new[] { "TakaoSekozawa", "MeijiSugawara" },
+            tutorial.match.p1Team.playerList.Concat(tutorial.match.p2Team.playerList).Select(player => player.playerConfig.id));
 
         Click();
         Tap(1, 3);
