@@ -54,6 +54,7 @@ public class Tutorial : GameScene
         actionListMenu.OnPassItemClick += () => StartAction(new TutorialPass(), "TutorialPass");
         actionListMenu.OnShootItemClick += () => StartAction(new TutorialShoot(), "TutorialShoot");
         actionListMenu.OnTackleItemClick += () => StartAction(new TutorialTackle(), "TutorialTackle");
+        actionListMenu.OnDribbleItemClick += () => StartAction(new TutorialDribble(), "TutorialDribble");
         actionListMenu.OnExitItemClick += HandleOnExitItemClick;
         actionListMenu.UpdateButtonTicks();
         actionListMenu.SetMenuEnabled(true);

@@ -33,6 +33,9 @@ public class TutorialTests
         Prefabs.Sounds();
         BoardDatabase boardDatabase = Prefabs.Make<BoardDatabase>();
         boardDatabase.boardSquarePrefab.AddComponent<BoardSquare>();
+        boardDatabase.boardSquarePrefab.AddComponent<BoxCollider>().size = new Vector3(1, 0.1f, 1);
+        boardDatabase.boardSquarePrefab.layer = LayerMask.NameToLayer("BoardLayer");
+        boardDatabase.squareTickPrefab = boardDatabase.squareCrossPrefab = Prefabs.Make<SquareIcon>(false).gameObject;
         Board board = Prefabs.Make<Board>();
         board.boardDatabase = boardDatabase;
         EntityDatabase entities = Singleton<EntityDatabase>.Instance;
@@ -41,6 +44,7 @@ public class TutorialTests
         entities.cursorPrefab.SetActive(false);
         Prefabs.Fill(entities.cursorPrefab.AddComponent<Cursor>());
         entities.dustFXPrefab = new GameObject("dust");
+        entities.cursor3DPrefab = Prefabs.Make<Cursor3D>(false).gameObject;
         EntityManager.Instance.ballPrefab = Prefabs.Make<Ball>(typeof(BallAnimator), typeof(Animator), typeof(AnimationHandler), typeof(RotateWithCamera)).gameObject;
         Player player = Prefabs.Make<Player>(typeof(RotateWithCamera));
         GameObject sprite = new GameObject("sprite");
@@ -49,10 +53,15 @@ public class TutorialTests
         player.spriteBuilder = sprite.GetComponent<PlayerBuilder>();
         EntityManager.Instance.playerPrefab = EntityManager.Instance.gkPrefab = player.gameObject;
         Singleton<GameUIMenuDatabase>.Instance.scorecardBasePrefab = Prefabs.Make<ScorecardBase>().gameObject;
-        Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab = Prefabs.Make<PlayerActionMenu>().gameObject;
+        PlayerActionMenu actionMenu = Prefabs.Make<PlayerActionMenu>();
+        actionMenu.actionDribbleMenu.cursorPrefab = Prefabs.Make<TackleAndDribbleCursor>(false).gameObject;
+        Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab = actionMenu.gameObject;
 
         GameObject camera = new GameObject("GameCamera");
-        new GameObject("cam").AddComponent<Camera>().transform.SetParent(camera.transform);
+        Camera lens = new GameObject("cam").AddComponent<Camera>();
+        lens.transform.SetParent(camera.transform);
+        lens.transform.localPosition = new Vector3(0, 10, 0);
+        lens.transform.localRotation = Quaternion.Euler(90, 0, 0);
         new GameObject("cursor").AddComponent<GameCursor>().transform.SetParent(camera.transform);
         camera.AddComponent<CameraProjectionChange>();
 
@@ -93,6 +102,16 @@ public class TutorialTests
     private static void Tap(int x, int y)
     {
         UnityEngine.Object.FindObjectsOfType<Cursor>().Single(cursor => cursor.onClick != null).onClick(new SquareIndex(x, y));
+    }
+
+    /// <summary>A mouse click on a square of the board, where the game camera shows it once it has settled.</summary>
+    private static void Point(Tutorial tutorial, int x, int y)
+    {
+        Frames(50);
+        Vector3 viewport = tutorial.gameCamera.cachedCamera.WorldToViewportPoint(Board().IndexToWorld(new SquareIndex(x, y)));
+        Input.mousePosition = new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, 0);
+        Click();
+        Input.mousePosition = Vector3.zero;
     }
 
     private static Board Board()
@@ -210,7 +229,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void ThePassShootAndTackleLessonsArePlayedToTheirEnds()
+    public void ThePassShootTackleDribbleAndAbilitiesLessonsArePlayedToTheirEnds()
     {
         Tutorial tutorial = OpenTutorial();
         var seen = Watch(tutorial);
@@ -267,5 +286,23 @@ public class TutorialTests
         Click();
         Assert.True(Item("tackle").isCompleted);
         Assert.True(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, "TutorialTackle"));
+
+        Item("dribble").onButtonClick();
+        Click();
+        Click();
+        Tap(2, 3);
+        Assert.Equal(new[] { false, false, false, false, true, false }, new[] { tutorial.actionMenu.moveButton, tutorial.actionMenu.passButton,
+            tutorial.actionMenu.shootButton, tutorial.actionMenu.tackleButton, tutorial.actionMenu.dribbleButton, tutorial.actionMenu.cancelButton }.Select(button => button.isActive));
+        Click();
+        tutorial.actionMenu.dribbleButton.onButtonClick();
+        Point(tutorial, 3, 3);
+        Frames(100);
+        Assert.Equal(("TakaoSekozawa", true), (On(tutorial, 3, 3).playerConfig.id, On(tutorial, 3, 3).hasTheBall));
+        Assert.Equal("MeijiSugawara", On(tutorial, 2, 3).playerConfig.id);
+        Click();
+        Assert.True(Item("dribble").isCompleted);
+
+        GameBoot.Boot();
+        Assert.True(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, "TutorialDribble"));
     }
 }
