@@ -55,6 +55,7 @@ public class Tutorial : GameScene
         actionListMenu.OnShootItemClick += () => StartAction(new TutorialShoot(), "TutorialShoot");
         actionListMenu.OnTackleItemClick += () => StartAction(new TutorialTackle(), "TutorialTackle");
         actionListMenu.OnDribbleItemClick += () => StartAction(new TutorialDribble(), "TutorialDribble");
+        actionListMenu.OnAbilitiesItemClick += () => StartAction(new TutorialAbilities(), "TutorialAbilities");
         actionListMenu.OnExitItemClick += HandleOnExitItemClick;
         actionListMenu.UpdateButtonTicks();
         actionListMenu.SetMenuEnabled(true);

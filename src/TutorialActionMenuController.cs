@@ -17,6 +17,7 @@ public class TutorialActionMenuController : TutorialController
 
         InitCursor(tutorial, board, team);
         tutorial.actionMenu.OnDribble += HandleOnMenuDribble;
+        tutorial.actionMenu.OnAbility += HandleOnMenuAbility;
     }
 
     public void UpdateData(string playerId)
@@ -27,6 +28,7 @@ public class TutorialActionMenuController : TutorialController
     public override void End()
     {
         tutorial.actionMenu.OnDribble -= HandleOnMenuDribble;
+        tutorial.actionMenu.OnAbility -= HandleOnMenuAbility;
         base.End();
     }
 
@@ -54,6 +56,13 @@ public class TutorialActionMenuController : TutorialController
         tutorial.actionMenu.HideMenu();
         DribbleController dribbleController = new DribbleController(tutorial.match, board, dribbleData.dribbler, dribbleData.tackler);
         dribbleController.Dribble(dribbleData.dribbleAbilityData, dribbleData.dribbleIndex, dribbleData.indexList, false, dribbleData.tackleResult, tackleResult => HandleOnActionEnded());
+    }
+
+    private void HandleOnMenuAbility(CastAbilityData castAbilityData)
+    {
+        tutorial.actionMenu.HideMenu();
+        AbilityController abilityController = new AbilityController(board);
+        abilityController.Execute(castAbilityData, HandleOnActionEnded);
     }
 
     private void HandleOnActionEnded()

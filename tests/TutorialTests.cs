@@ -55,6 +55,7 @@ public class TutorialTests
         Singleton<GameUIMenuDatabase>.Instance.scorecardBasePrefab = Prefabs.Make<ScorecardBase>().gameObject;
         PlayerActionMenu actionMenu = Prefabs.Make<PlayerActionMenu>();
         actionMenu.actionDribbleMenu.cursorPrefab = Prefabs.Make<TackleAndDribbleCursor>(false).gameObject;
+        actionMenu.actionAbilitiesMenu.abilityCursorPrefab = Prefabs.Make<AbilityCursor>(false).gameObject;
         Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab = actionMenu.gameObject;
 
         GameObject camera = new GameObject("GameCamera");
@@ -112,6 +113,13 @@ public class TutorialTests
         Input.mousePosition = new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, 0);
         Click();
         Input.mousePosition = Vector3.zero;
+    }
+
+    /// <summary>Chooses an ability in an action menu: its button goes through the player's abilities.</summary>
+    private static void Choose(ActionAbilityMenu menu, string abilityId)
+    {
+        for (int i = 0; i < 4 && menu.currentAbility.id != abilityId; i++) menu.abilityButton.onButtonClick();
+        Assert.Equal(abilityId, menu.currentAbility.id);
     }
 
     private static Board Board()
@@ -302,7 +310,24 @@ public class TutorialTests
         Click();
         Assert.True(Item("dribble").isCompleted);
 
+        Item("abilities").onButtonClick();
+        Click();
+        Click();
+        Tap(2, 3);
+        Click();
+        tutorial.actionMenu.abilityButton.onButtonClick();
+        Choose(tutorial.actionMenu.actionAbilitiesMenu, "deception");
+        Player caster = On(tutorial, 2, 3);
+        int sp = caster.playerConfig.playerCondition.SP;
+        Point(tutorial, 2, 3);
+        Assert.True(caster.playerConfig.playerCondition.SP < sp);
+        Assert.True(caster.playerConfig.playerCondition.statusManager.HasStatus(StatusEffect.Invisible));
+        Assert.Equal(AlphaLayerAnimationId.Invisible, caster.GetComponentInChildren<Animator>().lastPlayedState);
+        Click();
+        Assert.True(Item("abilities").isCompleted);
+
         GameBoot.Boot();
         Assert.True(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, "TutorialDribble"));
+        Assert.True(UserDataStore.RetrieveValue<bool>(GameConfig.gameSaveId, "TutorialAbilities"));
     }
 }
