@@ -54,6 +54,8 @@ public class Tutorial : GameScene
         actionListMenu.OnPassItemClick += () => StartAction(new TutorialPass(), "TutorialPass");
         actionListMenu.OnShootItemClick += () => StartAction(new TutorialShoot(), "TutorialShoot");
         actionListMenu.OnTackleItemClick += () => StartAction(new TutorialTackle(), "TutorialTackle");
+        actionListMenu.OnDribbleItemClick += () => StartAction(new TutorialDribble(), "TutorialDribble");
+        actionListMenu.OnAbilitiesItemClick += () => StartAction(new TutorialAbilities(), "TutorialAbilities");
         actionListMenu.OnExitItemClick += HandleOnExitItemClick;
         actionListMenu.UpdateButtonTicks();
         actionListMenu.SetMenuEnabled(true);
@@ -61,10 +63,16 @@ public class Tutorial : GameScene
         tutorialMenu.OnComplete += HandleOnTutorialMenuComplete;
     }
 
+    // The players a lesson replaces are destroyed at the end of the frame: their team drops them then.
+    private void Update()
+    {
+        match.p1Team.playerList.RemoveAll(p => p == null);
+        match.p2Team.playerList.RemoveAll(p => p == null);
+    }
+
     public Player createPlayer(PlayerConfig playerConfig, SquareIndex index, bool isUser, Ball ball)
     {
         Team team = isUser ? match.p1Team : match.p2Team;
-        team.playerList.RemoveAll(p => p == null);
         board.ball = ball;
 
         Player player;
