@@ -64,6 +64,9 @@ public class TutorialTackle : TutorialAction
         // AI instantiation.
         cpuP1 = tutorial.createPlayer(PlayersStore.RetrievePlayerConfig("MeijiSugawara"), tackleToIndex, false, ball);
 
+        userP1.playerConfig.playerCondition.SetParamValue("tackle", 50);
+        cpuP1.playerConfig.playerCondition.SetParamValue("dribble", 15);
+
         cpuP1.Flip(true);
         cpuP1.GiveBall(true);
     }
