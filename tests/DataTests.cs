@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Xunit;
@@ -19,7 +20,8 @@ public class DataTests
 
             Assert.NotEmpty(teamConfig.name);
             Assert.Equal(TeamId.sevenASideTeamList.Contains(teamId) ? GameMode.SevenASide : GameMode.ElevenASide, teamConfig.gameMode);
-            Assert.Equal(Enumerable.Range(0, formation.formationDataList.Count), rows.Select(r => r.formationIndex).OrderBy(i => i));
+            Assert.Equal(Enumerable.Range(0, rows.Count), rows.Select(r => r.formationIndex));
+            HasABenchOfEachPosition(rows.Select(r => r.playerId), formation.formationDataList.Count);
             Assert.Equal(teamConfig.captainId, rows.Single(r => r.isCaptain).playerId);
             Assert.All(rows, r => Assert.True(PlayersStore.RetrievePlayerConfig(r.playerId).playerCondition.RetrieveMaxSP(0, 50, 1) > 0));
         }
@@ -27,6 +29,20 @@ public class DataTests
         var formationIds = new[] { FormationId.Formation_312, FormationId.Formation_321, FormationId.Formation_442, FormationId.Formation_433 };
         Assert.Equal(formationIds.OrderBy(f => f), FormationDatabase.RetrieveFormationIdList(GameMode.SevenASide).Concat(FormationDatabase.RetrieveFormationIdList(GameMode.ElevenASide)).OrderBy(f => f));
         Assert.NotNull(PlayerConditionDatabase.RetrievePlayerConditionDataById("captain"));
+        foreach (var (tournamentId, numOnField) in new[] { (TournamentId.NationalCup, 7), (TournamentId.WorldCup, 11) })
+        {
+            var rows = UserPlayerDatabase.RetrieveUserPlayerDataListByTournament(tournamentId);
+            Assert.Equal(Enumerable.Range(0, rows.Count), rows.Select(r => r.formationIndex));
+            HasABenchOfEachPosition(rows.Select(r => r.playerId), numOnField);
+        }
+    }
+
+    /// <summary>The players past the field places fit the bench's 5 places and hold each position of those on the field.</summary>
+    static void HasABenchOfEachPosition(IEnumerable<string> squad, int numOnField)
+    {
+        var positions = squad.Select(id => PlayersStore.RetrievePlayerConfig(id).position).ToList();
+        Assert.InRange(positions.Count - numOnField, 1, 5);
+        Assert.Superset(positions.Take(numOnField).ToHashSet(), positions.Skip(numOnField).ToHashSet());
     }
 
     [Fact]

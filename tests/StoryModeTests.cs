@@ -12,7 +12,7 @@ public class StoryModeTests
     static Transform shelf;
 
     /// <summary>A prefab as the build holds it: built like Prefabs.Make, kept on an inactive shelf so that it is no live object.</summary>
-    static T Prefab<T>(params Type[] beside) where T : Component
+    internal static T Prefab<T>(params Type[] beside) where T : Component
     {
         return Part<T>(shelf, beside);
     }
@@ -47,7 +47,7 @@ public class StoryModeTests
         button.button.onClick.Invoke();
     }
 
-    static void Press(KeyCode key)
+    internal static void Press(KeyCode key)
     {
         Input.Press(key);
         Host.Frame();
@@ -124,10 +124,11 @@ public class StoryModeTests
         Assert.NotNull(Shown<LoadGameMenu>());
     }
 
-    [Fact]
-    public void FormationChangesTheFormationAndSwapsTwoPlayersSavedAfterANewBoot()
+    /// <summary>The formation screens' container prefab: the seven-a-side layouts, the bench and the unnominated places.</summary>
+    internal static ChangeFormationMenuContainer FormationBox()
     {
-        StartOnMainMenu();
+        shelf = new GameObject("Prefabs").transform;
+        shelf.gameObject.SetActive(false);
         ChangeFormationMenuContainer box = Prefab<ChangeFormationMenuContainer>();
         ChangeFormationMenu_Field field = box.field;
         field.benchButton.buttonName = InputController.ButtonName.LB;
@@ -144,6 +145,14 @@ public class StoryModeTests
         field.unnominatedManager.formationLayoutArray = Parts<FormationLayoutPosition>(field.unnominatedManager, 5);
         box.abilityList.abilityItemPrefab = Prefab<ChangeFormationMenu_AbilityItem>().gameObject;
         box.abilityList.scrollRect.content = Content(box.abilityList.scrollRect);
+        return box;
+    }
+
+    [Fact]
+    public void FormationChangesTheFormationAndSwapsABenchAndAFieldPlayerSavedAfterANewBoot()
+    {
+        StartOnMainMenu();
+        ChangeFormationMenuContainer box = FormationBox();
         ChangeFormationMenu menu = Prefab<ChangeFormationMenu>();
         menu.changeFormationContainerPrefab = box.gameObject;
         UIMenuDatabase.Instance.changeFormationMenuPrefab = menu.gameObject;
@@ -155,7 +164,7 @@ public class StoryModeTests
         Input.SetJoystickNames("Xbox Controller");
         Press(KeyCode.Joystick1Button2);
         Press(KeyCode.Joystick1Button0);
-        EventSystem.current.SetSelectedGameObject(Object.FindObjectsOfType<FormationMenuPlayer>().Single(p => p.index == 1).gameObject);
+        EventSystem.current.SetSelectedGameObject(Object.FindObjectsOfType<FormationMenuPlayer>().Single(p => p.index == 7).gameObject);
         Press(KeyCode.Joystick1Button0);
         Click(Shown<ChangeFormationMenu>().backButton);
         Host.Frame();
@@ -164,7 +173,7 @@ public class StoryModeTests
         GameBoot.Boot();
         Assert.Equal(FormationId.Formation_321, UserDataStore.RetrieveUserTeamConfig(Slot, TournamentId.NationalCup).formationId);
         string[] swapped = UserDataStore.RetrieveUserPlayerDataListByTournamentId(Slot, TournamentId.NationalCup).Select(p => p.id).ToArray();
-        Assert.Equal(new[] { order[1], order[0] }.Concat(order.Skip(2)), swapped);
+        Assert.Equal(new[] { order[7] }.Concat(order.Skip(1).Take(6)).Append(order[0]).Concat(order.Skip(8)), swapped);
     }
 
     [Fact]
