@@ -23,6 +23,7 @@ public class ChangeFormationOverlay : UIMenu {
         changeFormationContainer.transform.SetParent(container);
         changeFormationContainer.transform.localPosition = Vector3.zero;
         changeFormationContainer.transform.localScale = Vector3.one;
+        changeFormationContainer.field.OnSwap += HandleOnFieldSwap;
 
         continueButton.SetText(LocalisationManager.Retrieve("continue").ToUpper());
         continueButton.onClick += HandleOnContinueButtonClick;
@@ -39,19 +40,29 @@ public class ChangeFormationOverlay : UIMenu {
         changeFormationContainer.OnInputMethodChange(inputMode);
     }
 
-    // The new order is the formation order; each player newly on the field uses up a substitution.
+    // A swap that brings on more bench players than the team has substitutions left is undone.
+    private void HandleOnFieldSwap(FormationMenuPlayer fromPlayer, FormationMenuPlayer toPlayer) {
+        if (NumPlayersBroughtOn(changeFormationContainer.field.FormationPlayerConfigList) > team.numAvailableSubs) {
+            changeFormationContainer.field.RevertLastSwap();
+        }
+    }
+
+    // Each player newly on the field, of those in the given formation order, uses up a substitution.
+    private int NumPlayersBroughtOn(List<PlayerConfig> playerConfigList) {
+        int numPlayersOnField = team.playerList.Count;
+        List<PlayerConfig> fieldPlayerConfigList = team.playerConfigList.GetRange(0, numPlayersOnField);
+        return playerConfigList.GetRange(0, numPlayersOnField).FindAll(p => !fieldPlayerConfigList.Contains(p)).Count;
+    }
+
+    // The new order is the formation order.
     private void HandleOnContinueButtonClick() {
         continueButton.onClick -= HandleOnContinueButtonClick;
 
-        int numPlayersOnField = team.playerList.Count;
-        List<PlayerConfig> fieldPlayerConfigList = team.playerConfigList.GetRange(0, numPlayersOnField);
         List<PlayerConfig> playerConfigList = changeFormationContainer.field.FormationPlayerConfigList;
         for (int i = 0; i < playerConfigList.Count; i++) {
             playerConfigList[i].playerCondition.formationIndex = i;
-            if (i < numPlayersOnField && !fieldPlayerConfigList.Contains(playerConfigList[i])) {
-                team.numAvailableSubs--;
-            }
         }
+        team.numAvailableSubs -= NumPlayersBroughtOn(playerConfigList);
         team.teamConfig.formationId = changeFormationContainer.formationMenu.CurrentFormationId;
         team.playerConfigList = playerConfigList;
 

@@ -134,7 +134,7 @@ public class TimeUpState : FSMState {
             currentTeamIndex++;
             if (team.isAI) {
                 List<PlayerConfig> benchPlayerList = new List<PlayerConfig>();
-                for (int i = 0; i < team.FieldPlayerList.Count; i++) {
+                for (int i = 0; i < team.FieldPlayerList.Count && benchPlayerList.Count < team.numAvailableSubs; i++) {
                     Player p = team.FieldPlayerList[i];
                     if (!p.playerConfig.playerCondition.isCaptain && 
                         p.playerConfig.playerCondition.IsSPUnderPercentage(p, 0.5f)) {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -525,5 +526,59 @@ public class MatchTests
         left.StartTurn();
         Assert.False(left.IsTired);
         Assert.Equal(pass, left.PassParam);
+    }
+
+    [Fact]
+    public void AtHalfTimeTheUserBringsOnBenchPlayersUpToTheTeamsSubstitutionsAndPlaysTheSecondHalfWithThem()
+    {
+        Game game = Start(TeamMode.User);
+        Team team = game.match.p1Team;
+        Singleton<GameUIMenuDatabase>.Instance.changeFormationContainerPrefab = StoryModeTests.FormationBox().gameObject;
+        Resources.Register("Menus/GameUI/ChangeFormationOverlay", StoryModeTests.Prefab<ChangeFormationOverlay>().gameObject);
+        List<PlayerConfig> squad = new List<PlayerConfig>(team.playerConfigList);
+        Animated<VSOverlay>();
+        Animated<PlayerTurnOverlay>();
+        LastTurn(game);
+        Animated<PlayerTurnOverlay>();
+        Continue();
+
+        // Each bench player is dragged onto a field player; the third is one past the team's substitutions.
+        FormationMenuPlayer At(int place) => UnityEngine.Object.FindObjectsOfType<FormationMenuPlayer>().Single(p => p.index == place && p.playerConfig != null);
+        foreach (var (field, bench) in new[] { (0, 7), (1, 8), (2, 9) })
+        {
+            At(bench).OnPointerDown(new PointerEventData(EventSystem.current));
+            At(field).OnPointerEnter(new PointerEventData(EventSystem.current));
+            StoryModeTests.Press(KeyCode.Mouse0);
+        }
+        Assert.Same(squad[2], Shown<ChangeFormationMenuContainer>().field.FormationPlayerConfigList[2]);
+        Shown<ChangeFormationOverlay>().continueButton.onButtonClick();
+        Host.Frame();
+
+        Assert.Equal(2, game.match.currentHalf);
+        Assert.Equal(0, team.numAvailableSubs);
+        Assert.Equal(new[] { squad[7], squad[8] }.Concat(squad.Skip(2).Take(5)), team.playerList.Select(p => p.playerConfig));
+        Assert.All(team.playerList, p => Assert.Same(p, game.board.RetrievePlayerOnSquare(p.index)));
+    }
+
+    [Fact]
+    public void AtHalfTimeTheAIReplacesATiredPlayerByABenchPlayerOfHisPosition()
+    {
+        Game game = Start();
+        Team team = game.match.p1Team;
+        // At no SP, half time's recovery of half of an odd max SP leaves him under half.
+        Player tired = team.FieldPlayerList.First(p => !p.playerConfig.playerCondition.isCaptain && MaxSP(p) % 2 == 1);
+        PlayerConfig sub = team.BenchPlayerConfigList.First(c => c.position == tired.playerConfig.position);
+        int place = tired.playerConfig.playerCondition.formationIndex;
+        tired.UpdateSP(-tired.playerConfig.playerCondition.SP);
+        LastTurn(game);
+        Animated<PlayerTurnOverlay>();
+        Continue();
+
+        Assert.Equal(2, game.match.currentHalf);
+        Assert.Equal(game.match.matchConfig.NumPlayerSubs - 1, team.numAvailableSubs);
+        Assert.Contains(tired.playerConfig, team.BenchPlayerConfigList);
+        Player on = team.playerList.Single(p => p.playerConfig == sub);
+        Assert.Equal(place, sub.playerCondition.formationIndex);
+        Assert.Same(on, game.board.RetrievePlayerOnSquare(on.index));
     }
 }
