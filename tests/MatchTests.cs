@@ -157,7 +157,7 @@ public class MatchTests
         Assert.Equal(1 + Mathf.FloorToInt(MaxSP(tired) * 0.5f), tired.playerConfig.playerCondition.SP);
         Assert.Equal(LocalisationManager.Retrieve("halfTime").ToUpper(), Shown<PlayerTurnOverlay>().title.text);
         Animated<PlayerTurnOverlay>();
-        Continue();
+        Shown<FullTimeOverlay>().continueButton.onButtonClick(); // the new half as it starts, before the AI's turn runs
 
         Assert.Equal(StateId.Game, game.stateMachine.currentState.stateId);
         Assert.Equal((2, (float)match.matchConfig.duration), (match.currentHalf, match.time));
@@ -172,7 +172,7 @@ public class MatchTests
         Animated<PlayerTurnOverlay>();
         LastTurn(game);
         Animated<PlayerTurnOverlay>();
-        Continue();
+        Shown<FullTimeOverlay>().continueButton.onButtonClick(); // the new half as it starts, before the AI's turn runs
         Assert.True(match.onExtraTime);
         Assert.Equal((1, (float)match.matchConfig.ExtraTimeDuration), (match.currentHalf, match.time));
         Assert.True(match.p1Team.isTeamOnLeft);

@@ -15,9 +15,13 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
+        /// <summary>The thread that runs the frames: as in Unity, objects are made on it only.</summary>
+        internal static System.Threading.Thread mainThread;
+
         /// <summary>Runs one frame of deltaTime seconds (scaled by Time.timeScale for game time).</summary>
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            mainThread = System.Threading.Thread.CurrentThread;
             SceneManagement.SceneManager.LoadPendingScene();
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -62,6 +66,7 @@ namespace UnityEngine
         /// <summary>Destroys every object: a fresh start for a test.</summary>
         public static void Reset()
         {
+            mainThread = System.Threading.Thread.CurrentThread;
             foreach (GameObject go in gameObjects.ToArray()) DestroyNow(go);
             pendingDestroys.Clear();
             Time.timeScale = 1f;

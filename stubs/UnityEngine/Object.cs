@@ -1,7 +1,8 @@
 // Stand-in for Unity: Object, GameObject, Component, Behaviour and MonoBehaviour, with the lifecycle
 // (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), Destroy at the end of the frame,
 // DontDestroyOnLoad, FindObjectOfType, Instantiate (clones a hierarchy and remaps its references) and
-// SendMessage. Nothing is rendered; Host.Frame runs one frame of the loop that Unity would run.
+// SendMessage. Nothing is rendered; Host.Frame runs one frame of the loop that Unity would run. As in
+// Unity, a GameObject can be made only on the thread that runs the frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -109,6 +110,8 @@ namespace UnityEngine
 
         internal GameObject(string name, bool active)
         {
+            if (Host.mainThread != null && Host.mainThread != System.Threading.Thread.CurrentThread)
+                throw new InvalidOperationException("Internal_CreateGameObject can only be called from the main thread.");
             this.name = name;
             _activeSelf = active;
             Host.gameObjects.Add(this);
