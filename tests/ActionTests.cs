@@ -446,18 +446,6 @@ public class ActionTests
         Assert.True(cancelled);
     }
 
-    /// <summary>A prefab asset: built as its prefab holds it, it runs no lifecycle of its own, as in Unity; its clones do.</summary>
-    internal static GameObject Asset<T>(params System.Type[] beside) where T : Component
-    {
-        GameObject assets = new GameObject("assets");
-        assets.SetActive(false);
-        UnityEngine.Object.DontDestroyOnLoad(assets);
-        T prefab = Prefabs.Make<T>(false, beside);
-        prefab.transform.SetParent(assets.transform);
-        prefab.gameObject.SetActive(true);
-        return prefab.gameObject;
-    }
-
     static string[] Texts<T>(Component list, System.Func<T, string> text) where T : Component
     {
         return list.GetComponentsInChildren<T>().Select(text).ToArray();
@@ -479,11 +467,11 @@ public class ActionTests
         }
         foreach (System.Reflection.FieldInfo field in typeof(BoardDatabase).GetFields().Where(field => field.Name.StartsWith("square"))) field.SetValue(board.boardDatabase, IconPrefab());
         PlayerActionMenu menu = game.actionMenu;
-        GameObject playerItem = Asset<PlayerListActionMenuItem>();
-        Singleton<EntityDatabase>.Instance.cursor3DPrefab = Asset<Cursor3D>();
-        menu.noActionCursorPrefab = Asset<NoActionCursor>();
-        menu.actionPassMenu.passArrowPrefab = Asset<PassArrow>();
-        menu.actionShootMenu.shootArrowPrefab = Asset<ShootArrow>();
+        GameObject playerItem = Prefabs.Asset<PlayerListActionMenuItem>().gameObject;
+        Singleton<EntityDatabase>.Instance.cursor3DPrefab = Prefabs.Asset<Cursor3D>().gameObject;
+        menu.noActionCursorPrefab = Prefabs.Asset<NoActionCursor>().gameObject;
+        menu.actionPassMenu.passArrowPrefab = Prefabs.Asset<PassArrow>().gameObject;
+        menu.actionShootMenu.shootArrowPrefab = Prefabs.Asset<ShootArrow>().gameObject;
         foreach (ShootArrowTile tile in menu.actionShootMenu.shootArrowPrefab.GetComponentsInChildren<ShootArrowTile>(true)) tile.tile.AddComponent<MeshFilter>();
         menu.actionPassMenu.blockerItemPrefab = menu.actionShootMenu.blockerItemPrefab = menu.actionAutoBlockMenu.blockerItemPrefab = playerItem;
         menu.playerActionStatus.icons = new[] { new GameObject("icon").AddComponent<Image>() };

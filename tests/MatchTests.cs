@@ -70,7 +70,7 @@ public class MatchTests
         GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
         menus.scorecardPrefab = Prefab<Scorecard>();
         menus.playerActionMenuPrefab = Prefab<PlayerActionMenu>();
-        GameObject abilityItem = ActionTests.Asset<ListBoxItem>(typeof(Button));
+        GameObject abilityItem = Prefabs.Asset<ListBoxItem>(typeof(Button)).gameObject;
         foreach (ActionAbilityMenu part in menus.playerActionMenuPrefab.GetComponentsInChildren<ActionAbilityMenu>(true)) part.abilityItemPrefab = abilityItem;
         menus.turnOverlayPrefab = Prefab<PlayerTurnOverlay>(typeof(AnimationEventHandler));
         menus.fullTimeOverlayPrefab = Prefab<FullTimeOverlay>();
@@ -538,7 +538,7 @@ public class MatchTests
         Game game = Start(TeamMode.User);
         Team team = game.match.p1Team;
         Singleton<GameUIMenuDatabase>.Instance.changeFormationContainerPrefab = StoryModeTests.FormationBox().gameObject;
-        Resources.Register("Menus/GameUI/ChangeFormationOverlay", StoryModeTests.Prefab<ChangeFormationOverlay>().gameObject);
+        Resources.Register("Menus/GameUI/ChangeFormationOverlay", Prefabs.Asset<ChangeFormationOverlay>().gameObject);
         List<PlayerConfig> squad = new List<PlayerConfig>(team.playerConfigList);
         Animated<VSOverlay>();
         Animated<PlayerTurnOverlay>();

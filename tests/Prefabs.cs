@@ -57,6 +57,18 @@ public static class Prefabs
         return component;
     }
 
+    /// <summary>A prefab asset: built as its prefab holds it, under an inactive holder, it runs no lifecycle of its own, as in Unity; its clones do.</summary>
+    internal static T Asset<T>(params Type[] beside) where T : Component
+    {
+        GameObject assets = new GameObject("assets");
+        assets.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(assets);
+        T prefab = Make<T>(false, beside);
+        prefab.transform.SetParent(assets.transform);
+        prefab.gameObject.SetActive(true);
+        return prefab;
+    }
+
     /// <summary>Gives the audio database its clips, as the inspector does: each a second long.</summary>
     internal static void Sounds()
     {

@@ -9,12 +9,9 @@ public class StoryModeTests
 {
     const string Slot = "GameSave02";
 
-    static Transform shelf;
-
-    /// <summary>A prefab as the build holds it: built like Prefabs.Make, kept on an inactive shelf so that it is no live object.</summary>
-    internal static T Prefab<T>(params Type[] beside) where T : Component
+    static T Prefab<T>(params Type[] beside) where T : Component
     {
-        return Part<T>(shelf, beside);
+        return Prefabs.Asset<T>(beside);
     }
 
     static T Part<T>(Component parent, params Type[] beside) where T : Component
@@ -59,8 +56,6 @@ public class StoryModeTests
     static void StartOnMainMenu()
     {
         StorySaveTests.NewStory();
-        shelf = new GameObject("Prefabs").transform;
-        shelf.gameObject.SetActive(false);
         UIMenuDatabase database = UIMenuDatabase.Instance;
         database.mainMenuPrefab = Prefab<MainMenu>().gameObject;
         LoadGameMenu load = Prefab<LoadGameMenu>();
@@ -127,8 +122,6 @@ public class StoryModeTests
     /// <summary>The formation screens' container prefab: the seven-a-side layouts, the bench and the unnominated places.</summary>
     internal static ChangeFormationMenuContainer FormationBox()
     {
-        shelf = new GameObject("Prefabs").transform;
-        shelf.gameObject.SetActive(false);
         ChangeFormationMenuContainer box = Prefab<ChangeFormationMenuContainer>();
         ChangeFormationMenu_Field field = box.field;
         field.benchButton.buttonName = InputController.ButtonName.LB;

@@ -56,8 +56,8 @@ public class TutorialTests
         PlayerActionMenu actionMenu = Prefabs.Make<PlayerActionMenu>();
         actionMenu.actionDribbleMenu.cursorPrefab = Prefabs.Make<TackleAndDribbleCursor>(false).gameObject;
         actionMenu.actionAbilitiesMenu.abilityCursorPrefab = Prefabs.Make<AbilityCursor>(false).gameObject;
-        actionMenu.actionAutoBlockMenu.blockerItemPrefab = ActionTests.Asset<PlayerListActionMenuItem>();
-        GameObject abilityItem = ActionTests.Asset<ListBoxItem>(typeof(Button));
+        actionMenu.actionAutoBlockMenu.blockerItemPrefab = Prefabs.Asset<PlayerListActionMenuItem>().gameObject;
+        GameObject abilityItem = Prefabs.Asset<ListBoxItem>(typeof(Button)).gameObject;
         foreach (ActionAbilityMenu part in actionMenu.GetComponentsInChildren<ActionAbilityMenu>(true)) part.abilityItemPrefab = abilityItem;
         Singleton<GameUIMenuDatabase>.Instance.playerActionMenuPrefab = actionMenu.gameObject;
 
