@@ -28,7 +28,7 @@ public class StoryModeMenu : UIMenu
         itemsButton.SetText(LocalisationManager.Retrieve("items").ToUpper());
         backButton.SetText(LocalisationManager.Retrieve("back").ToUpper());
 
-        playButton.onClick += App.Instance.ShowMatchMenu;
+        playButton.onClick += OnPlayButtonClick;
         formationButton.onClick += OnFormationButtonClick;
         customiseButton.onClick += OnCustomiseButtonClick;
         itemsButton.onClick += OnItemsButtonClick;
@@ -44,8 +44,15 @@ public class StoryModeMenu : UIMenu
         get { return UserDataStore.RetrieveUserCurrentMatchData(GameConfig.gameSaveId); }
     }
 
+    private void OnPlayButtonClick()
+    {
+        HidePlayerList();
+        App.Instance.ShowMatchMenu();
+    }
+
     private void OnFormationButtonClick()
     {
+        HidePlayerList();
         MatchData matchData = CurrentMatchData;
         App.Instance.ShowChangeFormationMenu(UserDataStore.RetrieveUserTeamConfig(GameConfig.gameSaveId, matchData.tournamentId), matchData.tournamentId, matchData.gameMode);
     }

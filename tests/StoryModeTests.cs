@@ -151,7 +151,9 @@ public class StoryModeTests
         UIMenuDatabase.Instance.changeFormationMenuPrefab = menu.gameObject;
         string[] order = UserDataStore.RetrieveUserPlayerDataListByTournamentId(Slot, TournamentId.NationalCup).Select(p => p.id).ToArray();
 
-        Click(OpenStoryMode().formationButton);
+        StoryModeMenu story = OpenStoryMode();
+        Click(story.itemsButton);
+        Click(story.formationButton);
         EndConversation();
         Click(Shown<ChangeFormationMenu_FormationSelector>().formationButton);
         Input.SetJoystickNames("Xbox Controller");
@@ -161,7 +163,10 @@ public class StoryModeTests
         Press(KeyCode.Joystick1Button0);
         Click(Shown<ChangeFormationMenu>().backButton);
         Host.Frame();
-        Assert.NotNull(Shown<StoryModeMenu>());
+        Assert.Same(story, Shown<StoryModeMenu>());
+        Assert.False(story.playerList.gameObject.activeInHierarchy);
+        Click(story.itemsButton);
+        Assert.Equal(order.Length, Object.FindObjectsOfType<PlayerConfigDataButton>().Length);
 
         GameBoot.Boot();
         Assert.Equal(FormationId.Formation_321, UserDataStore.RetrieveUserTeamConfig(Slot, TournamentId.NationalCup).formationId);
