@@ -114,11 +114,15 @@ public class PlayerActionMenu : UIMenu {
 	}
 
 	public void ShowAutoCatchMenu(Player keeper, Player shooter, bool showAbilities) {
+		SetMenuActive(true);
+		DisableAllButtons();
+		playerActionStatus.ShowEmpty();
 		actionAutoCatchMenu.Show(board, keeper, shooter, showAbilities);
 	}
 
 	public void HideAutoCatchMenu() {
 		actionAutoCatchMenu.Hide();
+		SetMenuActive(false);
 	}
 
 	public void ShowAutoBlockMenu(Player blocker, Player kicker) {

@@ -585,4 +585,49 @@ public class MatchTests
         Assert.Equal(place, sub.playerCondition.formationIndex);
         Assert.Same(on, game.board.RetrievePlayerOnSquare(on.index));
     }
+
+    [Fact]
+    public void ACPUShotAtTheUsersGoalShowsTheKeepersSaveMenuWhoseSaveButtonChoosesTheSaveAndPlayGoesOn()
+    {
+        Game game = Start(TeamMode.User);
+        Match match = game.match;
+        Prefabs.Sounds();
+        GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
+        menus.abilityOverlayPrefab = Prefab<AbilityOverlay>();
+        menus.saveSceneOverlayPrefab = Prefab<SaveSceneOverlay>(typeof(AnimationEventHandler), typeof(Animator));
+        menus.goalSceneOverlayPrefab = Prefab<GoalSceneOverlay>();
+        Animated<VSOverlay>();
+        Animated<PlayerTurnOverlay>();
+        match.p2Team.teamConfig.level = match.p2Team.teamConfig.maxLevel;
+        Player shooter = match.p2Team.FieldPlayerList.OrderBy(p => p.ShootParam).Last(), keeper = match.p1Team.GK;
+        shooter.MoveToIndex(new SquareIndex(game.board.RetrieveGoalSquareIndex(true).x + 1, keeper.index.y + 1));
+        shooter.GiveBall(true);
+        foreach (Player defender in match.p1Team.FieldPlayerList) defender.MoveToIndex(new SquareIndex(10, defender.index.y));
+        game.SetEndTurnButtonActive(true);
+        game.scorecard.endTurnButton.onButtonClick();
+        Shown<CheckMenu>().yesButton.onButtonClick();
+        for (int frame = 0; frame < 60 && Shown<PlayerTurnOverlay>() == null; frame++) Host.Frame(0.05f);
+        Animated<PlayerTurnOverlay>();
+
+        ActionAutoCatchMenu save = game.actionMenu.actionAutoCatchMenu;
+        for (int frame = 0; frame < 600 && !save.gameObject.activeInHierarchy; frame++)
+        {
+            Host.Frame();
+            if (shooter.playerAnimator.GetComponent<Animator>().lastPlayedState == PlayerAnimationIds.Shoot) shooter.playerAnimator.GetComponent<AnimationHandler>().animationEnded(PlayerAnimationEventIds.PassHit);
+        }
+        Assert.True(save.gameObject.activeInHierarchy);
+        save.saveButton.onButtonClick();
+        Assert.False(save.gameObject.activeInHierarchy);
+        for (int frame = 0; frame < 600 && Shown<GoalOverlay>() == null && Shown<PlayerTurnOverlay>() == null; frame++)
+        {
+            Host.Frame();
+            if (keeper.playerAnimator.GetComponent<Animator>().lastPlayedState == PlayerAnimationIds.Catch) keeper.playerAnimator.gameObject.SendMessage("DispatchOnCatchEnd");
+            foreach (UIMenu overlay in new UIMenu[] { Shown<AbilityOverlay>(), Shown<SaveSceneOverlay>() }.Where(o => o != null)) overlay.SendMessage("OnAnimationEnded");
+            if (Shown<GoalSceneOverlay>() != null) Shown<GoalSceneOverlay>().SendMessage("EndAnimation");
+        }
+        if (Shown<GoalOverlay>() != null) Animated<GoalOverlay>();
+        else Animated<PlayerTurnOverlay>();
+        Assert.Same(match.p1Team, match.currentTeam);
+        Assert.Equal(match.matchConfig.duration - 2 * match.matchConfig.turnTime, match.time);
+    }
 }
