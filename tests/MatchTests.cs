@@ -596,6 +596,7 @@ public class MatchTests
         menus.abilityOverlayPrefab = Prefab<AbilityOverlay>();
         menus.saveSceneOverlayPrefab = Prefab<SaveSceneOverlay>(typeof(AnimationEventHandler), typeof(Animator));
         menus.goalSceneOverlayPrefab = Prefab<GoalSceneOverlay>();
+        menus.ballHitPostSceneOverlayPrefab = Prefab<BallHitPostSceneOverlay>(typeof(AnimationEventHandler));
         Animated<VSOverlay>();
         Animated<PlayerTurnOverlay>();
         match.p2Team.teamConfig.level = match.p2Team.teamConfig.maxLevel;
@@ -622,7 +623,7 @@ public class MatchTests
         {
             Host.Frame();
             if (keeper.playerAnimator.GetComponent<Animator>().lastPlayedState == PlayerAnimationIds.Catch) keeper.playerAnimator.gameObject.SendMessage("DispatchOnCatchEnd");
-            foreach (UIMenu overlay in new UIMenu[] { Shown<AbilityOverlay>(), Shown<SaveSceneOverlay>() }.Where(o => o != null)) overlay.SendMessage("OnAnimationEnded");
+            foreach (UIMenu overlay in new UIMenu[] { Shown<AbilityOverlay>(), Shown<SaveSceneOverlay>(), Shown<BallHitPostSceneOverlay>() }.Where(o => o != null)) overlay.SendMessage("OnAnimationEnded");
             if (Shown<GoalSceneOverlay>() != null) Shown<GoalSceneOverlay>().SendMessage("EndAnimation");
         }
         if (Shown<GoalOverlay>() != null) Animated<GoalOverlay>();
