@@ -273,6 +273,7 @@ public class TutorialTests
         Tap(goal.x, goal.y);
         Assert.NotEmpty(Board().ActiveIndexList);
         Click();
+        UnityEngine.Random.InitState(1); // rolls in which the keeper in the shot's path blocks it
         Tap(goal.x, goal.y);
         Assert.Empty(Board().ActiveIndexList);
         Clip("PassHit");
