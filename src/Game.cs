@@ -483,7 +483,8 @@ public class Game : GameScene
 		match.currentHalf = currentHalf;
 		match.time = duration;
 		match.currentTeamOnLeft = match.currentTeamOnLeft.opponentTeam;
-		match.currentTeam = match.currentTeamOnLeft;
+		match.currentTeam.teamController.OnFoul -= HandleOnFoul;
+		StartNextTurn(match.currentTeamOnLeft);
 		scorecard.gameObject.SetActive(true);
 		scorecard.UpdateTime();
 		SwapTeamSides();

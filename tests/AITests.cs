@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 public class AITests
@@ -100,5 +101,31 @@ public class AITests
         List<AIAction> actions = Think(team);
         Assert.NotEmpty(actions);
         Assert.All(actions, a => Assert.True(a is MoveAction move && move.player == offside && CanRunTo(move) && !RuleManager.IsIndexOffside(board, team, carrier.index, move.moveToIndex)));
+    }
+
+    /// <summary>A player of one team fouls a player of the other, as a tackle that fouls tells its team's controller.</summary>
+    static void Foul(Team by, Team on)
+    {
+        TackleResult foul = new TackleResult(TackleResult.Result.YellowCard, by.FieldPlayerList.Last(), on.FieldPlayerList.Last(), null, null, AbilityDatabase.RetrieveAbilityData("tackle"), AbilityDatabase.RetrieveAbilityData("dribble"));
+        typeof(TeamController).GetMethod("DispatchOnFoul", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(by.teamController, new object[] { foul });
+    }
+
+    [Fact]
+    public void AfterAHalfEndsOnAFoulAFoulOfTheNextHalfShowsOneCardForOneFreeKick()
+    {
+        Game game = MatchTests.Start();
+        Match match = game.match;
+        game.EndTurn();
+        game.StartNextTurn(match.p2Team);
+        match.time = match.matchConfig.turnTime;
+        Foul(match.p2Team, match.p1Team); // the half's last turn ends on the card, the fouled team's free kick is never taken
+        MatchTests.Animated<FoulCardOverlay>();
+        MatchTests.Animated<PlayerTurnOverlay>();
+        MatchTests.Shown<FullTimeOverlay>().continueButton.onButtonClick();
+        UnityEngine.Host.Frame();
+        Assert.Equal(2, match.currentHalf);
+        game.MoveToNextTurn();
+        Foul(match.p1Team, match.p2Team);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<FoulCardOverlay>(), card => card.gameObject.name.EndsWith("(Clone)"));
     }
 }
