@@ -236,7 +236,7 @@ public class SaveController
 	/// </summary>
 	private void OnBallHitSceneCompleted () {
 		
-		Singleton<CustomMonoBehaviour>.Instance.StartCoroutine(MoveGKBack());
+		keeper.Move(new List<SquareIndex> { initialIndex }, false);
 		SquareIndex clearIndex = board.RetrieveRandomSaveIndex(shooter.index, keeper.team.isTeamOnLeft);
 		board.ball.ShootClear(keeper, keeper.index, clearIndex);
 	}

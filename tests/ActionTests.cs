@@ -525,4 +525,40 @@ public class ActionTests
         Assert.True(rolled.Distinct().Count() > 2);
         Assert.Equal(rolled.Last().ToString(), game.scorecard.RetrieveTeamPowerItem(near.team).powerValueLabel.text);
     }
+
+    [Fact]
+    public void AfterTheBallHitsThePostTheKeeperIsBackOnHisSquareWhenPlayGoesOn()
+    {
+        Game game = MatchTests.Start();
+        Match match = game.match;
+        Prefabs.Sounds();
+        GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
+        menus.abilityOverlayPrefab = Prefabs.Make<AbilityOverlay>().gameObject;
+        menus.saveSceneOverlayPrefab = Prefabs.Make<SaveSceneOverlay>(typeof(AnimationEventHandler), typeof(Animator)).gameObject;
+        menus.ballHitPostSceneOverlayPrefab = Prefabs.Make<BallHitPostSceneOverlay>(typeof(AnimationEventHandler)).gameObject;
+        match.p1Team.teamConfig.level = match.p1Team.teamConfig.maxLevel;
+        Player shooter = match.p1Team.FieldPlayerList.OrderBy(p => p.ShootParam).Last(), keeper = match.p2Team.GK;
+        SquareIndex home = keeper.index, post = new SquareIndex(home.x, home.y + 1);
+        Place(shooter, home.x - 1, home.y - 1, true);
+        bool hitPost = false;
+        bool? keeperBack = null;
+        game.ball.OnShotEnded += (goal, turnOver) => keeperBack = game.board.RetrievePlayerOnSquare(home) == keeper && keeper.index == home;
+        UnityEngine.Random.InitState(12); // rolls in which the keeper misses and the ball hits the post
+        ShootData shot = new ShootData { shooter = shooter, keeper = keeper, shootToIndex = post, abilityData = AbilityDatabase.RetrieveAbilityData("shoot") };
+        shot.shootRandomValue = new ActionMenuRandomParamValue(shooter.ShootParam + shot.abilityData.power, shooter.team);
+        new ShootController(game.scorecard, shooter, game.board).ShootTo(shot);
+        shooter.playerAnimator.GetComponent<AnimationHandler>().animationEnded(PlayerAnimationEventIds.PassHit);
+        for (int frame = 0; frame < 600 && keeperBack == null; frame++)
+        {
+            Host.Frame();
+            if (keeper.playerAnimator.GetComponent<Animator>().lastPlayedState == PlayerAnimationIds.Catch) keeper.playerAnimator.gameObject.SendMessage("DispatchOnCatchEnd");
+            foreach (UIMenu overlay in new UIMenu[] { MatchTests.Shown<AbilityOverlay>(), MatchTests.Shown<SaveSceneOverlay>(), MatchTests.Shown<BallHitPostSceneOverlay>() }.Where(o => o != null))
+            {
+                hitPost |= overlay is BallHitPostSceneOverlay;
+                overlay.SendMessage("OnAnimationEnded");
+            }
+        }
+        Assert.True(hitPost);
+        Assert.True(keeperBack);
+    }
 }
