@@ -104,7 +104,7 @@ public class AITests
     }
 
     /// <summary>A player of one team fouls a player of the other, as a tackle that fouls tells its team's controller.</summary>
-    static void Foul(Team by, Team on)
+    internal static void Foul(Team by, Team on)
     {
         TackleResult foul = new TackleResult(TackleResult.Result.YellowCard, by.FieldPlayerList.Last(), on.FieldPlayerList.Last(), null, null, AbilityDatabase.RetrieveAbilityData("tackle"), AbilityDatabase.RetrieveAbilityData("dribble"));
         typeof(TeamController).GetMethod("DispatchOnFoul", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(by.teamController, new object[] { foul });

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -414,9 +413,8 @@ public class MatchTests
         dribbler.GiveBall(true);
         Player closest = team.FieldPlayerList.OrderBy(p => game.board.RetrieveHeuristicIndexDistance(p.playerConfig.startPositionIndex, spot)).First();
         closest.SetStatus(StatusEffect.Sleep);
-        TackleResult foul = new TackleResult(TackleResult.Result.YellowCard, tackler, dribbler, null, null, AbilityDatabase.RetrieveAbilityData("tackle"), AbilityDatabase.RetrieveAbilityData("dribble"));
         tackler.GiveCard(1);
-        typeof(TeamController).GetMethod("DispatchOnFoul", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(match.p1Team.teamController, new object[] { foul });
+        AITests.Foul(match.p1Team, team);
         Assert.Equal(Shown<FoulCardOverlay>().yellowCardSprite, Shown<FoulCardOverlay>().card.sprite);
         Animated<FoulCardOverlay>();
         Assert.True(tackler.HasRedCard);
