@@ -345,7 +345,8 @@ public class Ball : MonoBehaviour {
 			while (!hasMovedToNextIndex) {
 				cachedTransform.position += CustomVector.X0Y(direction) * shotSpeed * Time.deltaTime;
 				float shootDistance = (cachedTransform.position.XZ() - currentDirectionPoint).sqrMagnitude;
-				if (shootDistance >= direction.sqrMagnitude) {
+				if (shootDistance >= (nextDirectionPoint - currentDirectionPoint).sqrMagnitude) {
+					cachedTransform.position = new Vector3(nextDirectionPoint.x, cachedTransform.position.y, nextDirectionPoint.y);
 					if (shootTrajectoryPointList.Count > 2) {
 						shootTrajectoryPointList.RemoveAt(0);
 						currentDirectionPoint = shootTrajectoryPointList[0];

@@ -526,39 +526,71 @@ public class ActionTests
         Assert.Equal(rolled.Last().ToString(), game.scorecard.RetrieveTeamPowerItem(near.team).powerValueLabel.text);
     }
 
-    [Fact]
-    public void AfterTheBallHitsThePostTheKeeperIsBackOnHisSquareWhenPlayGoesOn()
+    /// <summary>A match scene with the overlays that a shot shows.</summary>
+    static Game ShotScene()
     {
         Game game = MatchTests.Start();
-        Match match = game.match;
         Prefabs.Sounds();
         GameUIMenuDatabase menus = Singleton<GameUIMenuDatabase>.Instance;
         menus.abilityOverlayPrefab = Prefabs.Make<AbilityOverlay>().gameObject;
         menus.saveSceneOverlayPrefab = Prefabs.Make<SaveSceneOverlay>(typeof(AnimationEventHandler), typeof(Animator)).gameObject;
+        menus.goalSceneOverlayPrefab = Prefabs.Make<GoalSceneOverlay>().gameObject;
         menus.ballHitPostSceneOverlayPrefab = Prefabs.Make<BallHitPostSceneOverlay>(typeof(AnimationEventHandler)).gameObject;
-        match.p1Team.teamConfig.level = match.p1Team.teamConfig.maxLevel;
-        Player shooter = match.p1Team.FieldPlayerList.OrderBy(p => p.ShootParam).Last(), keeper = match.p2Team.GK;
-        SquareIndex home = keeper.index, post = new SquareIndex(home.x, home.y + 1);
-        Place(shooter, home.x - 1, home.y - 1, true);
-        bool hitPost = false;
-        bool? keeperBack = null;
-        game.ball.OnShotEnded += (goal, turnOver) => keeperBack = game.board.RetrievePlayerOnSquare(home) == keeper && keeper.index == home;
-        UnityEngine.Random.InitState(12); // rolls in which the keeper misses and the ball hits the post
-        ShootData shot = new ShootData { shooter = shooter, keeper = keeper, shootToIndex = post, abilityData = AbilityDatabase.RetrieveAbilityData("shoot") };
+        return game;
+    }
+
+    /// <summary>The shooter's clip reaches the ball, then frames run until done, each ending the keeper's catch, the ball's control and the shown overlays' clips; tells whether the ball hit the post.</summary>
+    static bool Shoot(Game game, Player shooter, Player keeper, SquareIndex to, string abilityId, System.Func<bool> done)
+    {
+        ShootData shot = new ShootData { shooter = shooter, keeper = keeper, shootToIndex = to, abilityData = AbilityDatabase.RetrieveAbilityData(abilityId) };
         shot.shootRandomValue = new ActionMenuRandomParamValue(shooter.ShootParam + shot.abilityData.power, shooter.team);
         new ShootController(game.scorecard, shooter, game.board).ShootTo(shot);
         shooter.playerAnimator.GetComponent<AnimationHandler>().animationEnded(PlayerAnimationEventIds.PassHit);
-        for (int frame = 0; frame < 600 && keeperBack == null; frame++)
+        bool hitPost = false;
+        for (int frame = 0; frame < 600 && !done(); frame++)
         {
             Host.Frame();
             if (keeper.playerAnimator.GetComponent<Animator>().lastPlayedState == PlayerAnimationIds.Catch) keeper.playerAnimator.gameObject.SendMessage("DispatchOnCatchEnd");
-            foreach (UIMenu overlay in new UIMenu[] { MatchTests.Shown<AbilityOverlay>(), MatchTests.Shown<SaveSceneOverlay>(), MatchTests.Shown<BallHitPostSceneOverlay>() }.Where(o => o != null))
+            if (game.ball.GetComponent<Animator>().lastPlayedState == BallAnimationNames.BallControl_Animation) game.ball.GetComponent<AnimationHandler>().animationEnded(BallAnimationNames.BallControl_Animation);
+            foreach (UIMenu overlay in new UIMenu[] { MatchTests.Shown<AbilityOverlay>(), MatchTests.Shown<ShootSceneOverlay>(), MatchTests.Shown<SaveSceneOverlay>(), MatchTests.Shown<BallHitPostSceneOverlay>() }.Where(o => o != null))
             {
                 hitPost |= overlay is BallHitPostSceneOverlay;
                 overlay.SendMessage("OnAnimationEnded");
             }
+            if (MatchTests.Shown<GoalSceneOverlay>() != null) MatchTests.Shown<GoalSceneOverlay>().SendMessage("EndAnimation");
         }
-        Assert.True(hitPost);
+        return hitPost;
+    }
+
+    [Fact]
+    public void AfterTheBallHitsThePostTheKeeperIsBackOnHisSquareWhenPlayGoesOn()
+    {
+        Game game = ShotScene();
+        Match match = game.match;
+        match.p1Team.teamConfig.level = match.p1Team.teamConfig.maxLevel;
+        Player shooter = match.p1Team.FieldPlayerList.OrderBy(p => p.ShootParam).Last(), keeper = match.p2Team.GK;
+        SquareIndex home = keeper.index, post = new SquareIndex(home.x, home.y + 1);
+        Place(shooter, home.x - 1, home.y - 1, true);
+        bool? keeperBack = null;
+        game.ball.OnShotEnded += (goal, turnOver) => keeperBack = game.board.RetrievePlayerOnSquare(home) == keeper && keeper.index == home;
+        UnityEngine.Random.InitState(12); // rolls in which the keeper misses and the ball hits the post
+        Assert.True(Shoot(game, shooter, keeper, post, "shoot", () => keeperBack != null));
         Assert.True(keeperBack);
+    }
+
+    [Fact]
+    public void AHelixShotAtASteepAngleEndsOnItsLastSquare()
+    {
+        Game game = ShotScene();
+        Match match = game.match;
+        Player shooter = Place(match.p1Team.FieldPlayerList.OrderBy(p => p.ShootParam).Last(), 8, 0, true), keeper = match.p2Team.GK;
+        SquareIndex target = new SquareIndex(10, 4);
+        SquareIndex? saveSquare = null;
+        bool ended = false;
+        game.ball.OnShotEnded += (goal, turnOver) => ended = true;
+        game.actionMenu.actionAutoCatchMenu.OnSave += save => saveSquare = game.board.WorldToIndex(game.ball.transform.position);
+        Shoot(game, shooter, keeper, target, "helixShot", () => ended);
+        Assert.Equal(target, saveSquare);
+        Assert.True(ended);
     }
 }
