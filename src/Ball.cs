@@ -351,7 +351,7 @@ public class Ball : MonoBehaviour {
 						shootTrajectoryPointList.RemoveAt(0);
 						currentDirectionPoint = shootTrajectoryPointList[0];
 						nextDirectionPoint = shootTrajectoryPointList[1];
-						direction = nextDirectionPoint - currentDirectionPoint;
+						direction = (nextDirectionPoint - currentDirectionPoint).normalized;
 					}
 				}
 				SquareIndex currentSquareIndex = board.WorldToIndex(cachedTransform.position);

@@ -24,7 +24,7 @@ public class BallAnimator : MonoBehaviour {
 	}
 
 	public void stop () {
-		ballAnimator.Play(BallAnimationNames.BallIdle_Animation);
+		ballAnimator.Play(BallAnimationNames.BallStop_Animation);
 	}
 
 	public void block () {

@@ -319,8 +319,8 @@ public class Board : MonoBehaviour {
         float x = worldPosition.x - originPosition.x;
         float y = worldPosition.z - originPosition.z;
 
-        int i = (int)((x + 0.5f) / SquareSize);
-        int j = (int)((y + 0.5f) / SquareSize);
+        int i = Mathf.FloorToInt((x + 0.5f) / SquareSize);
+        int j = Mathf.FloorToInt((y + 0.5f) / SquareSize);
 
         return new SquareIndex(i, j);
     }
@@ -1150,7 +1150,7 @@ public class Board : MonoBehaviour {
             square = auxIndexList[randomIndex];
             valid = indexValidFunc(square);
             auxIndexList.RemoveAt(randomIndex);
-        } while (!valid);
+        } while (!valid && auxIndexList.Count > 0);
 
         return square;
     }
@@ -1206,7 +1206,7 @@ public class Board : MonoBehaviour {
 
     public SquareIndex RetrieveSquareInFront(SquareIndex index, Team team) {
         SquareIndex squareInFront = index.AddX(!team.isTeamOnLeft ? -1 : 1);
-        if (IsValidIndex(squareInFront)) {
+        if (IsOnBounds(squareInFront) && IsValidIndex(squareInFront)) {
             return squareInFront;
         }
         return index;

@@ -320,7 +320,7 @@ public class ChangeFormationMenu_Field : MonoBehaviour
     {
         UpdateNavigation();
 
-        if (GUIManager.Instance.currentInputMode == InputMode.Gamepad && gamePadCursor != null && IsPlayerInBenchOrUnnominated(gamePadCursor.selectedPlayer))
+        if (GUIManager.Instance.currentInputMode == InputMode.Gamepad && gamePadCursor != null && gamePadCursor.selectedPlayer != null && IsPlayerInBenchOrUnnominated(gamePadCursor.selectedPlayer))
         {
             gamePadCursor.selectedPlayer.SetSelected(false);
             FormationMenuPlayer player = ActiveBenchPositionManager.formationLayoutArray[0].formationPlayer;

@@ -28,6 +28,9 @@ public class CustomSpriteAnimatorEditor : MonoBehaviour
             animationSpriteDictionary.Add(newSpriteName, newSprite);
         }
 
-        customSprite.Sprite = animationSpriteDictionary[newSpriteName];
+        if (animationSpriteDictionary[newSpriteName] != null)
+        {
+            customSprite.Sprite = animationSpriteDictionary[newSpriteName];
+        }
     }
 }

@@ -90,7 +90,7 @@ public class CustomiseCharacterPanel : MonoBehaviour
         for (int i = 0; i < selectableList.Count; i++)
         {
             Navigation nav;
-            nav = new Navigation();
+            nav = selectableList[i].navigation;
             nav.mode = isEnabled ? Navigation.Mode.Explicit : Navigation.Mode.None;
             selectableList[i].navigation = nav;
         }

@@ -54,6 +54,11 @@ public class DribbleController
 	private TackleResult tackleResult;
 	
 	/// <summary>
+	/// Whether the dribble runs on its own.
+	/// </summary>
+	private bool isAuto;
+	
+	/// <summary>
 	/// Initializes a new instance of the <see cref="DribbleController"/> class.
 	/// </summary>
 	/// <param name="match">Match.</param>
@@ -82,6 +87,7 @@ public class DribbleController
 		this.dribbleAbility = dribbleAbility;
 		this.tackleResult = tackleResult;
 		this.onDribbleEndAction = onEndAction;
+		this.isAuto = isAuto;
 		
 		if(dribbleAbility.id == "strikingDribble") {
 			DoStrikingDribble();
@@ -124,7 +130,7 @@ public class DribbleController
 	/// </summary>
 	private void HandleOnDribbleMoveEnded () {
 		dribbler.OnMoveEnded -= HandleOnDribbleMoveEnded;
-		DoDribble(dribbleIndex, dribbleAbility, false, tackleResult);
+		DoDribble(dribbleIndex, dribbleAbility, isAuto, tackleResult);
 	}
 	
 	/// <summary>

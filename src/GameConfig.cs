@@ -119,7 +119,7 @@ public class GameConfig {
     public static string RetrieveMatchTime(Match match)
     {
         string minute = formatNumber(Mathf.FloorToInt(match.time));
-        string seconds = formatNumber((match.time % 1) * 100);
+        string seconds = formatNumber(Mathf.FloorToInt((match.time % 1) * 100));
 
         return minute + ":" + seconds;
     }

@@ -28,8 +28,8 @@ public class GameCursor : MonoBehaviour {
 		if (Input.GetMouseButtonUp(0)) {
 			UpdateCursorUp();
 		}
-		if (Input.GetMouseButton(1)) {
-			UpdateCursorPressed();
+		if (Input.GetMouseButton(1) && OnCursorRightDrag != null) {
+			OnCursorRightDrag(Input.mousePosition);
 		}
 	}
 

@@ -191,7 +191,7 @@ public class GamePadIconDatabase : Singleton<GamePadIconDatabase>
     /// <param name="buttonName">Button name.</param>
     public Sprite RetrieveButtonSprite(GamepadType gamepadType, SwitchControllerMode switchControllerMode, InputController.ButtonName buttonName)
     {
-        return RetrieveButtonSprite(gamepadType, switchControllerMode, buttonName, false);
+        return RetrieveButtonSprite(gamepadType, switchControllerMode, buttonName, true);
     }
 
     /// <summary>

@@ -104,11 +104,13 @@ public class LeagueCreateMenu_TeamList : UIMenuList<LeagueCreateMenu_TeamItem>
 
 	private void HanleOnTeamClick (TeamConfig teamConfig)
 	{
+		currentTeamIndex = teamIdList.IndexOf(teamConfig.id);
 		if (OnTeamItemClick != null) OnTeamItemClick (teamConfig);
 	}
 
 	private void HandleOnTeamSelected (TeamConfig teamConfig)
 	{
+		currentTeamIndex = teamIdList.IndexOf(teamConfig.id);
 		if (OnTeamItemSelected != null) OnTeamItemSelected (teamConfig);
 	}
 }

@@ -28,7 +28,7 @@ public class Match {
     var currentScoreDifference = p1Team.Score - p2Team.Score;
     var highestScoreDifference = currentUserMatchData.userScore - currentUserMatchData.opponentScore;
 
-    userMatchData.won = HasP1Won;
+    userMatchData.won = currentUserMatchData.won || HasP1Won;
     userMatchData.played = true;
     userMatchData.userScore = currentUserMatchData.userScore;
     userMatchData.opponentScore = currentUserMatchData.opponentScore;
@@ -122,7 +122,7 @@ public class Match {
     }
 
     if (sideQuestData.type == SideQuestData.Type.WinByPKShootOut) {
-      return onPKShootOut;
+      return onPKShootOut && goalDifference > 0;
     }
 
     return false;

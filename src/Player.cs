@@ -412,11 +412,19 @@ public class Player : MonoBehaviour
         AudioManager.Instance.PlaySFX(AudioDatabase.Instance.Kick);
         board.ball.Pass(passData.abilityData, passData.passRandomValue.randomValue, this, this.index, passToIndex);
         board.ball.OnBlocked += HandleOnPassBlocked;
+        board.ball.OnPassEnded += HandleOnPassEnded;
+    }
+
+    void HandleOnPassEnded(bool success, bool isTurnOver, bool isOffside)
+    {
+        board.ball.OnBlocked -= HandleOnPassBlocked;
+        board.ball.OnPassEnded -= HandleOnPassEnded;
     }
 
     void HandleOnPassBlocked()
     {
         board.ball.OnBlocked -= HandleOnPassBlocked;
+        board.ball.OnPassEnded -= HandleOnPassEnded;
         AudioManager.Instance.PlaySFX(AudioDatabase.Instance.Control);
     }
 
@@ -1195,7 +1203,7 @@ public class Player : MonoBehaviour
             if (hasAbility)
             {
                 AbilityData teleportAbility = AbilityDatabase.RetrieveAbilityData("teleport");
-                return CanMove && this.playerConfig.playerCondition.SP >= teleportAbility.sp && this.playerConfig.playerCondition.AP >= teleportAbility.ap;
+                return CanMove && this.playerConfig.playerCondition.SP >= RetrieveAbilitySP(teleportAbility) && this.playerConfig.playerCondition.AP >= RetrieveAbilityAP(teleportAbility);
             }
             else
             {

@@ -19,19 +19,19 @@ public class PlayerAbilityStore : MonoBehaviour {
     public static void UpdatePlayerListTP(string gameSaveId, List<PlayerConfig> playerDataList) {
         for (int i = 0; i < playerDataList.Count; i++) {
             PlayerConfig playerConfig = playerDataList[i];
-            UpdatePlayerTP(playerConfig, playerConfig.playerCondition.equippedBoots);
-            UpdatePlayerTP(playerConfig, playerConfig.playerCondition.equippedGloves);
-            UpdatePlayerTP(playerConfig, playerConfig.playerCondition.equippedAccessory);
+            UpdatePlayerTP(gameSaveId, playerConfig, playerConfig.playerCondition.equippedBoots);
+            UpdatePlayerTP(gameSaveId, playerConfig, playerConfig.playerCondition.equippedGloves);
+            UpdatePlayerTP(gameSaveId, playerConfig, playerConfig.playerCondition.equippedAccessory);
         }
     }
 
-    private static void UpdatePlayerTP(PlayerConfig playerConfig, ItemData itemData) {
+    private static void UpdatePlayerTP(string gameSaveId, PlayerConfig playerConfig, ItemData itemData) {
         if (itemData != null && itemData.action == ItemActionId.ability) {
-            UserPlayerAbility userPlayerAbility = RetrieveUserPlayerAbility(GameConfig.gameSaveId, playerConfig.id, itemData.value1);
+            UserPlayerAbility userPlayerAbility = RetrieveUserPlayerAbility(gameSaveId, playerConfig.id, itemData.value1);
             if (userPlayerAbility.IsLearned == false) {
                 int playerTP = userPlayerAbility.playerTp + playerConfig.playerCondition.matchTp;
                 playerTP = Mathf.Clamp(playerTP, 0, userPlayerAbility.abilityTp);
-                Singleton<GameDataManager>.Instance.UpdatePlayerAbilityData(GameConfig.gameSaveId, userPlayerAbility.playerId, userPlayerAbility.abilityId, playerTP, false);
+                Singleton<GameDataManager>.Instance.UpdatePlayerAbilityData(gameSaveId, userPlayerAbility.playerId, userPlayerAbility.abilityId, playerTP, false);
             }
         }
     }

@@ -205,10 +205,14 @@ public class PlayerStatusManager
     {
         foreach(KeyValuePair<StatusEffect, StatusController> pair in statusDictionary)
         {
-            pair.Value.End();
+            if (!endedStatusDictionary.ContainsKey(pair.Key))
+            {
+                pair.Value.End();
+            }
         }
 
         statusDictionary.Clear();
+        endedStatusDictionary.Clear();
     }
 
     public bool HasStatus(StatusEffect statusEffect)

@@ -26,6 +26,7 @@ public class PreQuickMatchMenu_SelectTeam : MonoBehaviour {
     private List<PreQuickMatchMenu_TeamButton> buttonList;
     private TeamConfig currentTeamConfig;
     private CustomAnimationHandler animationHandler;
+    private bool isListening;
 
     public void Show(List<TeamConfig> teamIdList) {
         buttonList = new List<PreQuickMatchMenu_TeamButton>();
@@ -71,7 +72,7 @@ public class PreQuickMatchMenu_SelectTeam : MonoBehaviour {
     }
 
     void Update() {
-        if (GUIManager.Instance.IsCurrentInputModeGamePad && inputController != null) {
+        if (GUIManager.Instance.IsCurrentInputModeGamePad && inputController != null && isListening) {
             if (inputController.GetButtonDown(InputController.ButtonName.Button2)) {
                 this.OnCloseButtonClick();
             }
@@ -148,6 +149,7 @@ public class PreQuickMatchMenu_SelectTeam : MonoBehaviour {
     }
 
     private void AddListeners() {
+        isListening = true;
         for (int i = 0; i < buttonList.Count; i++) {
             buttonList[i].OnTeamButtonClick += this.HandleOnTeamClick;
             buttonList[i].OnTeamButtonSelected += this.HandleOnTeamSelected;
@@ -161,6 +163,7 @@ public class PreQuickMatchMenu_SelectTeam : MonoBehaviour {
     }
 
     private void RemoveListeners() {
+        isListening = false;
         for (int i = 0; i < buttonList.Count; i++) {
             buttonList[i].OnTeamButtonClick -= this.HandleOnTeamClick;
             buttonList[i].OnTeamButtonSelected -= this.HandleOnTeamSelected;

@@ -12,7 +12,7 @@ public class PublisherSplash : MonoBehaviour
 
     void Awake()
     {
-        CheckLoadNextScene(showOnPC);
+        CheckLoadNextScene(BuildConfig.IsPC ? showOnPC : Application.platform == RuntimePlatform.Switch ? showOnSwitch : showOnXBO);
     }
 
     void Update()

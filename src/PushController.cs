@@ -18,7 +18,7 @@ public class PushController {
     }
 
     public void Push(SquareIndex fromIndex, SquareIndex toIndex) {
-        index = index;
+        index = fromIndex;
         startPosition = board.IndexToWorld(fromIndex);
         endPosition = board.IndexToWorld(toIndex);
 

@@ -8,11 +8,12 @@ public class StandaloneSaveDataHandler:MonoBehaviour
         string path = Application.persistentDataPath + "/" + directory + "/" + filename;
         if(File.Exists(path))
         {
-            FileStream file = new FileStream(path, FileMode.Open);
-            BinaryReader reader = new BinaryReader(file);
-            string value = reader.ReadString();
-            file.Close();
-            return value;
+            using (FileStream file = new FileStream(path, FileMode.Open))
+            {
+                BinaryReader reader = new BinaryReader(file);
+                string value = reader.ReadString();
+                return value;
+            }
         }
 
         return null;

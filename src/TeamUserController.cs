@@ -249,6 +249,7 @@ public class TeamUserController : TeamController {
 
 	void DoTackle(TackleData tackleData) {
 		this.CloseActionMenu ();
+		this.lastAbility = tackleData.tackleAbilityData;
 		PerformTackle (tackleData);
 		if (!tackleData.tackleAbilityData.IsBasic) {
 			Norvatec.Managers.AnalyticsManager.Send (AnalyticsEventId.UseSpecialAbility, "AbilityId", tackleData.tackleAbilityData.id);

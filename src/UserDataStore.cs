@@ -53,7 +53,7 @@ public class UserDataStore
             }
             else if (typeof(T) == typeof(float))
             {
-                result = float.Parse(value, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
+                result = float.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
             }
             else if (typeof(T) == typeof(bool))
             {
@@ -590,7 +590,7 @@ public class UserDataStore
                 var playerId = token.Replace("_firstName_", string.Empty);
                 var playerConfig = PlayersStore.RetrievePlayerConfig(playerId);
                 var firstName = RetrievePlayerName(gameSaveId, playerConfig.id + "_" + UserDataIds.FirstName, isJapanese, playerConfig.FirstName);
-                return message.Replace(token, firstName);
+                message = message.Replace(token, firstName);
             }
         }
 
