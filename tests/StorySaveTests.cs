@@ -48,12 +48,14 @@ public class StorySaveTests
     {
         NewStory();
         UserDataStore.StoreValue(Slot, UserDataIds.HasShownTackleMatchTutorial, true);
+        UserDataStore.StoreValue(Slot, "storedFloat", -2.5e-5f, true);
         string saved = Json();
 
         GameBoot.Boot();
 
         Assert.Equal(saved, Json());
         Assert.True(UserDataStore.RetrieveValue<bool>(Slot, UserDataIds.HasShownTackleMatchTutorial));
+        Assert.Equal(-2.5e-5f, UserDataStore.RetrieveValue<float>(Slot, "storedFloat"));
         Assert.Equal("nationalCupGroupRound1", UserDataStore.RetrieveUserCurrentMatchId(Slot));
         Assert.Equal("Kenta", UserDataStore.RetrievePlayerConfig(Slot, "captain").FirstName);
         Assert.Equal(0, UserDataStore.RetrieveValue<int>(Slot, "neverStored"));
