@@ -289,6 +289,26 @@ public class CompetitionTests
     }
 
     [Fact]
+    public void ThePadsBackButtonWhileTheTeamListPlaysItsShowClipLeavesItOpenAndABackPressAfterItClosesIt()
+    {
+        Click(StartOnMainMenu().arcadeModeButton);
+        Click(Shown<ArcadeModeMenu>().playLeagueButton);
+        Click(Shown<LoadCompetitionMenu>().loadGameSlots[0].LoadButton);
+        LeagueCreateMenu create = Shown<LeagueCreateMenu>();
+        Input.SetJoystickNames("Xbox Controller");
+        Click(Object.FindObjectsOfType<LeagueCreateMenu_TeamItem>().First(i => i.gameObject.name.EndsWith("(Clone)")));
+        StoryModeTests.Press(KeyCode.Joystick1Button1);
+        Animated(create.selectTeam, "Show");
+        Assert.True(create.selectTeam.gameObject.activeInHierarchy);
+        Assert.False(create.playButton.isActive);
+
+        StoryModeTests.Press(KeyCode.Joystick1Button1);
+        Animated(create.selectTeam, "Hide");
+        Assert.False(create.selectTeam.gameObject.activeInHierarchy);
+        Assert.True(create.playButton.isActive);
+    }
+
+    [Fact]
     public void ATournamentWonOnPKsGoesOnToTheNextRoundEndsWithItsWinnerAndIsKeptAfterANewBootUntilDeleted()
     {
         Click(StartOnMainMenu().arcadeModeButton);
