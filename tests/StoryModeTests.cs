@@ -161,6 +161,12 @@ public class StoryModeTests
         Press(KeyCode.Joystick1Button0);
         EventSystem.current.SetSelectedGameObject(Object.FindObjectsOfType<FormationMenuPlayer>().Single(p => p.index == 7).gameObject);
         Press(KeyCode.Joystick1Button0);
+        ChangeFormationMenu_Field field = Shown<ChangeFormationMenu_Field>();
+        EventSystem.current.SetSelectedGameObject(field.reservesButton.gameObject);
+        Host.Frame();
+        Click(field.reservesButton);
+        Assert.True(field.unnominatedManager.gameObject.activeInHierarchy);
+        Click(field.benchButton);
         Click(Shown<ChangeFormationMenu>().backButton);
         Host.Frame();
         Assert.Same(story, Shown<StoryModeMenu>());
@@ -184,6 +190,7 @@ public class StoryModeTests
         panel.skinColor.skinPalette.skinColors = Parts<UnityEngine.UI.Image>(panel.skinColor.skinPalette, 5);
         panel.hairColor.rgbBox.bars = Parts<RGBBar>(panel.hairColor.rgbBox, 3);
         foreach (RGBBar bar in panel.hairColor.rgbBox.bars) bar.bar.AddComponent<MeshFilter>();
+        panel.firstNameInput.button.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.Explicit, selectOnRight = panel.lastNameInput.button };
         UIMenuDatabase.Instance.customiseCharacterMenuPrefab = customise.gameObject;
         UIMenuDatabase.Instance.keyboardMenuPrefab = Prefab<KeyboardMenu>().gameObject;
         UIMenuDatabase.Instance.okMenuPrefab = Prefab<OkMenu>(typeof(CustomAnimationHandler)).gameObject;
@@ -194,6 +201,7 @@ public class StoryModeTests
         Assert.Equal(UserDataStore.RetrieveUserPlayerDataListByTournamentId(Slot, TournamentId.NationalCup).Count(p => p.canBeEdited), Object.FindObjectsOfType<PlayerConfigDataButton>().Length);
         Click(PlayerButton("RyotaKanemori"));
         CustomiseCharacterMenu menu = Shown<CustomiseCharacterMenu>();
+        UnityEngine.UI.Navigation shown = menu.characterPanel.firstNameInput.button.navigation;
         Click(menu.characterPanel.firstNameInput);
         Input.inputString = new string('\b', 12) + "\n";
         Host.Frame();
@@ -206,6 +214,8 @@ public class StoryModeTests
         Click(menu.characterPanel.firstNameInput);
         Input.inputString = "Hiro\n";
         Host.Frame();
+        Assert.Equal(UnityEngine.UI.Navigation.Mode.Explicit, menu.characterPanel.firstNameInput.button.navigation.mode);
+        Assert.Same(shown.selectOnRight, menu.characterPanel.firstNameInput.button.navigation.selectOnRight);
         Click(menu.characterPanel.hairType.rightButton);
         Click(menu.characterPanel.skinColor.rightButton);
         Click(menu.acceptButton);
