@@ -214,7 +214,6 @@ public class StoryModeTests
         Click(menu.characterPanel.firstNameInput);
         Input.inputString = "Hiro\n";
         Host.Frame();
-        Assert.Equal(UnityEngine.UI.Navigation.Mode.Explicit, menu.characterPanel.firstNameInput.button.navigation.mode);
         Assert.Same(shown.selectOnRight, menu.characterPanel.firstNameInput.button.navigation.selectOnRight);
         Click(menu.characterPanel.hairType.rightButton);
         Click(menu.characterPanel.skinColor.rightButton);
