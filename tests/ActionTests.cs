@@ -270,15 +270,7 @@ public class ActionTests
     public void APassToAnEmptySquareShowsItsPowerAndLeavesTheBallLooseThere()
     {
         Match match = Kickoff();
-        ScorecardBase scorecard = new GameObject("scorecard").AddComponent<ScorecardBase>();
-        foreach (bool left in new[] { true, false })
-        {
-            PlayerActionPowerItem item = new GameObject("power").AddComponent<PlayerActionPowerItem>();
-            item.powerLabel = item.gameObject.AddComponent<Text>();
-            item.powerValueLabel = new GameObject("value").AddComponent<Text>();
-            item.abilityNameLabel = new GameObject("name").AddComponent<Text>();
-            if (left) scorecard.p1PowerItem = item; else scorecard.p2PowerItem = item;
-        }
+        ScorecardBase scorecard = PowerScorecard();
         Player passer = Place(At(match.p1Team, "Hiroshi"), 4, 3, true);
         PassData pass = new PassData { passer = passer, passToIndex = new SquareIndex(4, 4), abilityData = AbilityDatabase.RetrieveAbilityData("pass") };
         pass.passRandomValue = new ActionMenuRandomParamValue(passer.PassParam + pass.abilityData.power, passer.team);
@@ -294,6 +286,39 @@ public class ActionTests
         Assert.Equal(pass.passToIndex, board.ball.Index);
         Assert.True(board.isBallOnSquare(pass.passToIndex));
         Assert.False(scorecard.p1PowerItem.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APassSpentByACrowdedCornerRollsOnToASquareNearIt()
+    {
+        Match match = Kickoff();
+        match.p1Team.teamConfig.level = 0; // the keeper's pass rolls 24 to 40: spent on its four squares
+        Player keeper = Place(At(match.p1Team, "Takumi"), 5, 0, true);
+        foreach (var (name, x, y) in new[] { ("Daiki", 1, 2), ("Tatsuya", 2, 1), ("Naoki", 2, 0), ("Hiroshi", 3, 0) }) Place(At(match.p1Team, name), x, y);
+        SquareIndex corner = new SquareIndex(1, 0); // with Kenta on 1-1 no square within two of it is clear
+        PassData pass = new PassData { passer = keeper, passToIndex = corner, abilityData = AbilityDatabase.RetrieveAbilityData("pass") };
+        pass.passRandomValue = new ActionMenuRandomParamValue(keeper.PassParam + pass.abilityData.power, keeper.team);
+        bool ended = false;
+        board.ball.OnPassEnded += (success, turnOver, offside) => ended = true;
+        new PassController(PowerScorecard(), keeper, board).PassTo(pass);
+        keeper.playerAnimator.GetComponent<AnimationHandler>().animationEnded(PlayerAnimationEventIds.PassHit);
+        RunUntil(() => ended);
+        Assert.Contains(board.ball.Index, board.RetrieveIndexListInRadius(corner, 2, false));
+        Assert.True(board.isBallOnSquare(board.ball.Index));
+    }
+
+    static ScorecardBase PowerScorecard()
+    {
+        ScorecardBase scorecard = new GameObject("scorecard").AddComponent<ScorecardBase>();
+        foreach (bool left in new[] { true, false })
+        {
+            PlayerActionPowerItem item = new GameObject("power").AddComponent<PlayerActionPowerItem>();
+            item.powerLabel = item.gameObject.AddComponent<Text>();
+            item.powerValueLabel = new GameObject("value").AddComponent<Text>();
+            item.abilityNameLabel = new GameObject("name").AddComponent<Text>();
+            if (left) scorecard.p1PowerItem = item; else scorecard.p2PowerItem = item;
+        }
+        return scorecard;
     }
 
     [Fact]
