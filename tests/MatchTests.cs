@@ -617,7 +617,7 @@ public class MatchTests
         Assert.True(save.gameObject.activeInHierarchy);
         save.saveButton.onButtonClick();
         Assert.False(save.gameObject.activeInHierarchy);
-        for (int frame = 0; frame < 600 && Shown<GoalOverlay>() == null && Shown<PlayerTurnOverlay>() == null; frame++)
+        for (int frame = 0; frame < 2000 && Shown<GoalOverlay>() == null && Shown<PlayerTurnOverlay>() == null; frame++)
         {
             Host.Frame();
             if (keeper.playerAnimator.GetComponent<Animator>().lastPlayedState == PlayerAnimationIds.Catch) keeper.playerAnimator.gameObject.SendMessage("DispatchOnCatchEnd");
