@@ -28,7 +28,7 @@ public class MatchDatabase {
 		public static string TournamentId = "TournamentId";
 	}
 
-	private static Dictionary<string, int> itemDataColumnIdDictionary;
+	private static Dictionary<string, int> matchDataColumnIdDictionary;
 
     private static Dictionary<string, MatchData> matchDataDictionary;
 
@@ -47,7 +47,7 @@ public class MatchDatabase {
 
         var lines = tsvText.Split('\n');
         var headerColumns = lines[0].Split('\t');
-        itemDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(headerColumns);
+        matchDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(headerColumns);
 
         for (int i = 1, l = lines.Length; i < l; i++) {
             var line = lines[i];
@@ -77,7 +77,7 @@ public class MatchDatabase {
     }
 
     static string RetrieveDatabaseValue(string valueId, string[] values) {
-        return values[itemDataColumnIdDictionary[valueId]].Trim();
+        return values[matchDataColumnIdDictionary[valueId]].Trim();
     }
 
     static public MatchData RetrieveMatchData(string matchId) {

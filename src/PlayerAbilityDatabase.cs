@@ -15,7 +15,7 @@ public class PlayerAbilityDatabase {
 		public static string AbilityId = "AbilityId";
 	}
 
-	private static Dictionary<string, int> itemDataColumnIdDictionary;
+	private static Dictionary<string, int> playerAbilityDataColumnIdDictionary;
 
 	private static Dictionary<string, List<string>> playerAbilityDictionary;
 
@@ -34,7 +34,7 @@ public class PlayerAbilityDatabase {
 
 		var lines = tsvText.Split('\n');
 		var headerColumns = lines[0].Split('\t');
-		itemDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(headerColumns);
+		playerAbilityDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(headerColumns);
 
 		for (int i = 1, l = lines.Length; i < l; i++) {
 			var line = lines[i];
@@ -56,7 +56,7 @@ public class PlayerAbilityDatabase {
 	}
 
 	static string RetrieveDatabaseValue(string valueId, string[] values) {
-		return values[itemDataColumnIdDictionary[valueId]].Trim();
+		return values[playerAbilityDataColumnIdDictionary[valueId]].Trim();
 	}
 
 	static public List<string> RetrievePlayerAbilityIdList(string playerId) {

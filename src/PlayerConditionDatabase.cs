@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class PlayerConditionDatabase
 {
-	private static Dictionary<string, int> itemDataColumnIdDictionary;
+	private static Dictionary<string, int> playerConditionDataColumnIdDictionary;
 	private static Dictionary<string, PlayerConditionData> playerConditionDataDictionary;
 	
 	public static void CreateDatabase(){
@@ -24,7 +24,7 @@ public class PlayerConditionDatabase
 		string[] lines = txt.Split ('\n');
 		string[] columns = lines [0].Split ('\t');
 		
-		itemDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList (columns);
+		playerConditionDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList (columns);
 		
 		int length = lines.Length;
 		for (int i=1; i<length; i++) {
@@ -57,7 +57,7 @@ public class PlayerConditionDatabase
 	}
 	
 	private static string RetrieveDatabaseValue(string valueId, string[] values){
-		return values [itemDataColumnIdDictionary [valueId]].Trim ();
+		return values [playerConditionDataColumnIdDictionary [valueId]].Trim ();
 	}
 	
 	public class ColumnId{

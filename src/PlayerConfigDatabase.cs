@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class PlayerConfigDatabase
 {
-	private static Dictionary<string, int> itemDataColumnIdDictionary;
+	private static Dictionary<string, int> playerDataColumnIdDictionary;
 	private static Dictionary<string, PlayerConfig> playerConfigDictionary;
 	
 	public static void CreateDatabase(){
@@ -24,7 +24,7 @@ public class PlayerConfigDatabase
 		string[] lines = txt.Split ('\n');
 		string[] columns = lines [0].Split ('\t');
 		
-		itemDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList (columns);
+		playerDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList (columns);
 		
 		int length = lines.Length;
 		for (int i=1; i<length; i++) {
@@ -58,7 +58,7 @@ public class PlayerConfigDatabase
 	}
 	
 	private static string RetrieveDatabaseValue(string valueId, string[] values){
-		return values [itemDataColumnIdDictionary [valueId]].Trim ();
+		return values [playerDataColumnIdDictionary [valueId]].Trim ();
 	}
 	
 	public class ColumnId{

@@ -11,7 +11,7 @@ public class PlayerItemData{
 
 public class PlayerItemDatabase {
 
-	private static Dictionary<string, int> itemDataColumnIdDictionary;
+	private static Dictionary<string, int> playerItemDataColumnIdDictionary;
 	private static Dictionary<string, List<string>> playerItemDictionary;
 	
 	public static void CreateDatabase(){
@@ -30,7 +30,7 @@ public class PlayerItemDatabase {
 		string[] lines = txt.Split ('\n');
 		string[] columns = lines [0].Split ('\t');
 		
-		itemDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList (columns);
+		playerItemDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList (columns);
 		
 		int length = lines.Length;
 		for (int i=1; i<length; i++) {
@@ -54,7 +54,7 @@ public class PlayerItemDatabase {
 	}
 	
 	private static string RetrieveDatabaseValue(string valueId, string[] values){
-		return values [itemDataColumnIdDictionary [valueId]].Trim ();
+		return values [playerItemDataColumnIdDictionary [valueId]].Trim ();
 	}
 	
 	public class ColumnId{

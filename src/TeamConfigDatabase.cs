@@ -23,7 +23,7 @@ public class TeamConfigDatabase
         public static string CompetitionMaxScore = "CompetitionMaxScore";
     }
 
-    private static Dictionary<string, int> itemDataColumnIdDictionary;
+    private static Dictionary<string, int> teamDataColumnIdDictionary;
     private static Dictionary<string, TeamConfig> teamConfigDictionary;
     private static Dictionary<string, List<TeamConfig>> teamConfigByGameModeDictionary;
 
@@ -46,7 +46,7 @@ public class TeamConfigDatabase
         string[] lines = datafile.Split("\n"[0]);
         string[] valuesIdList = lines[0].Split("\t"[0]);
 
-        itemDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(valuesIdList);
+        teamDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(valuesIdList);
 
         for (int i = 1, lineCount = lines.Length; i < lineCount; i++)
         {
@@ -88,7 +88,7 @@ public class TeamConfigDatabase
 
     private static string RetrieveDatabaseValue(string valueId, string[] values)
     {
-        return values[itemDataColumnIdDictionary[valueId]].Trim();
+        return values[teamDataColumnIdDictionary[valueId]].Trim();
     }
 
     public static TeamConfig RetrieveTeamConfig(string teamId)
@@ -248,7 +248,7 @@ public class TeamPlayerDatabase
         public static string IsCaptain = "IsCaptain";
     }
 
-    private static Dictionary<string, int> userPlayerDataColumnIdDictionary;
+    private static Dictionary<string, int> teamPlayerDataColumnIdDictionary;
     private static Dictionary<string, List<TeamPlayerData>> teamPlayerDataDictionary;
 
     public static void CreateDatabase()
@@ -269,7 +269,7 @@ public class TeamPlayerDatabase
         string[] lines = datafile.Split("\n"[0]);
         string[] valuesIdList = lines[0].Split("\t"[0]);
 
-        userPlayerDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(valuesIdList);
+        teamPlayerDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(valuesIdList);
 
         for (int i = 1, lineCount = lines.Length; i < lineCount; i++)
         {
@@ -295,7 +295,7 @@ public class TeamPlayerDatabase
 
     private static string RetrieveDatabaseValue(string valueId, string[] values)
     {
-        return values[userPlayerDataColumnIdDictionary[valueId]].Trim();
+        return values[teamPlayerDataColumnIdDictionary[valueId]].Trim();
     }
 
     public static List<TeamPlayerData> RetrieveTeamPlayerDataList(string teamId)
