@@ -65,7 +65,7 @@ public class LeagueData {
         CompetitionData competitionData = CompetitionData.ParseJsonToCompetitionData(competitionDataJson);
         
         JsonArray jsonArray = JsonValue.Parse(jsonObject[LeagueDataJsonParam.TeamList].ToString()) as JsonArray;
-        List<LeagueTeamData> teamDataList = JsonDataHelper.JsonArrayToDataList(jsonArray, LeagueTeamData.ParseJsonToLeagueData);
+        List<LeagueTeamData> teamDataList = JsonDataHelper.JsonArrayToDataList(jsonArray, LeagueTeamData.ParseJsonToLeagueTeamData);
 
         LeagueData leagueData = new LeagueData(competitionData, teamDataList);
         leagueData.competitionData = competitionData;

@@ -39,12 +39,12 @@ public class LeagueTeamData : System.IComparable<LeagueTeamData> {
 
     #region JSON
 
-    public static LeagueTeamData ParseJsonToLeagueData(string json) {
+    public static LeagueTeamData ParseJsonToLeagueTeamData(string json) {
         JsonObject jsonObject = JsonValue.Parse(json) as JsonObject;
-        return ParseJsonToLeagueData(jsonObject);
+        return ParseJsonToLeagueTeamData(jsonObject);
     }
 
-    public static LeagueTeamData ParseJsonToLeagueData(JsonObject jsonObject) {
+    public static LeagueTeamData ParseJsonToLeagueTeamData(JsonObject jsonObject) {
         string teamId = JsonDataHelper.JsonValueToString(jsonObject[LeagueTeamDataJsonParam.TeamId].ToString());
         string userId = JsonDataHelper.JsonValueToString(jsonObject[LeagueTeamDataJsonParam.UserId].ToString());
         LeagueTeamData teamData = new LeagueTeamData(TeamConfigDatabase.RetrieveTeamConfig(teamId), userId);

@@ -22,10 +22,10 @@ public class LocalisationManager : Singleton<LocalisationManager> {
         TextAsset textAsset = Resources.Load("Data/Languages/" + language) as TextAsset;
         Stream stream = new MemoryStream(textAsset.bytes);
         StreamReader streamReader = new StreamReader(stream);
-        string line = streamReader.ReadToEnd();
+        string text = streamReader.ReadToEnd();
         streamReader.Close();
 
-        string[] parsedLineArray = line.Split('\n');
+        string[] parsedLineArray = text.Split('\n');
         string[] headersArray = parsedLineArray[0].Split('\t');
 
         languageDataColumnIdDictionary = TSVToDatabase.RetrieveDatabaseIdList(headersArray);

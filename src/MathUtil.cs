@@ -42,9 +42,9 @@ public class MathUtil {
        
         float value = 0f;
         float normalizeWeight = 0f;
-        foreach (Vector2 valueAndWegiht in valueList) {
-            value += valueAndWegiht.x * valueAndWegiht.y;
-            normalizeWeight += valueAndWegiht.y;
+        foreach (Vector2 valueAndWeight in valueList) {
+            value += valueAndWeight.x * valueAndWeight.y;
+            normalizeWeight += valueAndWeight.y;
         }
 
         return value / normalizeWeight;

@@ -43,8 +43,8 @@ public class SideQuestDatabase {
 			sideQuestData.intValue = int.Parse(RetrieveDatabaseValue(ColumnId.IntValue, values));
 			sideQuestData.stringValue = RetrieveDatabaseValue(ColumnId.StringValue, values);
 			
-			string retrieveDbValue = RetrieveDatabaseValue(ColumnId.Type, values);
-			sideQuestData.type = (SideQuestData.Type)System.Enum.Parse(typeof(SideQuestData.Type), retrieveDbValue);
+			string typeString = RetrieveDatabaseValue(ColumnId.Type, values);
+			sideQuestData.type = (SideQuestData.Type)System.Enum.Parse(typeof(SideQuestData.Type), typeString);
 			sideQuestData.desc = sideQuestData.RetrieveDescription();
 			sideQuestData.itemId1 = RetrieveDatabaseValue(ColumnId.ItemId1, values);
 			sideQuestData.itemCount1 = int.Parse (RetrieveDatabaseValue(ColumnId.ItemCount1, values));

@@ -320,7 +320,7 @@ public class UserDataStore
 
     public static List<String> RetrieveUserPlayerIdListByTournamentId(String gameSaveId, String tournamentId)
     {
-        var playerDataList = new List<String>();
+        var playerIdList = new List<String>();
 
         GameSaveData gameSaveData = Singleton<GameDataManager>.Instance.gameSaveDataDictionary[gameSaveId];
         var playerExpSaveData = gameSaveData.playerExpSaveData;
@@ -332,11 +332,11 @@ public class UserDataStore
             var formationKey = playerId + "_" + tournamentId;
             if (formationSaveData.ContainsKey(formationKey))
             {
-                playerDataList.Add(playerId);
+                playerIdList.Add(playerId);
             }
         }
 
-        return playerDataList;
+        return playerIdList;
     }
 
     public static Dictionary<String, List<UserPlayerAbility>> RetrieveUserPlayerAbilities(String gameSaveId, String playerId)
