@@ -11,7 +11,7 @@ public class CompetitionTeamData
 
     public bool IsUser
     {
-        get { return userId != "CPU"; }
+        get { return userId != UserId.CPU; }
     }
     public string Name
     {

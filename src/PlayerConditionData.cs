@@ -26,12 +26,12 @@ public class PlayerConditionData {
     }
 
     public int RetrieveLevel(int teamLevel, int maxLevel) {
-        int extraLevel = baseLevel + Exp / 100;
+        int extraLevel = baseLevel + Exp / GameConfig.LevelUpExp;
         return Mathf.Clamp(teamLevel + extraLevel, 0, maxLevel);
     }
 
     public int RetrieveLevelExp() {
-        return Exp % 100;
+        return Exp % GameConfig.LevelUpExp;
     }
 }
 

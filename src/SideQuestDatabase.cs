@@ -80,7 +80,7 @@ public class SideQuestDatabase {
 		CreateDatabase();
 		List<SideQuestData> sideQuestDataList = new List<SideQuestData> ();
 
-		for (int i=1; i<=3; i++) {
+		for (int i=1; i<=GameConfig.numSideQuestsInAMatch; i++) {
 			string id = "SideQuest_"+matchId+"_"+i;
 			if (sideQuestDataDictionary.ContainsKey(id)){
 				sideQuestDataList.Add(sideQuestDataDictionary[id]);

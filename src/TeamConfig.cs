@@ -52,7 +52,7 @@ public class TeamConfig {
 			TeamConfig tc = new TeamConfig();
 			
 			tc.level = 0;
-			tc.maxLevel = 50;
+			tc.maxLevel = GameConfig.MaxLevel;
 			
 			tc.kitColor1 = ColorPalette.black;
 			tc.kitColor2 = ColorPalette.black;

@@ -62,7 +62,7 @@ public class TeamConfigDatabase
             teamConfig.name = teamConfig.RetrieveName();
             teamConfig.captainId = RetrieveDatabaseValue(ColumnId.CaptainId, values);
             teamConfig.level = 0;
-            teamConfig.maxLevel = 50;
+            teamConfig.maxLevel = GameConfig.MaxLevel;
             teamConfig.gameMode = RetrieveDatabaseValue(ColumnId.GameMode, values);
             teamConfig.tournamentId = RetrieveDatabaseValue(ColumnId.TournamentId, values);
             teamConfig.formationId = RetrieveDatabaseValue(ColumnId.FormationId, values);

@@ -139,7 +139,7 @@ public class UserDataStore
         
         teamConfig.formationId = RetrieveValue<String>(gameSaveId, TournamentId.WorldCup + UserDataIds.teamFormationId);
         teamConfig.level = 0;
-        teamConfig.maxLevel = 50;
+        teamConfig.maxLevel = GameConfig.MaxLevel;
         
         return teamConfig;
     }
@@ -152,7 +152,7 @@ public class UserDataStore
 
         teamConfig.formationId = RetrieveValue<String>(gameSaveId, TournamentId.NationalCup + UserDataIds.teamFormationId);
         teamConfig.level = 0;
-        teamConfig.maxLevel = 50;
+        teamConfig.maxLevel = GameConfig.MaxLevel;
 
         teamConfig.kitId = RetrieveValue<String>(gameSaveId, UserDataIds.teamKitId);
         teamConfig.kitColor1 = ColorPalette.hexToColor(RetrieveValue<String>(gameSaveId, UserDataIds.teamKitColor01));
@@ -176,7 +176,7 @@ public class UserDataStore
     {
         // Retrieve max index
         var maxIndex = -999;
-        var maxIndexMatchId = "nationalCupGroupRound1";
+        var maxIndexMatchId = GameConfig.firstMatchId;
         var gameSaveData = Singleton<GameDataManager>.Instance.gameSaveDataDictionary[gameSaveId];
         foreach (var item in gameSaveData.matchSaveDataDictionary)
         {
@@ -246,7 +246,7 @@ public class UserDataStore
 
         PlayerConfig playerConfig = new PlayerConfig(firstName, lastName, firstName, lastName);
         playerConfig.id = "captain";
-        playerConfig.position = "FW";
+        playerConfig.position = PositionId.FW;
 
         playerConfig.skinColor = ColorPalette.hexToColor(RetrieveValue<String>(gameSaveId, UserDataIds.captainSkinColor));
         playerConfig.hairColor = ColorPalette.hexToColor(RetrieveValue<String>(gameSaveId, UserDataIds.captainHairColor));
@@ -557,7 +557,7 @@ public class UserDataStore
 
     private static void StoreUserPlayerCondition(String gameSaveId, String playerId, int playerLevel)
     {
-        var playerExp = (playerLevel - 1) * 100;
+        var playerExp = (playerLevel - 1) * GameConfig.LevelUpExp;
         Singleton<GameDataManager>.Instance.UpdatePlayerExpData(gameSaveId, playerId, playerExp, false);
 
         var playerAbilityIdList = PlayerAbilityDatabase.RetrievePlayerAbilityIdList(playerId);
@@ -614,6 +614,6 @@ public class UserMatchData
     {
         this.id = id;
         this.index = index;
-        this.sideQuestComplete = new bool[3];
+        this.sideQuestComplete = new bool[GameConfig.numSideQuestsInAMatch];
     }
 }
