@@ -10,8 +10,7 @@ public class PlayerAbilityStore : MonoBehaviour {
         PlayerAbilitySaveData playerAbilitySaveData = Singleton<GameDataManager>.Instance.RetrievePlayerAbilityData(gameSaveId, playerId, abilityId);
         if (playerAbilitySaveData != null) {
             AbilityData abilityData = AbilityDatabase.RetrieveAbilityData(abilityId);
-            UserPlayerAbility userPlayerAbility = new UserPlayerAbility(playerId, abilityId, playerAbilitySaveData.playerTP, abilityData.tp);
-            return userPlayerAbility;
+            return new UserPlayerAbility(playerId, abilityId, playerAbilitySaveData.playerTP, abilityData.tp);
         }
         return new UserPlayerAbility(playerId, abilityId, 0, AbilityDatabase.RetrieveAbilityData(abilityId).tp);
     }

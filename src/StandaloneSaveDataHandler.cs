@@ -11,8 +11,7 @@ public class StandaloneSaveDataHandler:MonoBehaviour
             using (FileStream file = new FileStream(path, FileMode.Open))
             {
                 BinaryReader reader = new BinaryReader(file);
-                string value = reader.ReadString();
-                return value;
+                return reader.ReadString();
             }
         }
 

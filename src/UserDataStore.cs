@@ -103,7 +103,7 @@ public class UserDataStore
 
     public static EmblemData RetrieveUserEmblemData(String gameSaveId)
     {
-        var emblemData = new EmblemData
+        return new EmblemData
         {
             teamName = UserDataStore.RetrieveValue<String>(gameSaveId, UserDataIds.teamName),
             baseId = RetrieveValue<String>(gameSaveId, UserDataIds.teamEmblemBaseId),
@@ -115,8 +115,6 @@ public class UserDataStore
             bottomId = RetrieveValue<String>(gameSaveId, UserDataIds.teamEmblemBottomId),
             bottomColor = ColorPalette.hexToColor(RetrieveValue<String>(gameSaveId, UserDataIds.teamEmblemBottomColor))
         };
-        
-        return emblemData;
     }
 
     public static TeamConfig RetrieveUserTeamConfig(String gameSaveId, String tournamentId)
@@ -166,8 +164,7 @@ public class UserDataStore
         teamConfig.isUserTeam = true;
         teamConfig.userTeamSaveId = gameSaveId;
         
-        var emblemData = RetrieveUserEmblemData(gameSaveId);
-        teamConfig.emblemData = emblemData;
+        teamConfig.emblemData = RetrieveUserEmblemData(gameSaveId);
 
         return teamConfig;
     }
@@ -197,8 +194,7 @@ public class UserDataStore
     public static MatchData RetrieveUserCurrentMatchData(String gameSaveId)
     {
         var matchId = RetrieveUserCurrentMatchId(gameSaveId);
-        var matchData = MatchDatabase.RetrieveMatchData(matchId);
-        return matchData;
+        return MatchDatabase.RetrieveMatchData(matchId);
     }
 
     public static UserMatchData RetrieveUserMatchById(String gameSaveId, String matchId)
