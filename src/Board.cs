@@ -649,10 +649,10 @@ public class Board : MonoBehaviour {
         List<Player> playerList = new List<Player>();
 
         for (int i = 0; i < opponentTeam.FieldPlayerList.Count; i++) {
-            Player opponet = opponentTeam.FieldPlayerList[i];
-            List<SquareIndex> adjacentIndexList = RetrieveAdjacentIndexList(opponet.index, 1, false, false);
+            Player opponent = opponentTeam.FieldPlayerList[i];
+            List<SquareIndex> adjacentIndexList = RetrieveAdjacentIndexList(opponent.index, 1, false, false);
             if (adjacentIndexList.Contains(index) && !IsPlayerOnSquare(index)) {
-                playerList.Add(opponet);
+                playerList.Add(opponent);
             }
         }
 
@@ -830,7 +830,7 @@ public class Board : MonoBehaviour {
         SetActiveTileInactive(endIndex);
     }
 
-    public void UpdateTackleTileList(SquareIndex playerIndex, SquareIndex index, List<SquareIndex> tackleIndexList, bool canTakle) {
+    public void UpdateTackleTileList(SquareIndex playerIndex, SquareIndex index, List<SquareIndex> tackleIndexList, bool canTackle) {
         for (int i = 0; i < cursorSquareList.Count; i++) {
             Destroy(cursorSquareList[i]);
         }
@@ -842,7 +842,7 @@ public class Board : MonoBehaviour {
 
         if (playerIndex != index) {
             GameObject icon;
-            if (canTakle) {
+            if (canTackle) {
                 icon = InstantiateSquareIcon(boardDatabase.squareTickPrefab, index, ColorPalette.green, ColorPalette.green);
             } else {
                 icon = InstantiateSquareIcon(boardDatabase.squareCrossPrefab, index, ColorPalette.red, ColorPalette.green);
@@ -1007,7 +1007,7 @@ public class Board : MonoBehaviour {
     }
 
     public List<SquareIndex> RetrieveAdjacentIndexList(SquareIndex index, int radius, bool useDiagonal, bool useInvalid) {
-        List<SquareIndex> adjacenyIndexList = new List<SquareIndex>();
+        List<SquareIndex> adjacentIndexList = new List<SquareIndex>();
 
         for (int x = index.x - radius; x <= index.x + radius; x++) {
             for (int y = index.y - radius; y <= index.y + radius; y++) {
@@ -1019,11 +1019,11 @@ public class Board : MonoBehaviour {
 
                 if (IsOnBounds(adjacentIndex) && isIndexValidOrShouldntCheck
                         && !isIndexCenter && (!isDiagonal || useDiagonal)) {
-                    adjacenyIndexList.Add(adjacentIndex);
+                    adjacentIndexList.Add(adjacentIndex);
                 }
             }
         }
-        return adjacenyIndexList;
+        return adjacentIndexList;
     }
 
 

@@ -220,12 +220,12 @@ public class MoveArrow : MoveBaseArrow
 
     private bool isIndexCorrect(SquareIndex index)
     {
-        bool isOnBoundaseBounds = board.IsOnBounds(index);
+        bool isOnBounds = board.IsOnBounds(index);
         bool isIndexValid = board.IsValidIndex(index);
         bool isPlayerOnSquare = board.IsPlayerOnSquare(index);
         bool isSquareBarrier = board.HasSquareBarrier(index);
 
-        return (isOnBoundaseBounds && isIndexValid && !isPlayerOnSquare && !isSquareBarrier);
+        return (isOnBounds && isIndexValid && !isPlayerOnSquare && !isSquareBarrier);
     }
 
     private void addIndex(SquareIndex index)

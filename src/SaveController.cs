@@ -164,7 +164,7 @@ public class SaveController
 		
 		keeper.Save (saveResult);
 		board.ball.Save();
-		keeper.onCatchEnded += HandleOnPlayerCatchEndSucceded;
+		keeper.onCatchEnded += HandleOnPlayerCatchEndSucceeded;
 	}
 	
 	/// <summary>
@@ -256,8 +256,8 @@ public class SaveController
 	/// <summary>
 	/// Raises the on player catch end succeded event.
 	/// </summary>
-	private void HandleOnPlayerCatchEndSucceded () {
-		keeper.onCatchEnded -= HandleOnPlayerCatchEndSucceded;
+	private void HandleOnPlayerCatchEndSucceeded () {
+		keeper.onCatchEnded -= HandleOnPlayerCatchEndSucceeded;
 
 		keeper.Idle();
 		
@@ -288,8 +288,8 @@ public class SaveController
 			List<Player> validClearPlayers = board.RetrievePlayerListOnFieldSide(keeper.team.isTeamOnLeft, keeper.team);
 			
 			while(validClearPlayers.Count > 0) {
-				int randomIndexIndex = UnityEngine.Random.Range(0, validClearPlayers.Count);
-				Player clearPlayer = validClearPlayers[randomIndexIndex];
+				int randomIndex = UnityEngine.Random.Range(0, validClearPlayers.Count);
+				Player clearPlayer = validClearPlayers[randomIndex];
 				
 				if(clearPlayer.CanReceivePass) {
 					return clearPlayer.index;
