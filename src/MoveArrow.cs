@@ -197,7 +197,7 @@ public class MoveArrow : MoveBaseArrow
     //if there is't any, return the same index
     private SquareIndex RetrieveCorrectIndex()
     {
-        SquareIndex index = new SquareIndex(player.IsFliped ? player.index.x - 1 : player.index.x + 1, player.index.y);
+        SquareIndex index = new SquareIndex(player.IsFlipped ? player.index.x - 1 : player.index.x + 1, player.index.y);
         if (!isIndexCorrect(index))
         {
             index = new SquareIndex(player.index.x, player.index.y - 1);
@@ -208,7 +208,7 @@ public class MoveArrow : MoveBaseArrow
         }
         if (!isIndexCorrect(index))
         {
-            index = new SquareIndex(player.IsFliped ? player.index.x + 1 : player.index.x - 1, player.index.y);
+            index = new SquareIndex(player.IsFlipped ? player.index.x + 1 : player.index.x - 1, player.index.y);
         }
         if (!isIndexCorrect(index))
         {

@@ -100,7 +100,7 @@ public class PassArrow : BaseArrow
         SquareIndexComparer comparer = new SquareIndexComparer();
         squareList.Sort(comparer);
 
-        if (!player.IsFliped)
+        if (!player.IsFlipped)
         {
             squareList.Reverse();
         }

@@ -13,7 +13,7 @@ public class Player : MonoBehaviour
     public event Action onDribbleEnded;
     public event Action onCatchEnded;
     public event Action onTackleEnded;
-    public event Action<bool> OnIsFlipedChanged;
+    public event Action<bool> OnIsFlippedChanged;
     public event Action<int> OnNumMovesUpdated;
     public event Action OnResetMoves;
     public event Action<StatusEffect> OnStatusInflicted;
@@ -36,7 +36,7 @@ public class Player : MonoBehaviour
     public Transform cachedTransform { get; private set; }
     public Transform playerHandler;
     public bool hasTheBall { get; private set; }
-    public bool IsFliped { get; private set; }
+    public bool IsFlipped { get; private set; }
     public bool isStunned { get; private set; }
 
     public SquareIndex blockToIndex;
@@ -694,16 +694,16 @@ public class Player : MonoBehaviour
         this.team.RemoveBall();
     }
 
-    public void Flip(bool isFliped)
+    public void Flip(bool isFlipped)
     {
-        if (this.IsFliped != isFliped)
+        if (this.IsFlipped != isFlipped)
         {
             float scale = Mathf.Abs(this.cachedTransform.localScale.x);
-            this.playerHandler.localScale = new Vector3(isFliped == false ? scale : -scale, scale, scale);
-            this.IsFliped = isFliped;
+            this.playerHandler.localScale = new Vector3(isFlipped == false ? scale : -scale, scale, scale);
+            this.IsFlipped = isFlipped;
 
-            if (OnIsFlipedChanged != null)
-                OnIsFlipedChanged(isFliped);
+            if (OnIsFlippedChanged != null)
+                OnIsFlippedChanged(isFlipped);
         }
     }
 
@@ -1027,7 +1027,7 @@ public class Player : MonoBehaviour
         get
         {
             int x;
-            if (this.IsFliped)
+            if (this.IsFlipped)
                 x = this.index.x - 1;
             else
                 x = this.index.x + 1;
@@ -1040,7 +1040,7 @@ public class Player : MonoBehaviour
         get
         {
             int x;
-            if (this.IsFliped)
+            if (this.IsFlipped)
                 x = this.index.x + 1;
             else
                 x = this.index.x - 1;
@@ -1052,7 +1052,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return new SquareIndex(this.index.x, this.IsFliped ? this.index.y - 1 : this.index.y + 1);
+            return new SquareIndex(this.index.x, this.IsFlipped ? this.index.y - 1 : this.index.y + 1);
         }
     }
 
@@ -1060,7 +1060,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return new SquareIndex(this.index.x, this.IsFliped ? this.index.y + 1 : this.index.y - 1);
+            return new SquareIndex(this.index.x, this.IsFlipped ? this.index.y + 1 : this.index.y - 1);
         }
     }
 

@@ -67,7 +67,7 @@ public class TeleportCursor : MoveBaseArrow
     SquareIndex getCorrectIndex()
     {
         SquareIndex index;
-        if (player.IsFliped)
+        if (player.IsFlipped)
         {
             index = new SquareIndex(player.index.x - 1, player.index.y);
         }
@@ -85,7 +85,7 @@ public class TeleportCursor : MoveBaseArrow
         }
         if (!isIndexCorrect(index))
         {
-            if (player.IsFliped)
+            if (player.IsFlipped)
             {
                 index = new SquareIndex(player.index.x + 1, player.index.y);
             }
