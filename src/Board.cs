@@ -587,8 +587,8 @@ public class Board : MonoBehaviour {
 
             Player possibleReceiver = RetrievePlayerOnSquare(receiverIndex);
             bool isPlayerOnReceiverIndex = possibleReceiver != null && possibleReceiver.team == passer.team;
-            bool hasPossibleReceiverABadStat = possibleReceiver != null && possibleReceiver.playerConfig.playerCondition.statusManager.CanBeTackledOrBattled();
-            if ((isPlayerOnReceiverIndex && hasPossibleReceiverABadStat) || forceTeamReceiver) {
+            bool canPossibleReceiverBeBattled = possibleReceiver != null && possibleReceiver.playerConfig.playerCondition.statusManager.CanBeTackledOrBattled();
+            if ((isPlayerOnReceiverIndex && canPossibleReceiverBeBattled) || forceTeamReceiver) {
                 List<Player> adjacentPlayerList = RetrieveAdjacentPlayerList(receiverIndex, passer.team.opponentTeam);
                 for (int i = 0; i < adjacentPlayerList.Count; i++) {
                     Player adjacentPlayer = adjacentPlayerList[i];
@@ -920,15 +920,15 @@ public class Board : MonoBehaviour {
         for (int i = 0; i < 3; i++) {
             int y = index.y - 1 + i;
 
-            SquareIndex tackleIndex = new SquareIndex(index.x, y);
+            SquareIndex barrierIndex = new SquareIndex(index.x, y);
 
-            bool isInActiveTileList = isIndexInActiveTileList(tackleIndex);
-            bool isPlayerOnSquare = IsPlayerOnSquare(tackleIndex);
-            bool isOnBounds = IsOnBounds(tackleIndex);
-            bool isValidIndex = IsValidIndex(tackleIndex);
+            bool isInActiveTileList = isIndexInActiveTileList(barrierIndex);
+            bool isPlayerOnSquare = IsPlayerOnSquare(barrierIndex);
+            bool isOnBounds = IsOnBounds(barrierIndex);
+            bool isValidIndex = IsValidIndex(barrierIndex);
 
             if (isInActiveTileList) {
-                string indexKey = tackleIndex.x + "_" + tackleIndex.y;
+                string indexKey = barrierIndex.x + "_" + barrierIndex.y;
                 if (activeTileDictionary.ContainsKey(indexKey)) {
                     activeTileDictionary[indexKey].SetActive(false);
                 }
@@ -937,7 +937,7 @@ public class Board : MonoBehaviour {
             GameObject icon;
             bool isInvalid = isPlayerOnSquare || !isOnBounds || !isValidIndex;
             Color iconColor;
-            if (tackleIndex == index) {
+            if (barrierIndex == index) {
                 bool canCast = CanCastBarrierAbilityOnIndex(index);
                 icon = canCast ? boardDatabase.squareTickPrefab : boardDatabase.squareCrossPrefab;
                 iconColor = canCast ? ColorPalette.green : ColorPalette.red;
@@ -945,7 +945,7 @@ public class Board : MonoBehaviour {
                 icon = boardDatabase.squarePassivePrefab;
                 iconColor = isInvalid ? ColorPalette.red : ColorPalette.green;
             }
-            icon = InstantiateSquareIcon(icon, tackleIndex, iconColor, iconColor);
+            icon = InstantiateSquareIcon(icon, barrierIndex, iconColor, iconColor);
             cursorSquareList.Add(icon);
         }
     }
@@ -1184,8 +1184,8 @@ public class Board : MonoBehaviour {
     #endregion
 
     #region GOAL ANIMATION
-    public void StartGoalAnimation(bool isTeam01, Transform ballTransform, GoalSide goalSide, Action onCompleteAction) {
-        if(isTeam01) {
+    public void StartGoalAnimation(bool isTeamOnLeft, Transform ballTransform, GoalSide goalSide, Action onCompleteAction) {
+        if(isTeamOnLeft) {
             goals[0].StartGoalAnimation(ballTransform, goalSide, onCompleteAction);
         } else {
             goals[1].StartGoalAnimation(ballTransform, goalSide, onCompleteAction);
@@ -1195,8 +1195,8 @@ public class Board : MonoBehaviour {
 
     #region POST ANIMATION
 
-    public void StartHitPostAnimation(bool isTeam01, bool isLowerPost, Transform ballTransform, Action onCompleteAction) {
-        if (isTeam01) {
+    public void StartHitPostAnimation(bool isTeamOnLeft, bool isLowerPost, Transform ballTransform, Action onCompleteAction) {
+        if (isTeamOnLeft) {
             goals[0].startHitPostAnimation(isLowerPost, ballTransform, onCompleteAction);
         } else {
             goals[1].startHitPostAnimation(isLowerPost, ballTransform, onCompleteAction);
@@ -1461,10 +1461,10 @@ public class Board : MonoBehaviour {
         for (int i = 0; i < 3; i++) {
             int y = index.y - 1 + i;
 
-            SquareIndex tackleIndex = new SquareIndex(index.x, y);
+            SquareIndex barrierIndex = new SquareIndex(index.x, y);
             
-            if (IsOnBounds(tackleIndex) && !IsPlayerOnSquare(tackleIndex)) {
-                barrierIndexList.Add(tackleIndex);
+            if (IsOnBounds(barrierIndex) && !IsPlayerOnSquare(barrierIndex)) {
+                barrierIndexList.Add(barrierIndex);
             }
         }
 

@@ -541,10 +541,10 @@ public class MoveArrow : MoveBaseArrow
         else if (player.team.opponentTeam.hasTheBall && player.CanTackle)
         {
             AbilityData data = AbilityDatabase.RetrieveAbilityData("tackle");
-            Player passPlayer = player.team.opponentTeam.playerWithTheBall;
-            if (passPlayer != null && board.CanTackleOrDribbleToIndex(player, currentIndex, passPlayer.index, data, true))
+            Player opponent = player.team.opponentTeam.playerWithTheBall;
+            if (opponent != null && board.CanTackleOrDribbleToIndex(player, currentIndex, opponent.index, data, true))
             {
-                currentOpponentList.Add(passPlayer);
+                currentOpponentList.Add(opponent);
             }
         }
         board.updateMoveTileList(currentIndex, indexList, currentOpponentList, currentReceiverList);

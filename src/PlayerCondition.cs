@@ -204,8 +204,8 @@ public class PlayerCondition {
     }
 
     public void AddExp(TeamConfig teamConfig, int exp, int opponentTeamLevel) {
-        int teamLevel = playerConditionData.RetrieveLevel(teamConfig.level, teamConfig.maxLevel);
-        float levelMod = RetrieveLevelMod(teamLevel, opponentTeamLevel);
+        int playerLevel = playerConditionData.RetrieveLevel(teamConfig.level, teamConfig.maxLevel);
+        float levelMod = RetrieveLevelMod(playerLevel, opponentTeamLevel);
 
         int expGain = Mathf.FloorToInt(exp * RetrieveItemMod(ItemModType.exp) * levelMod);
 

@@ -235,27 +235,27 @@ public class PlayerStatusManager
 
     public static InflictedStatusResult RetrieveHasInflictedStatus(StatusEffect status, Player player)
     {
-        InflictedStatusResult InflictedStatusResult = new InflictedStatusResult();
+        InflictedStatusResult inflictedStatusResult = new InflictedStatusResult();
 
-        InflictedStatusResult.hasInflictedStatus = false;
+        inflictedStatusResult.hasInflictedStatus = false;
 
         if (status != StatusEffect.None && !player.HasStatus(status))
         {
-            InflictedStatusResult.hasItemProtection = player.playerConfig.playerCondition.HasItemStatusProtection(status);
+            inflictedStatusResult.hasItemProtection = player.playerConfig.playerCondition.HasItemStatusProtection(status);
 
-            if (player.team.CanHaveMoreDisabledPlayers && !InflictedStatusResult.hasItemProtection)
+            if (player.team.CanHaveMoreDisabledPlayers && !inflictedStatusResult.hasItemProtection)
             {
                 StatusData statusData = StatusDatabase.RetrieveStatusData(status);
                 float random = UnityEngine.Random.Range(0f, 1f);
                 if(!player.team.isAI
                     || random <= statusData.aiProbability)
                 {
-                    InflictedStatusResult.hasInflictedStatus = true;
+                    inflictedStatusResult.hasInflictedStatus = true;
                 }
             } 
         }
 
-        return InflictedStatusResult;
+        return inflictedStatusResult;
     }
 
     static PlayerStatusManager()

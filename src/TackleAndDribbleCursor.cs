@@ -149,11 +149,11 @@ public class TackleAndDribbleCursor : BaseArrow
 
             player.Flip(moveToIndex.x < player.index.x);
 
-            Player teamOnSquare = board.RetrievePlayerOnSquare(currentIndex);
+            Player playerOnSquare = board.RetrievePlayerOnSquare(currentIndex);
 
             if (OnChange != null)
             {
-                OnChange(teamOnSquare);
+                OnChange(playerOnSquare);
             }
 
             if (moveToIndex != player.index)

@@ -158,19 +158,19 @@ public class TeleportCursor : MoveBaseArrow
 
             if ((Math.Abs(distanceX) <= moveRadius) && (Math.Abs(distanceY) <= moveRadius))
             {
-                int degreesX = index.x - currentIndex.x;
-                int degreesY = index.y - currentIndex.y;
-                if (degreesX != 0)
+                int directionX = index.x - currentIndex.x;
+                int directionY = index.y - currentIndex.y;
+                if (directionX != 0)
                 {
-                    degreesX = Math.Sign(degreesX);
+                    directionX = Math.Sign(directionX);
                 }
-                if (degreesY != 0)
+                if (directionY != 0)
                 {
-                    degreesY = Math.Sign(degreesY);
+                    directionY = Math.Sign(directionY);
                 }
-                int newDegreesX = index.x + degreesX;
-                int newDegreesY = index.y + degreesY;
-                SquareIndex newIndex = new SquareIndex(newDegreesX, newDegreesY);
+                int newX = index.x + directionX;
+                int newY = index.y + directionY;
+                SquareIndex newIndex = new SquareIndex(newX, newY);
                 CheckMoveToIndex(newIndex);
             }
         }
