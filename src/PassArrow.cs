@@ -247,7 +247,7 @@ public class PassArrow : BaseArrow
             if (passArrow01 != null)
             {
                 passArrow01.init();
-                passArrow01.setPosition2(new Vector3(xBase + midPoint.x, yBase + midPoint.y, 0), distance);
+                passArrow01.setShadowPosition(new Vector3(xBase + midPoint.x, yBase + midPoint.y, 0), distance);
             }
         }
 

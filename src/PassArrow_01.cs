@@ -17,7 +17,7 @@ public class PassArrow_01 : MonoBehaviour {
         shadow.transform.parent = transform.parent;
     }
 
-    public void setPosition2(Vector3 position, float magnitude) {
+    public void setShadowPosition(Vector3 position, float magnitude) {
         shadow.transform.localPosition = new Vector3(transform.localPosition.x, 0.01f, transform.localPosition.z);
         shadow.transform.rotation = Quaternion.identity;
         shadow.transform.localScale = new Vector3(magnitude, 1, 1);
