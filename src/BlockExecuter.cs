@@ -110,9 +110,7 @@ public class BlockExecuter
         }
         else
         {
-            var i = new InflictedStatusResult();
-
-            EndBlock(success: false, inflictedStatusResult: i);
+            EndBlock(success: false, inflictedStatusResult: new InflictedStatusResult());
         }
     }
 

@@ -604,8 +604,7 @@ public class Board : MonoBehaviour {
     }
 
     public List<Player> RetrieveOpponentListOnShoot(List<SquareIndex> indexList, AbilityData abilityData, Player shooter) {
-        List<Player> playerList = RetrieveOpponentListOnPassOrShoot(indexList, abilityData, shooter.team.opponentTeam);
-        return playerList;
+        return RetrieveOpponentListOnPassOrShoot(indexList, abilityData, shooter.team.opponentTeam);
     }
 
     private List<Player> RetrieveOpponentListOnPassOrShoot(List<SquareIndex> indexList, AbilityData abilityData, Team opponentTeam) {

@@ -171,7 +171,7 @@ public class DribbleController
 			tackler.GiveBall(true);
 			dribbler.playerAnimator.Damage();
 		} else {
-			GameObject lightingFX = (GameObject)GameObject.Instantiate(Singleton<EntityDatabase>.Instance.lightingFXPrefab);
+			GameObject lightingFX = GameObject.Instantiate(Singleton<EntityDatabase>.Instance.lightingFXPrefab);
 			lightingFX.transform.position = board.IndexToWorld(tackler.index);
 			dribbler.Idle();
 			tackler.InflictStatus(StatusEffect.Paralysis, tackleResult.dribbleInflictedStatusResult);

@@ -227,7 +227,7 @@ public class SaveController
 	/// Handles the on ball hit post.
 	/// </summary>
 	private void HandleOnBallHitPost () {
-		BallHitPostSceneOverlay ballHitPostSceneOverlay = ((GameObject)GameObject.Instantiate(Singleton<GameUIMenuDatabase>.Instance.ballHitPostSceneOverlayPrefab)).GetComponent<BallHitPostSceneOverlay>();
+		BallHitPostSceneOverlay ballHitPostSceneOverlay = GameObject.Instantiate(Singleton<GameUIMenuDatabase>.Instance.ballHitPostSceneOverlayPrefab).GetComponent<BallHitPostSceneOverlay>();
 		ballHitPostSceneOverlay.Init(game.match.matchConfig.gameMode, shooter.team.isTeamOnLeft, OnBallHitSceneCompleted);
 	}
 	
@@ -318,7 +318,7 @@ public class SaveController
 					board.gameCamera.MoveToIndex(player.index);
 				}
 				yield return new WaitForSeconds(1);
-				GameObject healFX = ((GameObject)GameObject.Instantiate(Singleton<EntityDatabase>.Instance.healFXPrefab));
+				GameObject healFX = GameObject.Instantiate(Singleton<EntityDatabase>.Instance.healFXPrefab);
 				healFX.transform.position = player.transform.position;
 				player.SetStatus(StatusEffect.Regen);
 				break;
@@ -349,7 +349,7 @@ public class SaveController
 					board.gameCamera.MoveToIndex(player.index);
 				}
 				yield return new WaitForSeconds(1);
-				GameObject lightingFX = ((GameObject)GameObject.Instantiate(Singleton<EntityDatabase>.Instance.lightingFXPrefab));
+				GameObject lightingFX = GameObject.Instantiate(Singleton<EntityDatabase>.Instance.lightingFXPrefab);
 				lightingFX.transform.position = board.IndexToWorld(player.index);
 				player.InflictStatus(StatusEffect.Paralysis, inflictedStatusResult);
 				break;
