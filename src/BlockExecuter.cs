@@ -94,7 +94,7 @@ public class BlockExecuter
             int maxHp = blocker.playerConfig.playerCondition.RetrieveMaxSP(blocker.team.teamConfig.level,
                                                                            blocker.team.teamConfig.maxLevel,
                                                                            blocker.team.teamConfig.statModifier);
-            int damageToInflict = Mathf.FloorToInt(maxHp * 0.25f);
+            int damageToInflict = Mathf.FloorToInt(maxHp * GameConfig.DamageSPPercentage);
             damageToInflict = Mathf.Clamp(damageToInflict, 0, maxHp - 1);
 
             blocker.InflictDamageAndSetStunned(damageToInflict);

@@ -870,13 +870,13 @@ public class Player : MonoBehaviour
 
     public int RetrieveAbilitySP(AbilityData ability)
     {
-        float defAIModifier = !team.isAI ? 1f : 0.75f;
+        float defAIModifier = !team.isAI ? 1f : GameConfig.AISPAndAPCostModifier;
         int sp = ability.sp;
         sp = Mathf.FloorToInt(sp * playerConfig.playerCondition.RetrieveItemMod(ItemModType.sp) * defAIModifier);
 
         if (match.matchConfig.weather == Weather.Hot && !playerConfig.playerCondition.HasWeatherProtection(ItemProtectionId.heatProtection))
         {
-            sp = Mathf.FloorToInt(sp * 1.5f);
+            sp = Mathf.FloorToInt(sp * GameConfig.HeatSPModifier);
         }
 
         return sp;
@@ -884,7 +884,7 @@ public class Player : MonoBehaviour
 
     public int RetrieveAbilityAP(AbilityData ability)
     {
-        float defAIModifier = !team.isAI ? 1f : 0.75f;
+        float defAIModifier = !team.isAI ? 1f : GameConfig.AISPAndAPCostModifier;
         int ap = ability.ap;
         ap = Mathf.FloorToInt(ap * playerConfig.playerCondition.RetrieveItemMod(ItemModType.ap) * defAIModifier);
         return ap;
@@ -1282,7 +1282,7 @@ public class Player : MonoBehaviour
     float pkShootModifier = 1f;
     public void SetPKShootModifierActive(bool isActive)
     {
-        pkShootModifier = isActive ? 1.5f : 1f;
+        pkShootModifier = isActive ? GameConfig.PKShootModifier : 1f;
     }
 
     public int RetrieveParam(string paramId)
@@ -1392,7 +1392,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            int movesPerTurn = 2;
+            int movesPerTurn = GameConfig.NumMovesPerTurn;
             if (playerConfig.playerCondition.statusManager.HasStatus(StatusEffect.Haste))
             {
                 movesPerTurn++;

@@ -22,8 +22,8 @@ public class PlayerCondition {
         statusManager.Init();
 
         //Retrieve Max Params
-        SP = RetrieveMaxSP(0, 50, 1);
-        AP = RetrieveMaxAP(0, 50, 1);
+        SP = RetrieveMaxSP(0, GameConfig.MaxLevel, 1);
+        AP = RetrieveMaxAP(0, GameConfig.MaxLevel, 1);
     }
 
     public PlayerConfig playerConfig { get; private set; }
@@ -60,13 +60,13 @@ public class PlayerCondition {
             if (paramId == "pass" || paramId == "shoot") {
                 if (!playerConfig.playerCondition.HasWeatherProtection(ItemProtectionId.rainProtection)) {
                     bypassWeatherBonusCheck = true;
-                    param = Mathf.FloorToInt(param * 0.75f);
+                    param = Mathf.FloorToInt(param * GameConfig.RainStatModifier);
                 }
             }
         }
         if (!bypassWeatherBonusCheck) {
             if (isTired) {
-                param = Mathf.FloorToInt(param * 0.75f);
+                param = Mathf.FloorToInt(param * GameConfig.TiredModifier);
 
             }
         }

@@ -22,7 +22,7 @@ public class PoisonController : StatusController
     public override void StartTurn()
     {
         int maxSP = player.playerConfig.playerCondition.RetrieveMaxSP(player.team.teamConfig.level, player.team.teamConfig.maxLevel, player.team.teamConfig.statModifier);
-        int damage = Mathf.FloorToInt(maxSP * 0.1f);
+        int damage = Mathf.FloorToInt(maxSP * GameConfig.PoisonSPPercentage);
         damage = Mathf.Clamp(damage, 0, maxSP - 1);
         player.InflictDamage(damage, ColorPalette.darkPurple);
         player.playerAnimator.SetPoison();

@@ -21,7 +21,7 @@ public class RegenController : StatusController
 
     public override void StartTurn()
     {
-        int turnSP = Mathf.FloorToInt(player.playerConfig.playerCondition.RetrieveMaxSP(player.team.teamConfig.level, player.team.teamConfig.maxLevel, player.team.teamConfig.statModifier) * 0.05f);
+        int turnSP = Mathf.FloorToInt(player.playerConfig.playerCondition.RetrieveMaxSP(player.team.teamConfig.level, player.team.teamConfig.maxLevel, player.team.teamConfig.statModifier) * GameConfig.RegenSPPercentage);
         string spText = "+" + turnSP + " SP";
         player.UpdateSP(turnSP);
         player.ShowRiser(spText, ColorPalette.darkGreen);
