@@ -76,7 +76,7 @@ public class BarrierCursor : BaseArrow {
 
   void UpdateBoard() {
     board.ClearActiveIndexList();
-    board.ShowActiveRectangle(player.index, 2, 2);
+    board.ShowActiveRectangle(player.index, GameConfig.BarrierRange, GameConfig.BarrierRange);
     board.UpdateBarrierTileList(player, currentIndex);
   }
 

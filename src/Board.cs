@@ -90,8 +90,8 @@ public class Board : MonoBehaviour {
 
         cursorSquareList = new List<GameObject>();
 
-        userHitPostRandomPool = new RandomPool(0.1f);
-        aiHitPostRandomPool = new RandomPool(0.2f);
+        userHitPostRandomPool = new RandomPool(GameConfig.UserBallHitPostProbability);
+        aiHitPostRandomPool = new RandomPool(GameConfig.AIBallHitPostProbability);
     }
 
     public void clearBoardData() {
@@ -1215,7 +1215,7 @@ public class Board : MonoBehaviour {
     public bool doRaycast(out SquareIndex index) {
         RaycastHit hit;
         Ray ray = gameCamera.cachedCamera.ScreenPointToRay(Input.mousePosition);
-        if (Physics.Raycast(ray, out hit, 50f, GameConfig.boardLayerMask)) {
+        if (Physics.Raycast(ray, out hit, GameConfig.rayDistance, GameConfig.boardLayerMask)) {
             index = hit.collider.GetComponent<BoardSquare>().index;
             return true;
         } else {

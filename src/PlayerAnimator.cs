@@ -27,8 +27,8 @@ public class PlayerAnimator : SpriteAnimator {
 
     public override void Idle() {
         if (player.playerConfig.playerCondition.statusManager.CanBeAnimated()) {
-            playerAnimator.Play(PlayerAnimationIds.Idle, 0, 0);
-            ballAnimator.Play(PlayerAnimationIds.Idle, 0, 0);
+            playerAnimator.Play(PlayerAnimationIds.Idle, AnimationLayerId.Base, 0);
+            ballAnimator.Play(PlayerAnimationIds.Idle, AnimationLayerId.Base, 0);
         }
     }
 

@@ -64,7 +64,7 @@ public class Team
         this.usedAbilityList = new System.Collections.Generic.List<UsedAbilityData>();
         this.inflictedStatusList = new System.Collections.Generic.List<InflictedStatusData>();
 
-        numTackles = 1;
+        numTackles = GameConfig.NumTacklesPerTurn;
         numAvailableSubs = match.matchConfig.NumPlayerSubs;
     }
 
@@ -90,7 +90,7 @@ public class Team
         {
             playerList[i].ResetMoves();
         }
-        numTackles = 1;
+        numTackles = GameConfig.NumTacklesPerTurn;
     }
 
     public void EndTurn()
@@ -399,8 +399,8 @@ public class Team
     {
         get
         {
-            if (match.matchConfig.gameMode == GameMode.SevenASide) return NumDisabledPlayers < 2;
-            return NumDisabledPlayers < 3;
+            if (match.matchConfig.gameMode == GameMode.SevenASide) return NumDisabledPlayers < GameConfig.MaxDisabledPlayers_SevenASide;
+            return NumDisabledPlayers < GameConfig.MaxDisabledPlayers_ElevenASide;
         }
     }
 }
