@@ -90,8 +90,8 @@ public class Board : MonoBehaviour {
 
         cursorSquareList = new List<GameObject>();
 
-        userHitPostRandomPool = new RandomPool(0.1f);
-        aiHitPostRandomPool = new RandomPool(0.2f);
+        userHitPostRandomPool = new RandomPool(GameConfig.UserBallHitPostProbability);
+        aiHitPostRandomPool = new RandomPool(GameConfig.AIBallHitPostProbability);
     }
 
     public void clearBoardData() {
@@ -587,8 +587,8 @@ public class Board : MonoBehaviour {
 
             Player possibleReceiver = RetrievePlayerOnSquare(receiverIndex);
             bool isPlayerOnReceiverIndex = possibleReceiver != null && possibleReceiver.team == passer.team;
-            bool hasPossibleReceiverABadStat = possibleReceiver != null && possibleReceiver.playerConfig.playerCondition.statusManager.CanBeTackledOrBattled();
-            if ((isPlayerOnReceiverIndex && hasPossibleReceiverABadStat) || forceTeamReceiver) {
+            bool canPossibleReceiverBeBattled = possibleReceiver != null && possibleReceiver.playerConfig.playerCondition.statusManager.CanBeTackledOrBattled();
+            if ((isPlayerOnReceiverIndex && canPossibleReceiverBeBattled) || forceTeamReceiver) {
                 List<Player> adjacentPlayerList = RetrieveAdjacentPlayerList(receiverIndex, passer.team.opponentTeam);
                 for (int i = 0; i < adjacentPlayerList.Count; i++) {
                     Player adjacentPlayer = adjacentPlayerList[i];
@@ -604,8 +604,7 @@ public class Board : MonoBehaviour {
     }
 
     public List<Player> RetrieveOpponentListOnShoot(List<SquareIndex> indexList, AbilityData abilityData, Player shooter) {
-        List<Player> playerList = RetrieveOpponentListOnPassOrShoot(indexList, abilityData, shooter.team.opponentTeam);
-        return playerList;
+        return RetrieveOpponentListOnPassOrShoot(indexList, abilityData, shooter.team.opponentTeam);
     }
 
     private List<Player> RetrieveOpponentListOnPassOrShoot(List<SquareIndex> indexList, AbilityData abilityData, Team opponentTeam) {
@@ -649,10 +648,10 @@ public class Board : MonoBehaviour {
         List<Player> playerList = new List<Player>();
 
         for (int i = 0; i < opponentTeam.FieldPlayerList.Count; i++) {
-            Player opponet = opponentTeam.FieldPlayerList[i];
-            List<SquareIndex> adjacentIndexList = RetrieveAdjacentIndexList(opponet.index, 1, false, false);
+            Player opponent = opponentTeam.FieldPlayerList[i];
+            List<SquareIndex> adjacentIndexList = RetrieveAdjacentIndexList(opponent.index, 1, false, false);
             if (adjacentIndexList.Contains(index) && !IsPlayerOnSquare(index)) {
-                playerList.Add(opponet);
+                playerList.Add(opponent);
             }
         }
 
@@ -830,7 +829,7 @@ public class Board : MonoBehaviour {
         SetActiveTileInactive(endIndex);
     }
 
-    public void UpdateTackleTileList(SquareIndex playerIndex, SquareIndex index, List<SquareIndex> tackleIndexList, bool canTakle) {
+    public void UpdateTackleTileList(SquareIndex playerIndex, SquareIndex index, List<SquareIndex> tackleIndexList, bool canTackle) {
         for (int i = 0; i < cursorSquareList.Count; i++) {
             Destroy(cursorSquareList[i]);
         }
@@ -842,7 +841,7 @@ public class Board : MonoBehaviour {
 
         if (playerIndex != index) {
             GameObject icon;
-            if (canTakle) {
+            if (canTackle) {
                 icon = InstantiateSquareIcon(boardDatabase.squareTickPrefab, index, ColorPalette.green, ColorPalette.green);
             } else {
                 icon = InstantiateSquareIcon(boardDatabase.squareCrossPrefab, index, ColorPalette.red, ColorPalette.green);
@@ -920,15 +919,15 @@ public class Board : MonoBehaviour {
         for (int i = 0; i < 3; i++) {
             int y = index.y - 1 + i;
 
-            SquareIndex tackleIndex = new SquareIndex(index.x, y);
+            SquareIndex barrierIndex = new SquareIndex(index.x, y);
 
-            bool isInActiveTileList = isIndexInActiveTileList(tackleIndex);
-            bool isPlayerOnSquare = IsPlayerOnSquare(tackleIndex);
-            bool isOnBounds = IsOnBounds(tackleIndex);
-            bool isValidIndex = IsValidIndex(tackleIndex);
+            bool isInActiveTileList = isIndexInActiveTileList(barrierIndex);
+            bool isPlayerOnSquare = IsPlayerOnSquare(barrierIndex);
+            bool isOnBounds = IsOnBounds(barrierIndex);
+            bool isValidIndex = IsValidIndex(barrierIndex);
 
             if (isInActiveTileList) {
-                string indexKey = tackleIndex.x + "_" + tackleIndex.y;
+                string indexKey = barrierIndex.x + "_" + barrierIndex.y;
                 if (activeTileDictionary.ContainsKey(indexKey)) {
                     activeTileDictionary[indexKey].SetActive(false);
                 }
@@ -937,7 +936,7 @@ public class Board : MonoBehaviour {
             GameObject icon;
             bool isInvalid = isPlayerOnSquare || !isOnBounds || !isValidIndex;
             Color iconColor;
-            if (tackleIndex == index) {
+            if (barrierIndex == index) {
                 bool canCast = CanCastBarrierAbilityOnIndex(index);
                 icon = canCast ? boardDatabase.squareTickPrefab : boardDatabase.squareCrossPrefab;
                 iconColor = canCast ? ColorPalette.green : ColorPalette.red;
@@ -945,7 +944,7 @@ public class Board : MonoBehaviour {
                 icon = boardDatabase.squarePassivePrefab;
                 iconColor = isInvalid ? ColorPalette.red : ColorPalette.green;
             }
-            icon = InstantiateSquareIcon(icon, tackleIndex, iconColor, iconColor);
+            icon = InstantiateSquareIcon(icon, barrierIndex, iconColor, iconColor);
             cursorSquareList.Add(icon);
         }
     }
@@ -1007,7 +1006,7 @@ public class Board : MonoBehaviour {
     }
 
     public List<SquareIndex> RetrieveAdjacentIndexList(SquareIndex index, int radius, bool useDiagonal, bool useInvalid) {
-        List<SquareIndex> adjacenyIndexList = new List<SquareIndex>();
+        List<SquareIndex> adjacentIndexList = new List<SquareIndex>();
 
         for (int x = index.x - radius; x <= index.x + radius; x++) {
             for (int y = index.y - radius; y <= index.y + radius; y++) {
@@ -1019,11 +1018,11 @@ public class Board : MonoBehaviour {
 
                 if (IsOnBounds(adjacentIndex) && isIndexValidOrShouldntCheck
                         && !isIndexCenter && (!isDiagonal || useDiagonal)) {
-                    adjacenyIndexList.Add(adjacentIndex);
+                    adjacentIndexList.Add(adjacentIndex);
                 }
             }
         }
-        return adjacenyIndexList;
+        return adjacentIndexList;
     }
 
 
@@ -1184,8 +1183,8 @@ public class Board : MonoBehaviour {
     #endregion
 
     #region GOAL ANIMATION
-    public void StartGoalAnimation(bool isTeam01, Transform ballTransform, GoalSide goalSide, Action onCompleteAction) {
-        if(isTeam01) {
+    public void StartGoalAnimation(bool isTeamOnLeft, Transform ballTransform, GoalSide goalSide, Action onCompleteAction) {
+        if(isTeamOnLeft) {
             goals[0].StartGoalAnimation(ballTransform, goalSide, onCompleteAction);
         } else {
             goals[1].StartGoalAnimation(ballTransform, goalSide, onCompleteAction);
@@ -1195,8 +1194,8 @@ public class Board : MonoBehaviour {
 
     #region POST ANIMATION
 
-    public void StartHitPostAnimation(bool isTeam01, bool isLowerPost, Transform ballTransform, Action onCompleteAction) {
-        if (isTeam01) {
+    public void StartHitPostAnimation(bool isTeamOnLeft, bool isLowerPost, Transform ballTransform, Action onCompleteAction) {
+        if (isTeamOnLeft) {
             goals[0].startHitPostAnimation(isLowerPost, ballTransform, onCompleteAction);
         } else {
             goals[1].startHitPostAnimation(isLowerPost, ballTransform, onCompleteAction);
@@ -1216,7 +1215,7 @@ public class Board : MonoBehaviour {
     public bool doRaycast(out SquareIndex index) {
         RaycastHit hit;
         Ray ray = gameCamera.cachedCamera.ScreenPointToRay(Input.mousePosition);
-        if (Physics.Raycast(ray, out hit, 50f, GameConfig.boardLayerMask)) {
+        if (Physics.Raycast(ray, out hit, GameConfig.rayDistance, GameConfig.boardLayerMask)) {
             index = hit.collider.GetComponent<BoardSquare>().index;
             return true;
         } else {
@@ -1461,10 +1460,10 @@ public class Board : MonoBehaviour {
         for (int i = 0; i < 3; i++) {
             int y = index.y - 1 + i;
 
-            SquareIndex tackleIndex = new SquareIndex(index.x, y);
+            SquareIndex barrierIndex = new SquareIndex(index.x, y);
             
-            if (IsOnBounds(tackleIndex) && !IsPlayerOnSquare(tackleIndex)) {
-                barrierIndexList.Add(tackleIndex);
+            if (IsOnBounds(barrierIndex) && !IsPlayerOnSquare(barrierIndex)) {
+                barrierIndexList.Add(barrierIndex);
             }
         }
 

@@ -197,7 +197,7 @@ public class MoveArrow : MoveBaseArrow
     //if there is't any, return the same index
     private SquareIndex RetrieveCorrectIndex()
     {
-        SquareIndex index = new SquareIndex(player.IsFliped ? player.index.x - 1 : player.index.x + 1, player.index.y);
+        SquareIndex index = new SquareIndex(player.IsFlipped ? player.index.x - 1 : player.index.x + 1, player.index.y);
         if (!isIndexCorrect(index))
         {
             index = new SquareIndex(player.index.x, player.index.y - 1);
@@ -208,7 +208,7 @@ public class MoveArrow : MoveBaseArrow
         }
         if (!isIndexCorrect(index))
         {
-            index = new SquareIndex(player.IsFliped ? player.index.x + 1 : player.index.x - 1, player.index.y);
+            index = new SquareIndex(player.IsFlipped ? player.index.x + 1 : player.index.x - 1, player.index.y);
         }
         if (!isIndexCorrect(index))
         {
@@ -220,12 +220,12 @@ public class MoveArrow : MoveBaseArrow
 
     private bool isIndexCorrect(SquareIndex index)
     {
-        bool isOnBoundaseBounds = board.IsOnBounds(index);
+        bool isOnBounds = board.IsOnBounds(index);
         bool isIndexValid = board.IsValidIndex(index);
         bool isPlayerOnSquare = board.IsPlayerOnSquare(index);
         bool isSquareBarrier = board.HasSquareBarrier(index);
 
-        return (isOnBoundaseBounds && isIndexValid && !isPlayerOnSquare && !isSquareBarrier);
+        return (isOnBounds && isIndexValid && !isPlayerOnSquare && !isSquareBarrier);
     }
 
     private void addIndex(SquareIndex index)
@@ -541,10 +541,10 @@ public class MoveArrow : MoveBaseArrow
         else if (player.team.opponentTeam.hasTheBall && player.CanTackle)
         {
             AbilityData data = AbilityDatabase.RetrieveAbilityData("tackle");
-            Player passPlayer = player.team.opponentTeam.playerWithTheBall;
-            if (passPlayer != null && board.CanTackleOrDribbleToIndex(player, currentIndex, passPlayer.index, data, true))
+            Player opponent = player.team.opponentTeam.playerWithTheBall;
+            if (opponent != null && board.CanTackleOrDribbleToIndex(player, currentIndex, opponent.index, data, true))
             {
-                currentOpponentList.Add(passPlayer);
+                currentOpponentList.Add(opponent);
             }
         }
         board.updateMoveTileList(currentIndex, indexList, currentOpponentList, currentReceiverList);

@@ -13,7 +13,7 @@ public class Player : MonoBehaviour
     public event Action onDribbleEnded;
     public event Action onCatchEnded;
     public event Action onTackleEnded;
-    public event Action<bool> OnIsFlipedChanged;
+    public event Action<bool> OnIsFlippedChanged;
     public event Action<int> OnNumMovesUpdated;
     public event Action OnResetMoves;
     public event Action<StatusEffect> OnStatusInflicted;
@@ -36,7 +36,7 @@ public class Player : MonoBehaviour
     public Transform cachedTransform { get; private set; }
     public Transform playerHandler;
     public bool hasTheBall { get; private set; }
-    public bool IsFliped { get; private set; }
+    public bool IsFlipped { get; private set; }
     public bool isStunned { get; private set; }
 
     public SquareIndex blockToIndex;
@@ -694,16 +694,16 @@ public class Player : MonoBehaviour
         this.team.RemoveBall();
     }
 
-    public void Flip(bool isFliped)
+    public void Flip(bool isFlipped)
     {
-        if (this.IsFliped != isFliped)
+        if (this.IsFlipped != isFlipped)
         {
             float scale = Mathf.Abs(this.cachedTransform.localScale.x);
-            this.playerHandler.localScale = new Vector3(isFliped == false ? scale : -scale, scale, scale);
-            this.IsFliped = isFliped;
+            this.playerHandler.localScale = new Vector3(isFlipped == false ? scale : -scale, scale, scale);
+            this.IsFlipped = isFlipped;
 
-            if (OnIsFlipedChanged != null)
-                OnIsFlipedChanged(isFliped);
+            if (OnIsFlippedChanged != null)
+                OnIsFlippedChanged(isFlipped);
         }
     }
 
@@ -870,13 +870,13 @@ public class Player : MonoBehaviour
 
     public int RetrieveAbilitySP(AbilityData ability)
     {
-        float defAIModifier = !team.isAI ? 1f : 0.75f;
+        float defAIModifier = !team.isAI ? 1f : GameConfig.AISPAndAPCostModifier;
         int sp = ability.sp;
         sp = Mathf.FloorToInt(sp * playerConfig.playerCondition.RetrieveItemMod(ItemModType.sp) * defAIModifier);
 
         if (match.matchConfig.weather == Weather.Hot && !playerConfig.playerCondition.HasWeatherProtection(ItemProtectionId.heatProtection))
         {
-            sp = Mathf.FloorToInt(sp * 1.5f);
+            sp = Mathf.FloorToInt(sp * GameConfig.HeatSPModifier);
         }
 
         return sp;
@@ -884,7 +884,7 @@ public class Player : MonoBehaviour
 
     public int RetrieveAbilityAP(AbilityData ability)
     {
-        float defAIModifier = !team.isAI ? 1f : 0.75f;
+        float defAIModifier = !team.isAI ? 1f : GameConfig.AISPAndAPCostModifier;
         int ap = ability.ap;
         ap = Mathf.FloorToInt(ap * playerConfig.playerCondition.RetrieveItemMod(ItemModType.ap) * defAIModifier);
         return ap;
@@ -1027,7 +1027,7 @@ public class Player : MonoBehaviour
         get
         {
             int x;
-            if (this.IsFliped)
+            if (this.IsFlipped)
                 x = this.index.x - 1;
             else
                 x = this.index.x + 1;
@@ -1040,7 +1040,7 @@ public class Player : MonoBehaviour
         get
         {
             int x;
-            if (this.IsFliped)
+            if (this.IsFlipped)
                 x = this.index.x + 1;
             else
                 x = this.index.x - 1;
@@ -1052,7 +1052,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return new SquareIndex(this.index.x, this.IsFliped ? this.index.y - 1 : this.index.y + 1);
+            return new SquareIndex(this.index.x, this.IsFlipped ? this.index.y - 1 : this.index.y + 1);
         }
     }
 
@@ -1060,7 +1060,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return new SquareIndex(this.index.x, this.IsFliped ? this.index.y + 1 : this.index.y - 1);
+            return new SquareIndex(this.index.x, this.IsFlipped ? this.index.y + 1 : this.index.y - 1);
         }
     }
 
@@ -1282,7 +1282,7 @@ public class Player : MonoBehaviour
     float pkShootModifier = 1f;
     public void SetPKShootModifierActive(bool isActive)
     {
-        pkShootModifier = isActive ? 1.5f : 1f;
+        pkShootModifier = isActive ? GameConfig.PKShootModifier : 1f;
     }
 
     public int RetrieveParam(string paramId)
@@ -1392,7 +1392,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            int movesPerTurn = 2;
+            int movesPerTurn = GameConfig.NumMovesPerTurn;
             if (playerConfig.playerCondition.statusManager.HasStatus(StatusEffect.Haste))
             {
                 movesPerTurn++;
