@@ -14,7 +14,7 @@ public class ChangeFormationMenuContainer : MonoBehaviour
         formationMenu.Init(teamConfig.formationId, gameMode);
         formationMenu.OnFormationChange += field.UpdateFormation;
 
-        abilityList.ShowEmtpy();
+        abilityList.ShowEmpty();
         field.OnPlayerEnter += HandleOnPlayerEnter;
     }
 

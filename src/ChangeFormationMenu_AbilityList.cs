@@ -42,13 +42,13 @@ public class ChangeFormationMenu_AbilityList : UIMenuList<ChangeFormationMenu_Ab
                 continue;
             }
 
-            var itemPlayerPart = Instantiate(abilityItemPrefab).GetComponent<ChangeFormationMenu_AbilityItem>();
+            var abilityItem = Instantiate(abilityItemPrefab).GetComponent<ChangeFormationMenu_AbilityItem>();
 
             //Init player info
-            itemPlayerPart.Init(ability);
+            abilityItem.Init(ability);
 
             //Add it to the list presence
-            itemList.Add(itemPlayerPart);
+            itemList.Add(abilityItem);
         }
 
         //Handle text states
@@ -57,7 +57,7 @@ public class ChangeFormationMenu_AbilityList : UIMenuList<ChangeFormationMenu_Ab
         InitList(GUIManager.Instance.inputController);
     }
 
-    public void ShowEmtpy()
+    public void ShowEmpty()
     {
         ClearList();
 

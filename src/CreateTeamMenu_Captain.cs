@@ -43,7 +43,7 @@ public class CreateTeamMenu_Captain : CreateTeamMenu_SubMenu
 
 	public override void OnInputMethodChange(InputMode inputMode)
 	{
-		characterPanel.HandleIInputModeChange(inputMode);
+		characterPanel.HandleInputModeChange(inputMode);
 	}
 
 	public string CaptainFirstName

@@ -108,6 +108,6 @@ public class CustomiseCharacterMenu : UIMenu
     protected override void HandleOnInputModeChange(InputMode inputMethod)
     {
         base.HandleOnInputModeChange(inputMethod);
-        characterPanel.HandleIInputModeChange(inputMethod);
+        characterPanel.HandleInputModeChange(inputMethod);
     }
 }

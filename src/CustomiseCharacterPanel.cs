@@ -220,7 +220,7 @@ public class CustomiseCharacterPanel : MonoBehaviour
         hairColor.SetRandomColor(ColorPalette.HairColorList);
     }
 
-    public void HandleIInputModeChange(InputMode inputMode)
+    public void HandleInputModeChange(InputMode inputMode)
     {
         if (inputMode == InputMode.Gamepad)
         {

@@ -61,8 +61,8 @@ public class DebugMenu : UIMenu
 
         matchTimeLabel.text = match.time.ToString();
 
-        matchTimeMinusButton.onClick += OnMachTimeMinusButtonClick;
-        matchTimePlusButton.onClick += OnMachTimePlusButtonClick;
+        matchTimeMinusButton.onClick += OnMatchTimeMinusButtonClick;
+        matchTimePlusButton.onClick += OnMatchTimePlusButtonClick;
     }
 
     private void createList(VerticalList playerList, List<UIButton> buttonList, Team team)
@@ -127,14 +127,14 @@ public class DebugMenu : UIMenu
         MessageBus.instance.DispatchUserTurnEnded();
     }
 
-    private void OnMachTimeMinusButtonClick()
+    private void OnMatchTimeMinusButtonClick()
     {
         match.time--;
         matchTimeLabel.text = match.time.ToString();
         game.scorecard.UpdateTime();
     }
 
-    private void OnMachTimePlusButtonClick()
+    private void OnMatchTimePlusButtonClick()
     {
         match.time++;
         matchTimeLabel.text = match.time.ToString();

@@ -37,7 +37,7 @@ public class LeagueCreateMenu_TeamList : UIMenuList<LeagueCreateMenu_TeamItem>
 			string userId = (i >= numPlayers) ? "CPU" : UserId.RetrieveUserIdByIndex(i);
 			LeagueCreateMenu_TeamItem item = Instantiate(teamItemPrefab).GetComponent<LeagueCreateMenu_TeamItem>();
 			item.Init(teamConfig, userId);
-			item.OnItemClick += HanleOnTeamClick;
+			item.OnItemClick += HandleOnTeamClick;
 			item.OnItemSelected += HandleOnTeamSelected;
 
 			itemList.Add(item);
@@ -102,7 +102,7 @@ public class LeagueCreateMenu_TeamList : UIMenuList<LeagueCreateMenu_TeamItem>
 
 	}
 
-	private void HanleOnTeamClick (TeamConfig teamConfig)
+	private void HandleOnTeamClick (TeamConfig teamConfig)
 	{
 		currentTeamIndex = teamIdList.IndexOf(teamConfig.id);
 		if (OnTeamItemClick != null) OnTeamItemClick (teamConfig);

@@ -28,10 +28,10 @@ public class PreQuickMatchMenu_SelectTeam : MonoBehaviour {
     private CustomAnimationHandler animationHandler;
     private bool isListening;
 
-    public void Show(List<TeamConfig> teamIdList) {
+    public void Show(List<TeamConfig> teamList) {
         buttonList = new List<PreQuickMatchMenu_TeamButton>();
 
-        for (int i = 0; i < teamIdList.Count; i++) {
+        for (int i = 0; i < teamList.Count; i++) {
             PreQuickMatchMenu_TeamButton newButton = Instantiate(teamButtonPrefab).GetComponent<PreQuickMatchMenu_TeamButton>();
             newButton.transform.SetParent(this.listHandler);
             newButton.transform.localScale = Vector3.one;
@@ -43,11 +43,11 @@ public class PreQuickMatchMenu_SelectTeam : MonoBehaviour {
                 newButton.SetNavigationLeftButton(prevButton.button);
             }
 
-            newButton.Init(i, teamIdList[i]);
+            newButton.Init(i, teamList[i]);
             buttonList.Add(newButton);
         }
 
-        this.numItems = teamIdList.Count;
+        this.numItems = teamList.Count;
         this.SetIndex(0, true);
         this.currentTeamConfig = null;
         this.gameObject.SetActive(true);
