@@ -20,7 +20,7 @@ public class MenuCrumbList : MonoBehaviour {
 		crumbs[0].transform.localPosition = new Vector3(offset, crumb.transform.localPosition.y, crumb.transform.localPosition.z);
 
 		for (int index = 1; index < numItems; index++) {
-			GameObject crumbCopy = Instantiate(crumb) as GameObject;
+			GameObject crumbCopy = Instantiate(crumb);
 			crumbs[index] = crumbCopy.GetComponent<Image>();
 			crumbs[index].sprite = crumbUnselectedSprite;
 			crumbCopy.transform.SetParent(crumb.transform.parent);

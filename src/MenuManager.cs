@@ -4,31 +4,26 @@ public class MenuManager {
 
 	public static StoryModeMenu instantiateStoryModeMenu() {
 		GameObject menuResource = Resources.Load("Menus/StoryModeMenu") as GameObject;
-		GameObject menuPrefab = MonoBehaviour.Instantiate(menuResource) as GameObject;
-		return menuPrefab.GetComponent<StoryModeMenu>();
+		return MonoBehaviour.Instantiate(menuResource).GetComponent<StoryModeMenu>();
 	}
 
 	public static OptionsMenu instantiateOptionsMenu() {
 		GameObject menuResource = Resources.Load("Menus/OptionsMenu") as GameObject;
-		GameObject menuPrefab = MonoBehaviour.Instantiate(menuResource) as GameObject;
-		return menuPrefab.GetComponent<OptionsMenu>();
+		return MonoBehaviour.Instantiate(menuResource).GetComponent<OptionsMenu>();
 	}
 
 	public static LoadGameMenu instantiateLoadGameMenu() {
 		GameObject menuResource = Resources.Load("Menus/LoadGameMenu") as GameObject;
-		GameObject menuPrefab = MonoBehaviour.Instantiate(menuResource) as GameObject;
-		return menuPrefab.GetComponent<LoadGameMenu>();
+		return MonoBehaviour.Instantiate(menuResource).GetComponent<LoadGameMenu>();
 	}
 
 	public static CreditsMenu instantiateCreditsMenu() {
 		GameObject menuResource = Resources.Load("Menus/CreditsMenu") as GameObject;
-		GameObject menuPrefab = MonoBehaviour.Instantiate(menuResource) as GameObject;
-		return menuPrefab.GetComponent<CreditsMenu>();
+		return MonoBehaviour.Instantiate(menuResource).GetComponent<CreditsMenu>();
 	}
 
 	public static DebugMenu instantiateDebugMenu() {
 		GameObject menuResource = Resources.Load("Debug/DebugMenu") as GameObject;
-		GameObject menuPrefab = MonoBehaviour.Instantiate(menuResource) as GameObject;
-		return menuPrefab.GetComponent<DebugMenu>();
+		return MonoBehaviour.Instantiate(menuResource).GetComponent<DebugMenu>();
 	}
 }

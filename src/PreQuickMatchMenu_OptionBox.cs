@@ -37,34 +37,34 @@ public class PreQuickMatchMenu_OptionBox : UIMenuList<OptionItemUIButton> {
 
 		this.itemList = new List<OptionItemUIButton>();
 
-		gameModeItem = (Instantiate(itemButtonPrefab) as GameObject).GetComponent<OptionItemUIButton>();
+		gameModeItem = Instantiate(itemButtonPrefab).GetComponent<OptionItemUIButton>();
 		gameModeItem.Init(LocalisationManager.Retrieve("gameMode").ToUpper(), new List<MultiButtonPair> {
 			new MultiButtonPair(sevenASide, GameMode.SevenASide),
 			new MultiButtonPair(elevenASide, GameMode.ElevenASide)
 		});
 
-		matchModeItem = (Instantiate(itemButtonPrefab) as GameObject).GetComponent<OptionItemUIButton>();
+		matchModeItem = Instantiate(itemButtonPrefab).GetComponent<OptionItemUIButton>();
 		matchModeItem.Init(LocalisationManager.Retrieve("matchMode").ToUpper(), new List<MultiButtonPair> {
 			new MultiButtonPair(p1vsp2, QuickMatchMode.P1_vs_P2),
 			new MultiButtonPair(p1vscpu, QuickMatchMode.P1_vs_CPU)
 		});
 
-		durationItem = (Instantiate(itemButtonPrefab) as GameObject).GetComponent<OptionItemUIButton>();
+		durationItem = Instantiate(itemButtonPrefab).GetComponent<OptionItemUIButton>();
 		durationItem.Init(LocalisationManager.Retrieve("halfDuration").ToUpper(), GameConfig.RetrieveDurationMultiButtonPairList());
 
-		extraTimeItem = (Instantiate(itemButtonPrefab) as GameObject).GetComponent<OptionItemUIButton>();
+		extraTimeItem = Instantiate(itemButtonPrefab).GetComponent<OptionItemUIButton>();
 		extraTimeItem.Init(LocalisationManager.Retrieve("extraTime").ToUpper(), new List<MultiButtonPair> {
 			new MultiButtonPair(yes, true),
 			new MultiButtonPair(no, false)
 		});
 
-		pkItem = (Instantiate(itemButtonPrefab) as GameObject).GetComponent<OptionItemUIButton>();
+		pkItem = Instantiate(itemButtonPrefab).GetComponent<OptionItemUIButton>();
 		pkItem.Init(LocalisationManager.Retrieve("pk").ToUpper(), new List<MultiButtonPair> {
 			new MultiButtonPair(yes, true),
 			new MultiButtonPair(no, false)
 		});
 
-		weatherItem = (Instantiate(itemButtonPrefab) as GameObject).GetComponent<OptionItemUIButton>();
+		weatherItem = Instantiate(itemButtonPrefab).GetComponent<OptionItemUIButton>();
 		weatherItem.Init(LocalisationManager.Retrieve("weather").ToUpper(), new List<MultiButtonPair> {
 			new MultiButtonPair(sunny, Weather.Sunny),
 			new MultiButtonPair(rainy, Weather.Rainy),
