@@ -97,13 +97,13 @@ public class ChangeFormationMenu_Field : MonoBehaviour
     {
 		if (gameMode == GameMode.SevenASide)
 		{
-            playerCount = 7;
+            playerCount = GameConfig.numPlayersInTeam_SevenASide;
             sevenASidePitch.SetActive(true);
             elevenASidePitch.SetActive(false);
         }
         else
         {
-            playerCount = 11;
+            playerCount = GameConfig.numPlayersInTeam_ElevenASide;
             sevenASidePitch.SetActive(false);
             elevenASidePitch.SetActive(true);
         }
@@ -194,14 +194,14 @@ public class ChangeFormationMenu_Field : MonoBehaviour
         {
             formationPosition = currentFormationLayout.positionArray[positionIndex];
         }
-        else if (positionIndex < currentFormationLayout.positionArray.Length + 5)
+        else if (positionIndex < currentFormationLayout.positionArray.Length + GameConfig.NumBenchPlayers)
         {
             int benchPositionIndex = positionIndex - currentFormationLayout.positionArray.Length;
             formationPosition = benchManager.formationLayoutArray[benchPositionIndex];
         }
         else
         {
-            int notNominatedPositionIndex = positionIndex - currentFormationLayout.positionArray.Length - 5;
+            int notNominatedPositionIndex = positionIndex - currentFormationLayout.positionArray.Length - GameConfig.NumBenchPlayers;
             formationPosition = unnominatedManager.formationLayoutArray[notNominatedPositionIndex];
         }
 
@@ -379,10 +379,10 @@ public class ChangeFormationMenu_Field : MonoBehaviour
     {
         get
         {
-            int numActivePlayers = playerCount + 5; //5 is the number of slots in the bench
+            int numActivePlayers = playerCount + GameConfig.NumBenchPlayers;
             if (showUnnominated)
             {
-                numActivePlayers += 5;
+                numActivePlayers += GameConfig.NumUnnominatedPlayers;
             }
 
             return Mathf.Clamp(numActivePlayers, 0, playerConfigList.Count);

@@ -131,10 +131,10 @@ public class MatchMenu : UIMenu {
 		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.userName = "CPU";
 		MatchManager.instance.currentMatch.matchConfig.p1TeamConfig.level = 0;
 		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.level = matchData.maxLevel;
-		MatchManager.instance.currentMatch.matchConfig.p1TeamConfig.maxLevel = 50;
-		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.maxLevel = 50;
+		MatchManager.instance.currentMatch.matchConfig.p1TeamConfig.maxLevel = GameConfig.MaxLevel;
+		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.maxLevel = GameConfig.MaxLevel;
 		MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.statModifier = RetrieveStatModifier();
-		MatchManager.instance.currentMatch.matchConfig.duration = 20;
+		MatchManager.instance.currentMatch.matchConfig.duration = GameConfig.storyModeMatchDuration;
 		Debug.Log("STAT MODIFIER: " + MatchManager.instance.currentMatch.matchConfig.p2TeamConfig.statModifier);
 		MatchManager.instance.currentMatch.matchConfig.weather = matchData.weather;
 	}
@@ -144,14 +144,14 @@ public class MatchMenu : UIMenu {
 
 		switch (difficultyMode) {
 		case "Easy":
-			return 0.8f;
+			return GameConfig.EasyModeStatModifier;
 		case "Normal":
-			return 0.9f;
+			return GameConfig.NormalModeStatModifier;
 		case "Hard":
-			return 1f;
+			return GameConfig.HardModeStatModifier;
 		}
 
-		return 0.9f;
+		return GameConfig.NormalModeStatModifier;
 	}
 
 	private void OnPlayButtonClick() {

@@ -31,7 +31,7 @@ public class RGBBar : MonoBehaviour {
 	{
 		normValue = 0.5f;
 
-		float displayValue = Mathf.FloorToInt(normValue * 255);
+		float displayValue = Mathf.FloorToInt(normValue * maxValue);
 
 		valueLabel.text = displayValue.ToString();
 
@@ -56,7 +56,7 @@ public class RGBBar : MonoBehaviour {
 
 		arrow.localPosition = new Vector3(-125f + sizex*normValue, arrow.localPosition.y, arrow.localPosition.z);
 
-		float displayValue = Mathf.FloorToInt(normValue * 255);
+		float displayValue = Mathf.FloorToInt(normValue * maxValue);
 
 		valueLabel.text = displayValue.ToString();
 	}
