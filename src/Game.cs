@@ -296,14 +296,14 @@ public class Game : GameScene
 		
 		EndMatchState endMatchState = new EndMatchState(StateId.EndMatch, stateMachine, this);
 		
-		PKShootOutState pkShootOutstate = new PKShootOutState(StateId.PKShootOut, stateMachine, this);
-		pkShootOutstate.AddTransition(Transition.EndPKShootOut, StateId.TimeUp);
+		PKShootOutState pkShootOutState = new PKShootOutState(StateId.PKShootOut, stateMachine, this);
+		pkShootOutState.AddTransition(Transition.EndPKShootOut, StateId.TimeUp);
 		
 		stateMachine.AddState(gameState);
 		stateMachine.AddState(matchTutorialState);
 		stateMachine.AddState(timeUpState);
 		stateMachine.AddState(endMatchState);
-		stateMachine.AddState(pkShootOutstate);
+		stateMachine.AddState(pkShootOutState);
 	}
 	
 	private Player InstantiatePlayer(PlayerConfig playerConfig, Team team)

@@ -57,10 +57,10 @@ public class PKShootController
 		shootData.shootRandomValue = shootRandomValue;
 		shootData.isPK = true;
 		
-		bool savePKToRandamIndex = shootData.keeper.team.isAI || (!shootData.keeper.team.isAI && !shootData.shooter.team.isAI);
+		bool savePKToRandomIndex = shootData.keeper.team.isAI || (!shootData.keeper.team.isAI && !shootData.shooter.team.isAI);
 		
 		shootData.shootToIndex = !shootData.shooter.team.isAI ? RetrieveSquareIndex(pkSide) : RetrieveRandomSquareIndex();
-		shootData.savePKToIndex =  !savePKToRandamIndex ? RetrieveSquareIndex(pkSide) : RetrieveRandomSquareIndex();
+		shootData.savePKToIndex =  !savePKToRandomIndex ? RetrieveSquareIndex(pkSide) : RetrieveRandomSquareIndex();
 		
 		List<SquareIndex> indexList = game.board.RetrieveSquareListInLine(shooter.index, shootData.shootToIndex);
 		List<Player> opponentsInLine = game.board.RetrieveOpponentListOnShoot(indexList, shootData.abilityData, shooter);
