@@ -205,8 +205,8 @@ public class AIMoveExecuterJob : ThreadedJob
 		{
 			if (fw.CanPerformAction && fw.CanMove) 
 			{
-				Board.Zone moveToZone = aiMoveExecuter.board.RetrieveBoardZone(fw.index, fw.team.isTeamOnLeft);
-				if(moveToZone == Board.Zone.Attack)
+				Board.Zone fwZone = aiMoveExecuter.board.RetrieveBoardZone(fw.index, fw.team.isTeamOnLeft);
+				if(fwZone == Board.Zone.Attack)
 				{
 					return true;
 				}

@@ -47,9 +47,9 @@ public class AIMoveGenerator
 		foreach (var actionData in actionList) {
 			var score = scoreFunc (actionData);
 			if (score > MinScore) {
-				AIAction AIAction = (AIAction) actionData.Clone ();
-				AIAction.score = score;
-				resultList.Add (AIAction);
+				AIAction aiAction = (AIAction) actionData.Clone ();
+				aiAction.score = score;
+				resultList.Add (aiAction);
 			}
 		}
 

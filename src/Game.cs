@@ -182,9 +182,9 @@ public class Game : GameScene
 			inputController_2 = GUIManager.Instance.inputControllerArray[0];
 		}
 
-		Color kitColor1Pal = match.p1Team.teamConfig.kitColor1;
-		Color kitColor2Pal = match.p2Team.teamConfig.kitColor1;
-		if (ColorPalette.IsColorSimilar(kitColor1Pal, kitColor2Pal)) {
+		Color p1KitColor = match.p1Team.teamConfig.kitColor1;
+		Color p2KitColor = match.p2Team.teamConfig.kitColor1;
+		if (ColorPalette.IsColorSimilar(p1KitColor, p2KitColor)) {
 			match.p2Team.useAwayKit = true;
 		}
 
@@ -421,13 +421,13 @@ public class Game : GameScene
 
 	private void HandleOnPlayerTurnOverlayFinished()
 	{
-		bool twoGamepadsConnected = true;
+		bool isInputShared = true;
 		if (GUIManager.Instance.IsCurrentInputModeGamePad)
 		{
-			twoGamepadsConnected = GUIManager.Instance.NumGamepads == 1;
+			isInputShared = GUIManager.Instance.NumGamepads == 1;
 		}
 		if (!match.p1Team.isAI && !match.p2Team.isAI && match.time < match.matchConfig.duration
-			&& twoGamepadsConnected == true) {
+			&& isInputShared == true) {
 			string s = LocalisationManager.Retrieve("userTurn");
 			s = s.Replace("#user", match.currentTeam.teamConfig.name);
 			passGamepadOverlay = Object.Instantiate(Singleton<GameUIMenuDatabase>.Instance.passGamepadOverlayPrefab).GetComponent<PassGamepadOverlay>() as PassGamepadOverlay;

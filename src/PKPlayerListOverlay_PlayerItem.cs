@@ -29,10 +29,10 @@ public class PKPlayerListOverlay_PlayerItem : MonoBehaviour {
         this.index = index;
         this.player = player;
 
-        int phantomIndex = index + 1;
+        int displayIndex = index + 1;
         string playerName = player.playerConfig.FullName + " (" + player.playerConfig.position + ")";
 
-        this.indexLabel.text = phantomIndex.ToString();
+        this.indexLabel.text = displayIndex.ToString();
         this.button.SetText(playerName.ToUpper());
     }
 

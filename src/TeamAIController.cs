@@ -75,11 +75,11 @@ public class TeamAIController : TeamController
     {
         PassData passData = new PassData();
         int power = passAction.passer.PassParam + passAction.abilityData.power;
-        ActionMenuRandomParamValue r = new ActionMenuRandomParamValue(power, passAction.passer.team);
+        ActionMenuRandomParamValue passRandomValue = new ActionMenuRandomParamValue(power, passAction.passer.team);
 
         passData.passer = passAction.passer;
         passData.passToIndex = passAction.passIndex;
-        passData.passRandomValue = r;
+        passData.passRandomValue = passRandomValue;
         passData.abilityData = passAction.abilityData;
 
         PerformPass(passData);
@@ -89,13 +89,13 @@ public class TeamAIController : TeamController
     {
         ShootData shootData = new ShootData();
         int power = shootAction.shooter.ShootParam + shootAction.abilityData.power;
-        ActionMenuRandomParamValue r = new ActionMenuRandomParamValue(power, shootAction.shooter.team);
+        ActionMenuRandomParamValue shootRandomValue = new ActionMenuRandomParamValue(power, shootAction.shooter.team);
 
         shootData.shootToIndex = shootAction.shootIndex;
         shootData.shooter = shootAction.shooter;
         shootData.keeper = shootAction.shooter.team.opponentTeam.GK;
         shootData.abilityData = shootAction.abilityData;
-        shootData.shootRandomValue = r;
+        shootData.shootRandomValue = shootRandomValue;
 
         PerformShoot(shootData);
     }
