@@ -430,7 +430,7 @@ public class Game : GameScene
 			&& isInputShared == true) {
 			string s = LocalisationManager.Retrieve("userTurn");
 			s = s.Replace("#user", match.currentTeam.teamConfig.name);
-			passGamepadOverlay = Object.Instantiate(Singleton<GameUIMenuDatabase>.Instance.passGamepadOverlayPrefab).GetComponent<PassGamepadOverlay>() as PassGamepadOverlay;
+			passGamepadOverlay = Object.Instantiate(Singleton<GameUIMenuDatabase>.Instance.passGamepadOverlayPrefab).GetComponent<PassGamepadOverlay>();
 			passGamepadOverlay.Init(s.ToUpper(), GUIManager.Instance.IsCurrentInputModeGamePad,
 				() =>
 				{

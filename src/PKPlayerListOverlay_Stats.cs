@@ -19,7 +19,7 @@ public class PKPlayerListOverlay_Stats : MonoBehaviour {
         this.spValueLabel.text = sp + " / " + spMax;
         this.apValueLabel.text = ap + " / " + apMax;
 
-        this.shootTitle.text = LocalisationManager.Retrieve("shoot").ToString().ToUpper();
+        this.shootTitle.text = LocalisationManager.Retrieve("shoot").ToUpper();
         this.shootValue.text = playerConfig.playerCondition.RetrieveParam("shoot", teamConfig.level, teamConfig.maxLevel, teamConfig.statModifier).ToString();
         this.shootValue.color = playerConfig.playerCondition.RetrieveParamColour("shoot");
     }

@@ -35,7 +35,7 @@ public class PKShootController
 		this.shooter = shooter;
 		this.keeper = keeper;
 		shooter.AimPass();
-		pkActionMenu = ((GameObject)GameObject.Instantiate(Singleton<GameUIMenuDatabase>.Instance.pkActionMenuPrefab)).GetComponent<PKActionMenu>();
+		pkActionMenu = GameObject.Instantiate(Singleton<GameUIMenuDatabase>.Instance.pkActionMenuPrefab).GetComponent<PKActionMenu>();
 		pkActionMenu.Show(game, shooter, keeper, shooter.team.isAI);
 		pkActionMenu.OnSideSelected += HandleOnSideSelected;
 	}
