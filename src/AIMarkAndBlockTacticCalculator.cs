@@ -202,8 +202,7 @@ public class AIMarkAndBlockTacticCalculator : MonoBehaviour
 		float currentScore = AIPositionCalculator.PositionScore_IdlePosition (board, player, player.index);
 		if (moveToScore > currentScore) 
 		{
-			float total = 10f + moveToScore;
-			return total;
+			return 10f + moveToScore;
 		}
 		return 0;
 	}

@@ -89,8 +89,7 @@ public class Cursor : MonoBehaviour {
 
     if (isAValidIndex) {
       index = moveToIndex;
-      Vector3 targetPos = board.IndexToWorld(index);
-      cachedTransform.position = targetPos;
+      cachedTransform.position = board.IndexToWorld(index);
 
       if (board.IsPlayerOnSquare(moveToIndex)) {
         Player player = board.RetrievePlayerOnSquare(moveToIndex);

@@ -91,8 +91,7 @@ public class PKShootController
 	private SquareIndex RetrieveRandomSquareIndex () {
 		List<SquareIndex> indexList = game.board.RetrieveShootActiveIndexList(keeper.team.isTeamOnLeft);
 		int randomIndexIndex = UnityEngine.Random.Range(0, indexList.Count);
-		SquareIndex randomSquareIndex = indexList[randomIndexIndex];
-		return randomSquareIndex;
+		return indexList[randomIndexIndex];
 	}
 	
 	/// <summary>
