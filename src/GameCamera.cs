@@ -195,8 +195,8 @@ public class GameCamera : MonoBehaviour
         this.match = match;
         dragPlane = new Plane(Vector3.up, Vector3.zero);
 
-        maxPosX = ((match.matchConfig.gameMode != GameMode.SevenASide)) ? sizex_11 : 5;
-        maxPosZ = ((match.matchConfig.gameMode != GameMode.SevenASide)) ? 6 : 3;
+        maxPosX = ((match.matchConfig.gameMode != GameMode.SevenASide)) ? sizex_11 : sizex_07;
+        maxPosZ = ((match.matchConfig.gameMode != GameMode.SevenASide)) ? sizey_11 : sizey_07;
         minPosX = -maxPosX;
         minPosZ = -maxPosZ;
 

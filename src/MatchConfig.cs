@@ -31,13 +31,13 @@ public class MatchConfig {
 
   public int NumPlayerSubs {
     get {
-      return gameMode == GameMode.SevenASide ? 2 : 3;
+      return gameMode == GameMode.SevenASide ? GameConfig.numPlayerSubs_SevenASide : GameConfig.numPlayerSubs_ElevenASide;
     }
   }
 
   public int NumPlayersInTeam {
     get {
-      return gameMode == GameMode.SevenASide ? 7 : 11;
+      return gameMode == GameMode.SevenASide ? GameConfig.numPlayersInTeam_SevenASide : GameConfig.numPlayersInTeam_ElevenASide;
     }
   }
 

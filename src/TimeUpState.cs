@@ -41,22 +41,22 @@ public class TimeUpState : FSMState {
         if (game.match.currentHalf == game.match.matchConfig.numHalves) {
             if (game.match.onPKShootOut) {
                 titleMessage = LocalisationManager.Retrieve("pkShootOutEnd");
-                RecoverPlayerSP(0.15f);
+                RecoverPlayerSP(GameConfig.ExtraTimeRecoverSPValue);
             } else if (game.match.onExtraTime) {
                 titleMessage = LocalisationManager.Retrieve("fullExtraTime");
-                RecoverPlayerSP(0.15f);
+                RecoverPlayerSP(GameConfig.ExtraTimeRecoverSPValue);
             } else {
                 titleMessage = LocalisationManager.Retrieve("fullTime");
-                RecoverPlayerSP(0.15f);
+                RecoverPlayerSP(GameConfig.ExtraTimeRecoverSPValue);
                 
             }
         } else {
             if (game.match.onExtraTime) {
                 titleMessage = LocalisationManager.Retrieve("halfExtraTime");
-                RecoverPlayerSP(0.15f);
+                RecoverPlayerSP(GameConfig.ExtraTimeRecoverSPValue);
             } else {
                 titleMessage = LocalisationManager.Retrieve("halfTime");
-                RecoverPlayerSP(0.5f);
+                RecoverPlayerSP(GameConfig.HalfTimeRecoverSPValue);
             }
         }
         ShowTimeOverlay(titleMessage);
