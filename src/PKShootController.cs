@@ -35,7 +35,7 @@ public class PKShootController
 		this.shooter = shooter;
 		this.keeper = keeper;
 		shooter.AimPass();
-		pkActionMenu = ((GameObject)GameObject.Instantiate(Singleton<GameUIMenuDatabase>.Instance.pkActionMenuPrefab)).GetComponent<PKActionMenu>();
+		pkActionMenu = GameObject.Instantiate(Singleton<GameUIMenuDatabase>.Instance.pkActionMenuPrefab).GetComponent<PKActionMenu>();
 		pkActionMenu.Show(game, shooter, keeper, shooter.team.isAI);
 		pkActionMenu.OnSideSelected += HandleOnSideSelected;
 	}
@@ -57,10 +57,10 @@ public class PKShootController
 		shootData.shootRandomValue = shootRandomValue;
 		shootData.isPK = true;
 		
-		bool savePKToRandamIndex = shootData.keeper.team.isAI || (!shootData.keeper.team.isAI && !shootData.shooter.team.isAI);
+		bool savePKToRandomIndex = shootData.keeper.team.isAI || (!shootData.keeper.team.isAI && !shootData.shooter.team.isAI);
 		
 		shootData.shootToIndex = !shootData.shooter.team.isAI ? RetrieveSquareIndex(pkSide) : RetrieveRandomSquareIndex();
-		shootData.savePKToIndex =  !savePKToRandamIndex ? RetrieveSquareIndex(pkSide) : RetrieveRandomSquareIndex();
+		shootData.savePKToIndex =  !savePKToRandomIndex ? RetrieveSquareIndex(pkSide) : RetrieveRandomSquareIndex();
 		
 		List<SquareIndex> indexList = game.board.RetrieveSquareListInLine(shooter.index, shootData.shootToIndex);
 		List<Player> opponentsInLine = game.board.RetrieveOpponentListOnShoot(indexList, shootData.abilityData, shooter);
@@ -91,8 +91,7 @@ public class PKShootController
 	private SquareIndex RetrieveRandomSquareIndex () {
 		List<SquareIndex> indexList = game.board.RetrieveShootActiveIndexList(keeper.team.isTeamOnLeft);
 		int randomIndexIndex = UnityEngine.Random.Range(0, indexList.Count);
-		SquareIndex randomSquareIndex = indexList[randomIndexIndex];
-		return randomSquareIndex;
+		return indexList[randomIndexIndex];
 	}
 	
 	/// <summary>
