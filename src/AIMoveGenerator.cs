@@ -267,7 +267,7 @@ public class AIMoveGenerator
 				}
 
 				if (playerAbility.abilityId == "barrier") {
-					var indexList = board.RetrieveIndexListInRectangle (player.index, 2, 2);
+					var indexList = board.RetrieveIndexListInRectangle (player.index, GameConfig.BarrierRange, GameConfig.BarrierRange);
 					foreach (var index in indexList) {
 						AddAbilityActionToList (board, player, index, abilityData, scoreFunc, resultList);
 					}

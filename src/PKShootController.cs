@@ -90,8 +90,8 @@ public class PKShootController
 	/// <returns>The random square index.</returns>
 	private SquareIndex RetrieveRandomSquareIndex () {
 		List<SquareIndex> indexList = game.board.RetrieveShootActiveIndexList(keeper.team.isTeamOnLeft);
-		int randomIndexIndex = UnityEngine.Random.Range(0, indexList.Count);
-		return indexList[randomIndexIndex];
+		int randomIndex = UnityEngine.Random.Range(0, indexList.Count);
+		return indexList[randomIndex];
 	}
 	
 	/// <summary>
