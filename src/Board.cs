@@ -1368,7 +1368,7 @@ public class Board : MonoBehaviour {
             bool isPlayerOnSquare = IsPlayerOnSquare(index);
             bool isValidIndex = IsValidIndex(index);
 
-            if (!isOnBounds || isPlayerOnSquare || !isValidIndex) {
+            if (!isOnBounds || isPlayerOnSquare || !isValidIndex || HasSquareBarrier(index)) {
                 return false;
             }
         }

@@ -375,10 +375,12 @@ public class ActionTests
         SquareIndex at = new SquareIndex(5, 2);
         int sp = player.playerConfig.playerCondition.SP;
         bool ended = false;
+        Assert.True(board.CanCastBarrierAbilityOnIndex(at));
         new AbilityController(board).Execute(new CastAbilityData(player, at, AbilityDatabase.RetrieveAbilityData("barrier")), () => ended = true);
         Assert.True(ended);
         Assert.NotEmpty(board.RetrieveBarrierIndexList(at));
         Assert.All(board.RetrieveBarrierIndexList(at), i => Assert.True(board.HasSquareBarrier(i)));
+        Assert.False(board.CanCastBarrierAbilityOnIndex(at));
         Assert.True(player.playerConfig.playerCondition.SP < sp);
         new AbilityController(board).Execute(new CastAbilityData(player, player.index, AbilityDatabase.RetrieveAbilityData("haste")), null);
         Assert.True(player.playerConfig.playerCondition.statusManager.HasStatus(StatusEffect.Haste));
